@@ -1,0 +1,13 @@
+namespace Belsavel.CellBoard
+{
+    public interface IWallListener
+    {
+        /// <summary>
+        /// Receives both the old and the new block when a wall tile switches.
+        /// </summary>
+        void WallTileSwitched(WallBlock oldBlock, WallBlock newBlock);
+
+        void WallDecoAdded(IEditableGridItem deco);
+        void WallDecoRemoved(IEditableGridItem deco);
+    }
+}

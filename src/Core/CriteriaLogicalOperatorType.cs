@@ -1,0 +1,11 @@
+namespace Belsavel.Core
+{
+    /// <summary>
+    /// Combines several criteria: AND needs all of them met, OR needs any one.
+    /// </summary>
+    public enum CriteriaLogicalOperatorType
+    {
+        AND,
+        OR
+    };
+}

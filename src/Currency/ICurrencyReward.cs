@@ -1,0 +1,10 @@
+namespace Belsavel.Currency
+{
+    public interface ICurrencyReward
+    {
+        /// <summary>
+        /// Unlike ICurrencyCost, there is no RequiresAll flag here.
+        /// </summary>
+        ICurrencyAmount[] CurrencyAmounts { get; }
+    }
+}

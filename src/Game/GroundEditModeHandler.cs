@@ -1,0 +1,84 @@
+using System.Diagnostics;
+using UnityEngine;
+using Belsavel.GameModes;
+using Belsavel.InputHandling;
+using Belsavel.Core;
+using Belsavel.CameraTools;
+
+namespace Belsavel.Game
+{
+	public class GroundEditModeHandler : MonoBehaviour, IGameModeHandler, IGameModeListener<GroundEditMode>
+	{
+		/// <summary>
+		/// Stopwatch is used by the drag handling to time the hold-to-lift gesture; see
+		/// OnObjectTapHoldStarted.
+		/// </summary>
+		private Stopwatch _arrowWatch;
+		private GameObject _arrowUIObject;
+		/// <summary>
+		/// Static, so it is filled by the first Awake and shared by every instance.
+		/// </summary>
+		private static LayerMask? _masks;
+		private LayerMask _prevMasks;
+
+		private void Awake()
+		{
+			_masks = _masks ?? LayerMask.GetMask("Ground");
+		}
+		
+		private void OnDestroy()
+		{
+			if(CameraController.GetLayerMask() == _prevMasks)
+				CameraController.SetLayerMask(_prevMasks);
+		}
+
+		#region IGameModeListener
+
+		public void WillEnterGameMode()
+		{
+		}
+
+		public void DidEnterGameMode()
+		{
+			// Restored in DidLeaveGameMode, so enter and leave must pair. Entering twice would
+			// save the Ground mask itself as the one to restore.
+			_prevMasks = CameraController.GetLayerMask();
+			CameraController.SetLayerMask(_masks.Value);
+			gameObject.SendMessage("DidEnterGroundEditMode", SendMessageOptions.DontRequireReceiver);
+		}
+
+		public void WillReenterGameMode()
+		{
+		}
+
+		public void DidReenterGameMode()
+		{
+		}
+
+		public void WillLeaveGameMode()
+		{
+			gameObject.SendMessage("WillLeaveGroundEditMode", SendMessageOptions.DontRequireReceiver);
+		}
+
+		public void DidLeaveGameMode()
+		{
+			CameraController.SetLayerMask(_prevMasks);
+			gameObject.SendMessage("DidLeaveGroundEditMode", SendMessageOptions.DontRequireReceiver);
+		}
+
+		#endregion
+		#region IGameModeNotifier implementation
+
+		public bool IsSubscribed { get; set; }
+
+		#endregion
+		#region IGameModeHandler
+
+		public void AddHandler(GameObject obj)
+		{
+			obj.GetOrAddComponent(GetType());
+		}
+
+		#endregion
+	}
+}

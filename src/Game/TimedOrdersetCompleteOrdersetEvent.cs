@@ -1,0 +1,39 @@
+using System;
+
+using Belsavel.Events;
+
+namespace Belsavel.Game
+{
+    class TimedOrdersetCompleteOrdersetEvent : IEvent
+	{
+		private static TimedOrdersetCompleteOrdersetEvent _sharedEvent;
+		private static System.Object _lock = new System.Object();
+		
+		#region --- IEvent ---
+		/// <summary>
+		/// Double-checked locking keeps one shared instance, so listeners attach and detach against
+		/// the same object.
+		/// </summary>
+		public static TimedOrdersetCompleteOrdersetEvent GetSharedEvent()
+		{
+			if(_sharedEvent == null)
+			{
+				lock (_lock)
+				{
+					if (_sharedEvent == null)
+					{
+						_sharedEvent = new TimedOrdersetCompleteOrdersetEvent();
+					}
+				}
+			}
+			
+			return _sharedEvent;
+		}
+		
+		public string GetEventIdentifier()
+		{
+			return ("TimedOrdersetCompleteOrdersetEvent");
+		}
+		#endregion
+	}
+}
