@@ -22,4 +22,9 @@ namespace Belsavel.GameModes
 
         bool IsSubscribed { get; set; }
     }
+
+    /// <summary>A listener of one game mode type T; it is found and called as an IGameModeListener.</summary>
+    public interface IGameModeListener<T> : IGameModeListener
+    {
+    }
 }

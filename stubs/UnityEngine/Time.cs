@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine's Time: advanced by the frame loop (Engine.Step).
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; internal set; }
+        public static float deltaTime { get; internal set; }
+        public static float unscaledTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        public static float timeSinceLevelLoad { get { return time; } }
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; internal set; }
+    }
+}
