@@ -6,6 +6,7 @@ using Belsavel.Core;
 using Belsavel.Currency;
 using UnityEngine;
 using Belsavel.CurrencyShop;
+using Belsavel.JalneLio;
 
 // implement the things needed to purchase coins
 
@@ -180,7 +181,7 @@ namespace Belsavel.Game
             {
                 var missingCurrency = Singleton<CurrencyManager>.Instance.CurrencyMissing(item.Price, CurrencyType.Hard);
 
-                var trackData = Singleton<S8Log.S8Logger>.Instance.GetTrackDataWithCategory<S8Log.S8LogIAPTrackData>(
+                var trackData = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<S8LogIAPTrackData>(
                     "com.belsavel.prod.iapv2"
                 );
                 if (trackData != null)

@@ -117,7 +117,7 @@ namespace Belsavel.Game
             // packages in sorted order, or an empty list if none loaded.
             if (!_purchasedPack)
             {
-                var trackData = Singleton<S8Log.S8Logger>.Instance.GetTrackDataWithCategory<S8Log.S8LogIAPTrackData>(
+                var trackData = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<S8LogIAPTrackData>(
                     "com.belsavel.prod.iapv2"
                 );
 
@@ -269,7 +269,7 @@ namespace Belsavel.Game
             _lastPurchaseAttemptedIndex = index;
             _lastPurchaseAttemptedItem = item;
 
-            var trackData = Singleton<S8Log.S8Logger>.Instance.GetTrackDataWithCategory<S8Log.S8LogIAPTrackData>(
+            var trackData = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<S8LogIAPTrackData>(
                     "com.belsavel.prod.iapv2"
                     );
             if (trackData != null)
@@ -289,7 +289,7 @@ namespace Belsavel.Game
         private void PurchaseSuccessCallback(string successMessage)
         {
             ProcessingViewController.Dismiss();
-            var trackData = Singleton<S8Log.S8Logger>.Instance.GetTrackDataWithCategory<S8Log.S8LogIAPTrackData>(
+            var trackData = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<S8LogIAPTrackData>(
                 "com.belsavel.prod.iapv2"
             );
             if (trackData != null)
@@ -386,7 +386,7 @@ namespace Belsavel.Game
         /// </summary>
         private void PurchaseErrorCallback(string errorMsg)
         {
-            var trackData = Singleton<S8Log.S8Logger>.Instance.GetTrackDataWithCategory<S8Log.S8LogIAPTrackData>(
+            var trackData = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<S8LogIAPTrackData>(
                     "com.belsavel.prod.iapv2"
                     );
             if (trackData != null)

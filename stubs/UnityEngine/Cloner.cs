@@ -77,7 +77,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(Object); t = t.BaseType)
                 foreach (var f in t.GetFields(kFlags))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || kEngineState.Contains(f.Name)) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || kEngineState.Contains(f.Name)) continue;
                     if (engine ? IsEngineData(f.FieldType) : (f.IsPublic || f.IsDefined(typeof(SerializeField))) && IsSerializable(f.FieldType))
                         yield return f;
                 }

@@ -1,0 +1,7 @@
+namespace Belsavel.Core.Initialization
+{
+    public enum Brand
+    {
+        kBrandBelsavel,
+    }
+}

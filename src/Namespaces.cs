@@ -1,0 +1,3 @@
+// Namespaces that a using directive names and that no type written so far belongs to. Each goes
+// from this list when a type of it is written.
+namespace Belsavel.Items { }

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.CellBoard
+{
+    /// <summary>
+    /// The player's board: its cells by cell id, and the expansions bought.
+    /// </summary>
+    [ProtoContract]
+    public class BoardMessage : ProtobufMessage
+    {
+        [ProtoMember(1)] public Dictionary<ulong, CellMessage> cells = new Dictionary<ulong, CellMessage>();
+        [ProtoMember(2, IsRequired = true)] public UserExpansionDictionaryMessage userExpansions = new UserExpansionDictionaryMessage();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Belsavel.DisplayNotice
+{
+    /// <summary>
+    /// The message a notice shows.
+    /// </summary>
+    public interface INoticeMessage
+    {
+    }
+}

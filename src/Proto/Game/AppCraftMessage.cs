@@ -1,0 +1,105 @@
+using System;
+using ProtoBuf;
+using Belsavel.Core;
+using Belsavel.Crafting;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.Game
+{
+    /// <summary>
+    /// A craft (recipe) of the game. IsSelectionEnabled is client state, not data: a copy made with
+    /// Clone() can be shown disabled without touching the craft list.
+    /// </summary>
+    [ProtoContract]
+    public class AppCraftMessage : CraftMessage
+    {
+        [ProtoMember(1)] public bool isHidden;
+        private bool _isSelectionEnabled = true;
+
+        public bool IsSelectionEnabled
+        {
+            get { return _isSelectionEnabled; }
+            set { _isSelectionEnabled = value; }
+        }
+
+        /// <summary>
+        /// A copy of the craft's data; IsSelectionEnabled starts enabled again.
+        /// </summary>
+        public AppCraftMessage Clone()
+        {
+            return Serializer.DeepClone(this);
+        }
+
+        /// <summary>
+        /// Servings made by one craft.
+        /// </summary>
+        public int GetYield()
+        {
+            return BaseCraft.product.quantity;
+        }
+
+        /// <summary>
+        /// Seconds the craft takes.
+        /// </summary>
+        public int GetMaturity()
+        {
+            return BaseCraft.maturity;
+        }
+
+        /// <summary>
+        /// Coins the servings of one craft earn.
+        /// </summary>
+        public int GetIncome()
+        {
+            return BaseCraft.product.coins;
+        }
+
+        /// <summary>
+        /// A limited time craft whose release end time has passed.
+        /// </summary>
+        public bool IsExpired()
+        {
+            return BaseCraft.releaseEndTime != 0 && BaseCraft.releaseEndTime < TimeUtils.Now;
+        }
+
+        /// <summary>
+        /// The item the craft makes, from the item list.
+        /// </summary>
+        public AppItemMessage GetProductItemMessage()
+        {
+            throw new NotImplementedException("#4");
+        }
+
+        /// <summary>
+        /// The name of the item the craft makes.
+        /// </summary>
+        public string GetName()
+        {
+            throw new NotImplementedException("#4");
+        }
+
+        /// <summary>
+        /// The player's level has reached the craft's minimum level.
+        /// </summary>
+        public bool IsUnlocked()
+        {
+            throw new NotImplementedException("#4");
+        }
+
+        /// <summary>
+        /// The craft is held back until a quest task unlocks it.
+        /// </summary>
+        public bool IsLockedByTask()
+        {
+            throw new NotImplementedException("#4");
+        }
+
+        /// <summary>
+        /// The mastery of the craft, as the cooking views show it.
+        /// </summary>
+        public ICraftMasteryViewData GetCraftMasteryDataSource()
+        {
+            throw new NotImplementedException("#4");
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using ProtoBuf;
+using Belsavel.Core.ChangeEvents;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.Game.ChangeEvents
+{
+    /// <summary>
+    /// Throws away the servings on a cell.
+    /// </summary>
+    [ProtoContract]
+    public class DiscardServingCraftChangeEventMessage : SelfDescribingProtobufMessage, IChangeEvent
+    {
+        [ProtoMember(1, IsRequired = true)] public ChangeEventMessage ChangeEventMessage { get; set; } = new ChangeEventMessage();
+        [ProtoMember(2)] public ulong cellId;
+    }
+}

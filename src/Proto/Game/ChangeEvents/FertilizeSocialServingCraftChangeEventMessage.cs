@@ -1,0 +1,16 @@
+using ProtoBuf;
+using Belsavel.Core.ChangeEvents;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.Game.ChangeEvents
+{
+    /// <summary>
+    /// A friend finishes the serving craft on a cell.
+    /// </summary>
+    [ProtoContract]
+    public class FertilizeSocialServingCraftChangeEventMessage : SelfDescribingProtobufMessage, IChangeEvent
+    {
+        [ProtoMember(1, IsRequired = true)] public ChangeEventMessage ChangeEventMessage { get; set; } = new ChangeEventMessage();
+        [ProtoMember(2)] public ulong cellId;
+    }
+}

@@ -1,0 +1,15 @@
+namespace S8Debug.LoggerNameSpace
+{
+    /// <summary>
+    /// The level of a message written through S8Log.
+    /// </summary>
+    public enum S8LogLevels
+    {
+        Error
+    }
+}
+
+// Imported by ImageLoadingBehaviour and MaterialLoader, which use none of its types.
+namespace S8DebugNameSpace
+{
+}
