@@ -40,7 +40,7 @@ public class WidgetTests
         };
 
         FlyingUIObjectViewController.Present(new FlyingUIObjectViewController(config));
-        Step(1);
+        Step(2);
         List<FlyingUIObjectView> icons = ViewManagerRegistry.MainViewManager.GetComponentsInChildren<FlyingUIObjectView>().ToList();
         Assert.Equal(3, loaded);
         Assert.Equal(3, icons.Count);
@@ -49,7 +49,7 @@ public class WidgetTests
         Assert.Equal(new Vector3(10f, 20f, 0f), icons[2].transform.localPosition);
         Assert.Equal(0f, icons[2].GetComponent<CanvasGroup>().alpha);
 
-        Step(6);
+        Step(5);
         Assert.False(icons[0].gameObject.activeSelf);
         Assert.True(icons[2].gameObject.activeSelf);
         Assert.Equal(0, completed);

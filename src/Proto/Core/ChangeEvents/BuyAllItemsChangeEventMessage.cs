@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ProtoBuf;
-using Belsavel.Core.ChangeEvents;
 using Belsavel.Core.Protobuf;
 
 namespace Belsavel.Core.ChangeEvents

@@ -1,5 +1,4 @@
 using ProtoBuf;
-using Belsavel.Core.ChangeEvents;
 using Belsavel.Core.Protobuf;
 
 namespace Belsavel.Core.ChangeEvents
