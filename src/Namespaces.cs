@@ -2,3 +2,8 @@
 // from this list when a type of it is written.
 namespace Belsavel.S8Debug { }
 namespace S8Proto.ProtobufApp { }
+namespace Belsavel.Shop { }
+namespace Belsavel.Core.Utils { }
+namespace Belsavel.Game.VirtualItems { }
+namespace Belsavel.Core.SafeStorage { }
+namespace Belsavel.Core.Utility { }

@@ -10,6 +10,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using Belsavel.InputHandling;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,8 +34,8 @@ namespace Host
                     switch (words[0])
                     {
                         case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-                        case "tap": Send(words[1], "OnObjectTapEnded"); break;
-                        case "hold": Send(words[1], "OnObjectTapHoldStarted"); break;
+                        case "tap": Send(words[1], "OnObjectTapEnded", t => t.Tap()); break;
+                        case "hold": Send(words[1], "OnObjectTapHoldStarted", t => t.TapAndHold()); break;
                         case "press": Press(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
                         case "screen": Screen(); break;
                         case "quit": return 0;
@@ -55,7 +56,13 @@ namespace Host
 
         private static void Wait(float seconds)
         {
-            for (int i = 0, n = Math.Max(1, (int)Math.Round(seconds / kFrame)); i < n; i++) Engine.Step(kFrame);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int i = 1, n = Math.Max(1, (int)Math.Round(seconds / kFrame)); i <= n; i++)
+            {
+                Engine.Step(kFrame);
+                int ahead = (int)(i * kFrame * 1000 - clock.ElapsedMilliseconds);
+                if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+            }
         }
 
         private static GameObject Find(string name)
@@ -65,11 +72,17 @@ namespace Host
             return go;
         }
 
-        private static void Send(string name, string message)
+        /// <summary>
+        /// A tap or hold on an object with a TappableObject goes through the game's input path;
+        /// on any other object the message is sent as it is.
+        /// </summary>
+        private static void Send(string name, string message, Func<TappableObject, bool> input)
         {
             var go = Find(name);
             if (go == null) return;
-            go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+            var tappable = go.GetComponent<TappableObject>();
+            if (tappable == null) go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+            else if (!input(tappable)) Console.WriteLine(name + " is not on a layer that taps reach now");
             Engine.Step(kFrame);
         }
 

@@ -125,6 +125,7 @@ namespace Belsavel.Game
 				gameContextController, "InstalledBinaryList", CacheDataType.System, cacheOnly: true);
 
 			GameContextModel<AppTimedOrdersetMessage, AppTimedOrderset>.Instance.InitGameContextModel(gameContextController, "TimedOrderList", CacheDataType.User);
+			gameContextController.LoadUserGameContextModels(this);
 		}
 	}
 }

@@ -7,6 +7,7 @@ namespace Belsavel.CellBoard
     /// <summary>
     /// The data every cell of the board has. While a building is under way startTime holds the time it
     /// finishes (seconds as TimeUtils.Now); a constructable cell waits for its parts before it is built.
+    /// x and y are the board square the cell stands on, orientation its quarter turns (CellOrientation).
     /// </summary>
     [ProtoContract]
     public class BaseCellMessage : ProtobufMessage
@@ -16,6 +17,9 @@ namespace Belsavel.CellBoard
         [ProtoMember(3)] public int craftId;
         [ProtoMember(4)] public long startTime;
         [ProtoMember(5)] public bool isConstructable;
+        [ProtoMember(6)] public int x;
+        [ProtoMember(7)] public int y;
+        [ProtoMember(8)] public int orientation;
 
         /// <summary>
         /// The cell waits for its construction parts.

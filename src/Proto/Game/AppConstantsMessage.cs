@@ -9,5 +9,9 @@ namespace Belsavel.Game
     [ProtoContract]
     public class AppConstantsMessage : ProtobufMessage
     {
+        [ProtoMember(1)] public string NotificationHeader { get; set; }
+        [ProtoMember(2)] public int FTUETutorialId { get; set; }
+        [ProtoMember(3)] public float MinCameraZoom { get; set; }
+        [ProtoMember(4)] public float MaxCameraZoom { get; set; }
     }
 }

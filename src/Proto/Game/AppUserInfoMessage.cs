@@ -6,8 +6,9 @@ using Belsavel.Core.Protobuf;
 namespace Belsavel.Game
 {
     /// <summary>
-    /// The player's data: level, happiness, the items unlocked ahead of their level (item id strings), and
-    /// when the last fast simulation ran (seconds as TimeUtils.Now).
+    /// The player's data: level, happiness, the items unlocked ahead of their level (item id strings),
+    /// when the last fast simulation ran (seconds as TimeUtils.Now), experience, and the balance of
+    /// each currency (CurrencyManager).
     /// </summary>
     [ProtoContract]
     public class AppUserInfoMessage : ProtobufMessage, IUserInfoMessage
@@ -16,5 +17,9 @@ namespace Belsavel.Game
         [ProtoMember(2)] public int Happiness { get; set; }
         [ProtoMember(3)] public List<string> UnlockedItems { get; set; } = new List<string>();
         [ProtoMember(4)] public long lastFastSimulationTime;
+        [ProtoMember(5)] public int Experience { get; set; }
+        [ProtoMember(6)] public int Coins { get; set; }
+        [ProtoMember(7)] public int Gems { get; set; }
+        [ProtoMember(8)] public int Foodlist3 { get; set; }
     }
 }

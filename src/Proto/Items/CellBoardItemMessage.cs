@@ -9,7 +9,7 @@ namespace Belsavel.Items
     /// <summary>
     /// The data of an item that can be placed on the cell board. cost is in coins, favorCost in gems;
     /// buildMaturity is the building time in seconds; releaseEndTime and saleEndTime are times in
-    /// seconds (as TimeUtils.Now), 0 for none.
+    /// seconds (as TimeUtils.Now), 0 for none; upgradeItemId is the item this one upgrades into, 0 for none.
     /// </summary>
     [ProtoContract]
     public class CellBoardItemMessage : ProtobufMessage
@@ -30,6 +30,7 @@ namespace Belsavel.Items
         [ProtoMember(14)] public bool isLoot;
         [ProtoMember(15)] public List<CraftPartMessage> parts = new List<CraftPartMessage>();
         [ProtoMember(16)] public StorageItemMessage storage;
+        [ProtoMember(17)] public int upgradeItemId;
 
         /// <summary>
         /// Loot items are won, not bought.

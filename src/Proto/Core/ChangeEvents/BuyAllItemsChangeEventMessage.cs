@@ -7,7 +7,8 @@ namespace Belsavel.Core.ChangeEvents
     /// <summary>
     /// Buys every missing part of a construction for gems. source says which feature bought them
     /// (AppBuyAllItemsChangeEventSource), targetItemId the item being built or upgraded (0 for none);
-    /// the part list fills gemCost and parts (part item id to count bought).
+    /// the part list fills gemCost, parts (part item id to count bought) and coins (the coins bought
+    /// when the construction's coin cost is short).
     /// </summary>
     [ProtoContract]
     public class BuyAllItemsChangeEventMessage : SelfDescribingProtobufMessage, IChangeEvent
@@ -17,6 +18,7 @@ namespace Belsavel.Core.ChangeEvents
         [ProtoMember(3)] public int targetItemId;
         [ProtoMember(4)] public int gemCost;
         [ProtoMember(5)] public Dictionary<int, int> parts;
+        [ProtoMember(6)] public int coins;
 
         public BuyAllItemsChangeEventMessage()
         {

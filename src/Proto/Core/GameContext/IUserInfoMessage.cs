@@ -9,6 +9,8 @@ namespace Belsavel.Core.GameContext
     public interface IUserInfoMessage
     {
         int Level { get; }
+
+        int Experience { get; }
         
         int Happiness { get; }
         

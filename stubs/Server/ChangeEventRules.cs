@@ -1,0 +1,300 @@
+// Part of the game-server stand-in: the rules by which the server applies a change event to the
+// player's data. A rule checks everything first and changes nothing when it refuses; the keys it
+// reads are sent back either way, so a refused event brings the client back to the server's data.
+// Only the rules that the game's models need so far are here; each later feature adds its own.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Belsavel.CellBoard;
+using Belsavel.CellBoard.ChangeEvents;
+using Belsavel.Core;
+using Belsavel.Core.ChangeEvents;
+using Belsavel.Core.Protobuf;
+using Belsavel.Currency;
+using Belsavel.Game;
+using Belsavel.Game.ChangeEvents;
+using Belsavel.Items;
+using Belsavel.OrderBoard.ChangeEvents;
+
+namespace Server
+{
+    public static class ChangeEventRules
+    {
+        private const string kUserInfoKey = "UserInfo";
+        private const string kBoardKey = "Board";
+        private const string kItemsKey = "Items";
+        private const int kOrientationCount = 4;
+
+        /// <summary>
+        /// Events priced in gems by the client: the price is spent here. What else they change (the
+        /// order board, the timed order set, the grocer) comes with the rules of those features.
+        /// </summary>
+        private static readonly Dictionary<Type, Func<ProtobufMessage, int>> _gemPrices = new Dictionary<Type, Func<ProtobufMessage, int>>
+        {
+            { typeof(SpeedUpOrderBoardCooldownChangeEventMessage), m => ((SpeedUpOrderBoardCooldownChangeEventMessage)m).cost },
+            { typeof(TimedOrderSpeedUpCooldownWithFavorChangeEventMessage), m => ((TimedOrderSpeedUpCooldownWithFavorChangeEventMessage)m).cost },
+            { typeof(TimedOrderCompleteOrderWithFavorChangeEventMessage), m => ((TimedOrderCompleteOrderWithFavorChangeEventMessage)m).cost },
+            { typeof(TimedOrderCompleteOrdersetWithFavorChangeEventMessage), m => ((TimedOrderCompleteOrdersetWithFavorChangeEventMessage)m).cost },
+            { typeof(PurchaseIngredientSpeedUpChangeEventMessage), m => ((PurchaseIngredientSpeedUpChangeEventMessage)m).gemCost },
+            { typeof(BuyAllItemsChangeEventMessage), m => ((BuyAllItemsChangeEventMessage)m).gemCost },
+        };
+
+        /// <summary>
+        /// Applies the event to the player's data; null when applied, else why it was refused. The
+        /// keys the rule reads are added to touchedKeys. The content holds the items' data.
+        /// </summary>
+        public static string Apply(Dictionary<string, ProtobufMessage> player, Dictionary<string, ProtobufMessage> content, ProtobufMessage changeEvent, List<string> touchedKeys)
+        {
+            Func<ProtobufMessage, int> gemPrice;
+            if (_gemPrices.TryGetValue(changeEvent.GetType(), out gemPrice))
+            {
+                Touch(touchedKeys, kUserInfoKey);
+                return Spend(player, gemPrice(changeEvent), CurrencyType.Gems, () => { });
+            }
+
+            var fertilize = changeEvent as FertilizeBuildingChangeEventMessage;
+            if (fertilize != null)
+            {
+                Touch(touchedKeys, kUserInfoKey);
+                Touch(touchedKeys, kBoardKey);
+                BaseCellMessage cell = Cell(player, fertilize.cellId);
+                if (cell == null || !cell.IsBeingBuilt())
+                {
+                    return "cell " + fertilize.cellId + " is not being built";
+                }
+                return Spend(player, fertilize.gems, CurrencyType.Gems, () => cell.startTime = TimeUtils.Now);
+            }
+
+            var simulation = changeEvent as FastSimulationChangeEventMessage;
+            if (simulation != null)
+            {
+                Touch(touchedKeys, kUserInfoKey);
+                AppUserInfoMessage user = UserInfo(player);
+                if (user == null || simulation.cashEarned < 0)
+                {
+                    return user == null ? "no user info" : "negative cash";
+                }
+                user.Coins += simulation.cashEarned;
+                user.lastFastSimulationTime = simulation.ChangeEventMessage.time;
+                return null;
+            }
+
+            string boardRefusal;
+            if (ApplyBoardRule(player, content, changeEvent, touchedKeys, out boardRefusal))
+            {
+                return boardRefusal;
+            }
+
+            return "no rule for " + changeEvent.GetType().Name + " yet";
+        }
+
+        /// <summary>
+        /// The rules of the board's cells: move (and turn), store, sell, build and the tap that ends a
+        /// building. False when the event is none of them.
+        /// </summary>
+        private static bool ApplyBoardRule(Dictionary<string, ProtobufMessage> player, Dictionary<string, ProtobufMessage> content, ProtobufMessage changeEvent, List<string> touchedKeys, out string refusal)
+        {
+            refusal = null;
+            BoardMessage board = Board(player);
+
+            var move = changeEvent as MoveCellChangeEventMessage;
+            if (move != null)
+            {
+                Touch(touchedKeys, kBoardKey);
+                BaseCellMessage cell = Cell(player, move.cellId);
+                if (cell == null)
+                {
+                    refusal = "no cell " + move.cellId;
+                }
+                else if (move.orientation < 0 || move.orientation >= kOrientationCount)
+                {
+                    refusal = "no orientation " + move.orientation;
+                }
+                else if (board.cells.Values.Any(other => other.BaseCell != cell && other.BaseCell.x == move.x && other.BaseCell.y == move.y))
+                {
+                    refusal = "the square " + move.x + "," + move.y + " is taken";
+                }
+                else
+                {
+                    cell.x = move.x;
+                    cell.y = move.y;
+                    cell.orientation = move.orientation;
+                }
+                return true;
+            }
+
+            var store = changeEvent as StoreCellChangeEventMessage;
+            if (store != null)
+            {
+                Touch(touchedKeys, kBoardKey);
+                BaseCellMessage cell = Cell(player, store.cellId);
+                AppItemMessage item = cell == null ? null : Item(content, cell.itemId);
+                if (item == null || item.IsDefault || !cell.IsReady())
+                {
+                    refusal = "cell " + store.cellId + " can't be stored";
+                    return true;
+                }
+                board.cells.Remove(store.cellId);
+                board.storedItems[cell.itemId] = Stored(board, cell.itemId) + 1;
+                return true;
+            }
+
+            var sell = changeEvent as SellCellChangeEventMessage;
+            if (sell != null)
+            {
+                Touch(touchedKeys, kUserInfoKey);
+                Touch(touchedKeys, kBoardKey);
+                BaseCellMessage cell = Cell(player, sell.cellId);
+                AppItemMessage item = cell == null ? null : Item(content, cell.itemId);
+                AppUserInfoMessage user = UserInfo(player);
+                if (item == null || item.IsDefault || item.CellBoardItem.sellingPrice <= 0 || user == null)
+                {
+                    refusal = "cell " + sell.cellId + " can't be sold";
+                    return true;
+                }
+                board.cells.Remove(sell.cellId);
+                user.Coins += item.CellBoardItem.sellingPrice;
+                return true;
+            }
+
+            var build = changeEvent as BuildConstructableChangeEventMessage;
+            if (build != null)
+            {
+                Touch(touchedKeys, kUserInfoKey);
+                Touch(touchedKeys, kBoardKey);
+                BaseCellMessage cell = Cell(player, build.cellId);
+                AppItemMessage item = cell == null ? null : Item(content, cell.itemId);
+                if (item == null || !cell.IsUnderConstruction())
+                {
+                    refusal = "cell " + build.cellId + " is not under construction";
+                    return true;
+                }
+                CellBoardItemMessage cellBoardItem = item.CellBoardItem;
+                var missing = cellBoardItem.parts.FirstOrDefault(part => Stored(board, part.itemId) < part.quantity);
+                if (missing != null)
+                {
+                    refusal = "needs " + missing.quantity + " of item " + missing.itemId + " in storage";
+                    return true;
+                }
+                // The parts are used and the building time starts; once built it waits for a tap.
+                refusal = Spend(player, cellBoardItem.cost, CurrencyType.Coins, () =>
+                {
+                    foreach (var part in cellBoardItem.parts)
+                    {
+                        board.storedItems[part.itemId] = Stored(board, part.itemId) - part.quantity;
+                    }
+                    cell.SetIsConstructable(false);
+                    cell.startTime = TimeUtils.Now + cellBoardItem.buildMaturity;
+                    ((AppCellMessage)board.cells[build.cellId]).needsTap = true;
+                });
+                return true;
+            }
+
+            var tap = changeEvent as TapOnConstructedCellChangeEventMessage;
+            if (tap != null)
+            {
+                Touch(touchedKeys, kBoardKey);
+                BaseCellMessage cell = Cell(player, tap.cellId);
+                var appCell = cell == null ? null : board.cells[tap.cellId] as AppCellMessage;
+                if (appCell == null || cell.itemId != tap.itemId || !cell.IsReady() || !appCell.needsTap)
+                {
+                    refusal = "cell " + tap.cellId + " does not wait for a tap";
+                    return true;
+                }
+                appCell.needsTap = false;
+                return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Takes amount of the currency and then runs apply; refused when the balance is short.
+        /// </summary>
+        private static string Spend(Dictionary<string, ProtobufMessage> player, int amount, CurrencyType currency, Action apply)
+        {
+            AppUserInfoMessage user = UserInfo(player);
+            if (user == null)
+            {
+                return "no user info";
+            }
+            if (amount < 0)
+            {
+                return "a negative price";
+            }
+            int balance = Balance(user, currency);
+            if (balance < amount)
+            {
+                return "costs " + amount + " " + currency + ", the balance is " + balance;
+            }
+            SetBalance(user, currency, balance - amount);
+            apply();
+            return null;
+        }
+
+        private static int Balance(AppUserInfoMessage user, CurrencyType currency)
+        {
+            switch (currency)
+            {
+                case CurrencyType.Coins: return user.Coins;
+                case CurrencyType.Gems: return user.Gems;
+                default: return user.Foodlist3;
+            }
+        }
+
+        private static void SetBalance(AppUserInfoMessage user, CurrencyType currency, int balance)
+        {
+            switch (currency)
+            {
+                case CurrencyType.Coins: user.Coins = balance; break;
+                case CurrencyType.Gems: user.Gems = balance; break;
+                default: user.Foodlist3 = balance; break;
+            }
+        }
+
+        private static AppUserInfoMessage UserInfo(Dictionary<string, ProtobufMessage> player)
+        {
+            ProtobufMessage message;
+            return player.TryGetValue(kUserInfoKey, out message) ? message as AppUserInfoMessage : null;
+        }
+
+        private static BaseCellMessage Cell(Dictionary<string, ProtobufMessage> player, ulong cellId)
+        {
+            CellMessage cell;
+            BoardMessage board = Board(player);
+            return board != null && board.cells.TryGetValue(cellId, out cell) ? cell.BaseCell : null;
+        }
+
+        private static BoardMessage Board(Dictionary<string, ProtobufMessage> player)
+        {
+            ProtobufMessage message;
+            return player.TryGetValue(kBoardKey, out message) ? message as BoardMessage : null;
+        }
+
+        private static int Stored(BoardMessage board, int itemId)
+        {
+            int count;
+            return board.storedItems.TryGetValue(itemId, out count) ? count : 0;
+        }
+
+        /// <summary>
+        /// The item from the content; null when unknown or not placed on the board.
+        /// </summary>
+        private static AppItemMessage Item(Dictionary<string, ProtobufMessage> content, int itemId)
+        {
+            ProtobufMessage message;
+            ItemMessage item;
+            var items = content.TryGetValue(kItemsKey, out message) ? message as ItemDictionaryMessage : null;
+            var appItem = items != null && items.data.TryGetValue(itemId, out item) ? item as AppItemMessage : null;
+            return appItem != null && appItem.CellBoardItem != null ? appItem : null;
+        }
+
+        private static void Touch(List<string> touchedKeys, string key)
+        {
+            if (!touchedKeys.Contains(key))
+            {
+                touchedKeys.Add(key);
+            }
+        }
+    }
+}

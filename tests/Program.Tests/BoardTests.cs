@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Belsavel.CellBoard;
+using Belsavel.Core;
+using Belsavel.Core.GameContext;
+using Belsavel.Core.Initialization;
+using Belsavel.Currency;
+using Belsavel.Game;
+using Belsavel.Game.ChangeEvents;
+using Belsavel.Items;
+using Server;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class BoardTests : IDisposable
+{
+    private readonly GameServer _server;
+    private List<Cell> _initialCells;
+
+    public BoardTests()
+    {
+        Engine.Reset();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        _server = new GameServer(port);
+        _server.Start();
+        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, "http://127.0.0.1:" + port);
+        BoardManager.OnInitialCellsAddedToBoard += HandleInitialCells;
+    }
+
+    public void Dispose()
+    {
+        BoardManager.OnInitialCellsAddedToBoard -= HandleInitialCells;
+        _server.Stop();
+        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, null);
+    }
+
+    private void HandleInitialCells(List<Cell> cells)
+    {
+        _initialCells = cells;
+    }
+
+    /// <summary>The models the board reads, registered under the keys the game's loader uses.</summary>
+    private class BoardModelLoader : IGameContextModelLoader
+    {
+        public void LoadModels(GameContextController controller)
+        {
+            GameContextModel<ItemDictionaryMessage, CellBoardItemList>.Instance.InitGameContextModel(controller, "Items", CacheDataType.SDV);
+            CurrencyManager.Instance.InitGameContextModel(controller);
+            GameContextModel<BoardMessage, SharedBoard>.Instance.InitGameContextModel(controller, "Board", CacheDataType.User);
+            GameContextModel<BoardMessage, AppBoard>.Instance.InitGameContextModel(controller, "Board", CacheDataType.User);
+            controller.LoadUserGameContextModels(this);
+        }
+    }
+
+    /// <summary>The start scene's board, then the game data loads on the first frame.</summary>
+    private static void StartGame()
+    {
+        new GameObject("Board").AddComponent<BoardManager>();
+        GameContextModelLoaderFactory.SetGameContextModelLoader(new BoardModelLoader());
+        Assert.NotNull(GameContextController.Instance);
+        Engine.Step(0.1f);
+        Engine.Step(0.1f);
+    }
+
+    private BoardMessage ServerBoard
+    {
+        get { return (BoardMessage)_server.Player["Board"]; }
+    }
+
+    private static AppCell CellNamed(string name)
+    {
+        return GameObject.Find(name).GetComponent<AppCell>();
+    }
+
+    [Fact]
+    public void TheBoardAppearsAtTheStart()
+    {
+        StartGame();
+
+        Assert.Equal(ServerBoard.cells.Count, _initialCells.Count);
+        string[] names = { "Oven_1", "Counter_2", "Table_3", "Chair_4", "FlowerPot_5", "OrderBoard_6", "TimedOrderBoard_7", "Grocer_8" };
+        Assert.Equal(names, _initialCells.Select(cell => cell.name).OrderBy(name => name.Split('_')[1]));
+        AppCell chair = CellNamed("Chair_4");
+        Assert.Equal(new Vector3(3f, 0f, 2f), chair.transform.position);
+        Assert.NotNull(chair.item.LoadedItem);
+        Assert.Same(chair, CellRegistry.Instance.GetCellById(4));
+        Assert.Null(CellRegistry.Instance.GetCellById(99));
+    }
+
+    [Fact]
+    public void BuildingStatesFollowTheTimeAndTheTap()
+    {
+        StartGame();
+        AppCell grocer = CellNamed("Grocer_8");
+        Assert.True(grocer.IsUnderConstruction());
+
+        // What the grocer's repair does once its parts are in.
+        ChangeEventController.Instance.AddChangeEvent(new BuildConstructableChangeEventMessage(8));
+        grocer.CellInfo.BaseCell.SetIsConstructable(false);
+        grocer.SetupStartTime();
+        Assert.True(grocer.IsBeingBuilt());
+        Engine.Step(0.1f);
+
+        Assert.Equal(0, ServerBoard.storedItems[7100001]);
+        Assert.True(grocer.NeedsTap);
+        Assert.False(grocer.IsFullyBuilt());
+
+        // The building time passes, then the player taps.
+        grocer.CellInfo.BaseCell.startTime = ServerBoard.cells[8].BaseCell.startTime = TimeUtils.Now - 1;
+        Assert.False(grocer.IsBeingBuilt());
+        ChangeEventController.Instance.AddChangeEvent(new Belsavel.Core.ChangeEvents.TapOnConstructedCellChangeEventMessage(8, 7000001));
+        Engine.Step(0.1f);
+        Assert.True(grocer.IsFullyBuilt());
+    }
+
+    [Fact]
+    public void StoringAnItemReachesTheServer()
+    {
+        StartGame();
+        AppCell pot = CellNamed("FlowerPot_5");
+        var removed = new List<Cell>();
+        Action<Cell> onRemoved = cell => removed.Add(cell);
+        BoardManager.OnCellRemovedFromBoard += onRemoved;
+
+        Assert.False(CellNamed("OrderBoard_6").CanStoreEditableItem());
+        Assert.True(pot.StoreEditableItem());
+        Engine.Step(0.1f);
+        BoardManager.OnCellRemovedFromBoard -= onRemoved;
+
+        Assert.Equal(new Cell[] { pot }, removed);
+        Assert.True(pot == null);
+        Assert.True(BoardStorageManager.Instance.HasItem(5000001));
+        Assert.False(ServerBoard.cells.ContainsKey(5));
+        Assert.Equal(1, ServerBoard.storedItems[5000001]);
+    }
+
+    [Fact]
+    public void SellingPaysTheSellingPriceAndForgetsTheCell()
+    {
+        StartGame();
+        int coins = ((AppUserInfoMessage)_server.Player["UserInfo"]).Coins;
+
+        CellNamed("Table_3").SellEditableItem();
+        Engine.Step(0.1f);
+
+        Assert.Null(CellRegistry.Instance.GetCellById(3));
+        Assert.Equal(coins + 5, ((AppUserInfoMessage)_server.Player["UserInfo"]).Coins);
+        Assert.Equal(coins + 5, CurrencyManager.Instance.GetBalance(CurrencyType.Coins));
+    }
+
+    [Fact]
+    public void AMoveIsKeptOnAFreeSquareAndUndoneWhenTheServerRefusesIt()
+    {
+        StartGame();
+        AppCell chair = CellNamed("Chair_4");
+
+        chair.transform.position = new Vector3(0.2f, 0f, 0.1f);
+        Assert.False(chair.IsItemPlacementValid());
+        Assert.False(chair.CommitPosition());
+
+        chair.transform.position = new Vector3(4.2f, 0f, 2.9f);
+        chair.RotateEditableItem();
+        Assert.True(chair.CommitPosition());
+        Assert.Equal(new Vector3(4f, 0f, 3f), chair.transform.position);
+        Engine.Step(0.1f);
+        Assert.Equal(new[] { 4, 3, 2 }, new[] { ServerBoard.cells[4].BaseCell.x, ServerBoard.cells[4].BaseCell.y, ServerBoard.cells[4].BaseCell.orientation });
+
+        // The oven has moved on the server only: the server refuses the chair's move onto its square
+        // and the board follows the server's data.
+        ServerBoard.cells[1].BaseCell.x = 6;
+        var moves = new List<Vector3>();
+        chair.CellTransformDidChange += (cell, from, to) => moves.Add(to.position);
+        chair.transform.position = new Vector3(6f, 0f, 0f);
+        Assert.True(chair.CommitPosition());
+        Engine.Step(0.1f);
+
+        Assert.Equal(new Vector3(4f, 0f, 3f), chair.transform.position);
+        Assert.Equal(new Vector3(6f, 0f, 0f), CellNamed("Oven_1").transform.position);
+        Assert.Equal(new[] { new Vector3(6f, 0f, 0f), new Vector3(4f, 0f, 3f) }, moves);
+    }
+}

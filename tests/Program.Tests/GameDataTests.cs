@@ -1,0 +1,211 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using Belsavel.CellBoard;
+using Belsavel.Core;
+using Belsavel.Core.API;
+using Belsavel.Core.ChangeEvents;
+using Belsavel.Core.GameContext;
+using Belsavel.Core.Initialization;
+using Belsavel.Core.Protobuf;
+using Belsavel.Currency;
+using Belsavel.Game;
+using Belsavel.Game.ChangeEvents;
+using Belsavel.OrderBoard.ChangeEvents;
+using Belsavel.Social;
+using Server;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class GameDataTests : IDisposable
+{
+    private readonly GameServer _server;
+
+    public GameDataTests()
+    {
+        Engine.Reset();
+        _server = new GameServer(FreePort());
+        _server.Start();
+        UseServerPort(_server.Port);
+    }
+
+    public void Dispose()
+    {
+        _server.Stop();
+        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, null);
+    }
+
+    private static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    private static void UseServerPort(int port)
+    {
+        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, "http://127.0.0.1:" + port);
+    }
+
+    /// <summary>What the game does at start: set its loader; the controller runs it on its first frame.</summary>
+    private static void LoadGameData()
+    {
+#if LOADER
+        GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
+#endif
+        Assert.NotNull(GameContextController.Instance);
+        Engine.Step(0.1f);
+    }
+
+    private AppUserInfoMessage ServerUser
+    {
+        get { return (AppUserInfoMessage)_server.Player["UserInfo"]; }
+    }
+
+    private BaseCellMessage ServerCell(ulong cellId)
+    {
+        return ((BoardMessage)_server.Player["Board"]).cells[cellId].BaseCell;
+    }
+
+    private class Observer : IAPIRequestObserver
+    {
+        public IAPIRequest Failed;
+
+        public void OnAPIRequestSuccess(IAPIRequest request, ResponseMessage response)
+        {
+        }
+
+        public void OnAPIRequestError(IAPIRequest request, ResponseMessage response)
+        {
+            Failed = request;
+        }
+    }
+
+#if LOADER
+    [Fact]
+    public void J2_LoadTheGameData()
+    {
+        LoadGameData();
+
+        Assert.Equal(ServerUser.Level, UserInfo.Instance.Level);
+        Assert.Equal("Bakery Story", GameContextModel<AppConstantsMessage, AppConstants>.Instance.NotificationHeader);
+        Assert.Equal("Oven", AppItemList.Instance.LoadById(2000001).BaseItem.name);
+        Assert.Equal(4, GameContextModel<BoardMessage, SharedBoard>.Instance.Data.cells.Count);
+        Assert.Same(GameContextModel<BoardMessage, SharedBoard>.Instance.Data, GameContextModel<BoardMessage, AppBoard>.Instance.Data);
+    }
+
+#endif
+#if LOADER
+    [Fact]
+    public void J7_SpendAndEarnCurrency()
+    {
+        LoadGameData();
+        ServerCell(1).startTime = TimeUtils.Now + 60;
+        int gems = ServerUser.Gems;
+        int coins = ServerUser.Coins;
+
+        Assert.True(CurrencyManager.Instance.SpendCurrency(2, CurrencyType.Gems));
+        ChangeEventController.Instance.AddChangeEvent(new FertilizeBuildingChangeEventMessage(1, 2));
+        ChangeEventController.Instance.AddChangeEvent(new FastSimulationChangeEventMessage(40, 3, 60, false));
+        Engine.Step(0.1f);
+
+        Assert.Equal(gems - 2, ServerUser.Gems);
+        Assert.Equal(coins + 40, ServerUser.Coins);
+        Assert.True(ServerCell(1).startTime <= TimeUtils.Now);
+        Assert.Equal(0, CurrencyManager.Instance.CurrencyMissing(coins + 40, CurrencyType.Coins));
+
+        // More than the balance: the server refuses, and the client's balance comes back to the server's.
+        CurrencyManager.Instance.AddCurrency(1000, CurrencyType.Gems);
+        ChangeEventController.Instance.AddChangeEvent(new SpeedUpOrderBoardCooldownChangeEventMessage(0, gems + 100));
+        Engine.Step(0.1f);
+
+        Assert.Equal(gems - 2, ServerUser.Gems);
+        Assert.Equal(1, CurrencyManager.Instance.CurrencyMissing(gems - 1, CurrencyType.Gems));
+    }
+
+#endif
+    [Fact]
+    public void J16_RegisterChangeEventWrappersAtStart()
+    {
+        AppChangeEventFactoryInit.Init();
+        var message = new BuildConstructableChangeEventMessage(3);
+        var fertilize = new FertilizeBuildingChangeEventMessage(3, 1);
+
+        IChangeEvent wrapped = ChangeEventFactory.WrapChangeEvent(message);
+        var wrappedTap = Assert.IsType<LootCustomerCTATappedChangeEvent>(ChangeEventFactory.WrapChangeEvent(new LootCustomerCTATappedChangeEventMessage(11)));
+
+        Assert.IsType<CellChangeEvent>(wrapped);
+        Assert.Equal("BuildConstructableChangeEventMessage", wrapped.GetSerializationKey());
+        Assert.Equal(message.Serialize(), ((ISerializableByteArray)wrapped).Serialize());
+        Assert.Equal(11, wrappedTap.ItemId);
+        Assert.Same(fertilize, ChangeEventFactory.WrapChangeEvent(fertilize));
+        Assert.Throws<ArgumentException>(() => ChangeEventFactory.RegisterChangeEventWrapper(typeof(FertilizeBuildingChangeEventMessage), typeof(LootCustomerCTATappedChangeEvent)));
+    }
+
+    [Fact]
+    public void ChangeEventsAreAppliedInQueueOrder()
+    {
+        int gems = ServerUser.Gems;
+        var first = new SpeedUpOrderBoardCooldownChangeEventMessage(0, gems - 5);
+        var second = new SpeedUpOrderBoardCooldownChangeEventMessage(1, 10);
+
+        ChangeEventController.Instance.AddChangeEvent(first);
+        ChangeEventController.Instance.AddChangeEvent(second);
+        Engine.Step(0.1f);
+
+        // In this order the second is refused (5 left); the other way round the first would be.
+        Assert.Equal(5, ServerUser.Gems);
+        Assert.True(first.ChangeEventMessage.version < second.ChangeEventMessage.version);
+    }
+
+    [Fact]
+    public void ChangeEventsWaitForTheServerAndAreSentAgain()
+    {
+        int coins = ServerUser.Coins;
+        UseServerPort(FreePort());
+        ChangeEventController.Instance.AddChangeEvent(new FastSimulationChangeEventMessage(40, 3, 60, false));
+        Engine.Step(0.1f);
+
+        UseServerPort(_server.Port);
+        Engine.Step(0.1f);
+        Assert.Equal(coins, ServerUser.Coins);
+
+        Engine.Step(1f);
+        Assert.Equal(coins + 40, ServerUser.Coins);
+    }
+
+#if LOADER
+    [Fact]
+    public void ReloadFetchesUserKeysButNotCacheOnlyOrSystemKeys()
+    {
+        LoadGameData();
+        var friends = FacebookFriendsPlayingGame.Instance.Data;
+        var constants = GameContextModel<AppConstantsMessage, AppConstants>.Instance.Data;
+        _server.Player["FacebookFriendsPlayingGame"] = new FacebookFriendPlayingGameDictionaryMessage();
+        ServerUser.Level = 9;
+
+        GameContextController.Instance.LoadUserGameContextModels(new AppGameContextModelLoader());
+
+        Assert.Equal(9, UserInfo.Instance.Level);
+        Assert.Same(friends, FacebookFriendsPlayingGame.Instance.Data);
+        Assert.Same(constants, GameContextModel<AppConstantsMessage, AppConstants>.Instance.Data);
+    }
+
+#endif
+    [Fact]
+    public void ApiRequestIsAnsweredOnALaterFrame()
+    {
+        var observer = new Observer();
+        var request = new TimedOrderRequestOrderMessage();
+
+        StormAPI.Instance.PerformRequest<TimedOrderRequestOrderMessage>(request, observer);
+        Assert.Null(observer.Failed);
+        Engine.Step(0.1f);
+
+        // The timed order set content comes with a later issue, so the server answers an error.
+        Assert.Same(request, observer.Failed.RequestMessage);
+    }
+}
