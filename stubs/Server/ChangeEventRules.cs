@@ -36,7 +36,6 @@ namespace Server
             { typeof(TimedOrderCompleteOrderWithFavorChangeEventMessage), m => ((TimedOrderCompleteOrderWithFavorChangeEventMessage)m).cost },
             { typeof(TimedOrderCompleteOrdersetWithFavorChangeEventMessage), m => ((TimedOrderCompleteOrdersetWithFavorChangeEventMessage)m).cost },
             { typeof(PurchaseIngredientSpeedUpChangeEventMessage), m => ((PurchaseIngredientSpeedUpChangeEventMessage)m).gemCost },
-            { typeof(BuyAllItemsChangeEventMessage), m => ((BuyAllItemsChangeEventMessage)m).gemCost },
         };
 
         /// <summary>
@@ -63,6 +62,27 @@ namespace Server
                     return "cell " + fertilize.cellId + " is not being built";
                 }
                 return Spend(player, fertilize.gems, CurrencyType.Gems, () => cell.startTime = TimeUtils.Now);
+            }
+
+            var buyAll = changeEvent as BuyAllItemsChangeEventMessage;
+            if (buyAll != null)
+            {
+                Touch(touchedKeys, kUserInfoKey);
+                Touch(touchedKeys, kBoardKey);
+                BoardMessage board = Board(player);
+                if (board == null || buyAll.coins < 0 || (buyAll.parts != null && buyAll.parts.Values.Any(count => count < 0)))
+                {
+                    return board == null ? "no board" : "a negative quantity";
+                }
+                // The gems buy the missing parts, which go to the board's storage, and the coins.
+                return Spend(player, buyAll.gemCost, CurrencyType.Gems, () =>
+                {
+                    foreach (var part in buyAll.parts ?? new Dictionary<int, int>())
+                    {
+                        board.storedItems[part.Key] = Stored(board, part.Key) + part.Value;
+                    }
+                    UserInfo(player).Coins += buyAll.coins;
+                });
             }
 
             var simulation = changeEvent as FastSimulationChangeEventMessage;

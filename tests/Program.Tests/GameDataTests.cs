@@ -93,7 +93,7 @@ public class GameDataTests : IDisposable
         Assert.Equal(ServerUser.Level, UserInfo.Instance.Level);
         Assert.Equal("Bakery Story", GameContextModel<AppConstantsMessage, AppConstants>.Instance.NotificationHeader);
         Assert.Equal("Oven", AppItemList.Instance.LoadById(2000001).BaseItem.name);
-        Assert.Equal(4, GameContextModel<BoardMessage, SharedBoard>.Instance.Data.cells.Count);
+        Assert.Equal(((BoardMessage)_server.Player["Board"]).cells.Keys, GameContextModel<BoardMessage, SharedBoard>.Instance.Data.cells.Keys);
         Assert.Same(GameContextModel<BoardMessage, SharedBoard>.Instance.Data, GameContextModel<BoardMessage, AppBoard>.Instance.Data);
     }
 

@@ -134,12 +134,12 @@ namespace Belsavel.Core.GameContext
 
             foreach (var pair in updatedKeys)
             {
-                bool keep = !_registrations.Any(r => r.key == pair.Key) || _registrations.Any(r => r.key == pair.Key && r.cacheDataType != CacheDataType.None);
-                if (keep)
+                var registrations = _registrations.Where(r => r.key == pair.Key).ToList();
+                if (registrations.Count == 0 || registrations.Any(r => r.cacheDataType != CacheDataType.None))
                 {
                     _cache[pair.Key] = pair.Value;
                 }
-                foreach (var registration in _registrations.Where(r => r.key == pair.Key).ToList())
+                foreach (var registration in registrations)
                 {
                     var model = registration.setData.Target as UnityEngine.Object;
                     if (model is object && model == null)

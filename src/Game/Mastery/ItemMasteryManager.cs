@@ -4,8 +4,8 @@ using Belsavel.Core.Protobuf;
 namespace Belsavel.Game.Mastery
 {
     /// <summary>
-    /// The player's mastery of the items they cook: the number of servings made of each item, by
-    /// item id, from the player's "ItemMastery" key.
+    /// The player's mastery progress in the items they cook, by item id, from the player's
+    /// "ItemMastery" key.
     /// </summary>
     public class ItemMasteryManager : GameContextModel<IntToIntDictionaryMessage, ItemMasteryManager>
     {
