@@ -7,3 +7,7 @@ namespace Belsavel.Core.Utils { }
 namespace Belsavel.Game.VirtualItems { }
 namespace Belsavel.Core.SafeStorage { }
 namespace Belsavel.Core.Utility { }
+namespace Belsavel.Game.TimedOrderset { }
+namespace Belsavel.Core.Graphics { }
+namespace Belsavel.CellBoard.Pathfinding { }
+namespace Pathfinding { }

@@ -10,8 +10,12 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using Belsavel.CellBoard;
+using Belsavel.Core.Initialization;
+using Belsavel.Game;
 using Belsavel.InputHandling;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -44,15 +48,34 @@ namespace Host
                 }
                 catch (Exception e) when (!(e is OutOfMemoryException))
                 {
-                    Console.WriteLine("command failed: " + line + ": " + e.Message);
+                    // A handler called through reflection (press) fails with its own exception inside.
+                    Exception cause = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+                    Console.WriteLine("command failed: " + line + ": " + cause.GetType().Name + ": " + cause.Message);
                 }
                 Console.Out.Flush();
             }
             return 0;
         }
 
-        /// <summary>The root objects that the start scene held. The scene is empty until the start code comes in.</summary>
-        private static void CreateStartScene() { }
+        /// <summary>
+        /// The root objects that the start scene held, which the game's code does not make itself:
+        /// the main camera, the event system, the packed sprite codex, AppInit, and the
+        /// ApplicationController with its feature preloader. AppInit comes first, so that its Awake
+        /// subscribes to the shared init before any object starts.
+        /// </summary>
+        private static void CreateStartScene()
+        {
+            var camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            var codex = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("PackedSpriteCodex"));
+            codex.name = "PackedSpriteCodex";
+            new GameObject("AppInit").AddComponent<AppInit>();
+            var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
+            new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
+            new GameObject("Board").AddComponent<BoardManager>();
+        }
 
         private static void Wait(float seconds)
         {
@@ -108,11 +131,11 @@ namespace Host
             return type == typeof(string) || type == typeof(object) ? arg : System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>The stand-in's renderer: each active root with the texts, images and buttons under it.</summary>
+        /// <summary>The stand-in's renderer: each active canvas with the views, texts, images and buttons under it.</summary>
         private static void Screen()
         {
-            var roots = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).ToList();
-            Console.WriteLine("screen: " + roots.Count + " active root object(s)");
+            var roots = UnityEngine.Object.FindObjectsOfType<Canvas>().Select(c => c.transform).Where(t => t.parent == null).ToList();
+            Console.WriteLine("screen: " + roots.Count + " active view root(s)");
             foreach (var root in roots) Print(root, 1);
         }
 

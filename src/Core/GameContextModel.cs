@@ -61,7 +61,7 @@ namespace Belsavel.Core
         /// <summary>
         /// Called by the controller with the key's message. A message of another type is ignored.
         /// </summary>
-        public void SetGameContextData(object data)
+        private void SetGameContextData(object data)
         {
             if (data is TMessage)
             {

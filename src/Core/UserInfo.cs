@@ -34,6 +34,11 @@ namespace Belsavel.Core
             get { return Data == null ? 0 : Data.Experience; }
         }
 
+        public int Happiness
+        {
+            get { return Data == null ? 0 : Data.Happiness; }
+        }
+
         /// <summary>
         /// The item (by its id string) was unlocked for the player ahead of its level.
         /// </summary>

@@ -35,5 +35,138 @@ namespace Belsavel.Game
         {
             get { return Data.MaxCameraZoom; }
         }
+
+        /// <summary>
+        /// Seconds away from the game below which no earnings are simulated.
+        /// </summary>
+        public int FastSimulationMinTimeElapsed
+        {
+            get { return Data.FastSimulationMinTimeElapsed; }
+        }
+
+        /// <summary>
+        /// Turns the simulated earnings off.
+        /// </summary>
+        public bool FastSimulationDisabled
+        {
+            get { return Data.FastSimulationDisabled; }
+        }
+
+        /// <summary>
+        /// Scales the simulated customers; 0 or less leaves them as estimated.
+        /// </summary>
+        public float FastSimulationMultiplier
+        {
+            get { return Data.FastSimulationMultiplier; }
+        }
+
+        /// <summary>
+        /// The happiness at which customers come every BaseNPCSpawnFrequency seconds.
+        /// </summary>
+        public float BaseNPCHappinessRating
+        {
+            get { return Data.BaseNPCHappinessRating; }
+        }
+
+        /// <summary>
+        /// The happiness at which customers come every MaxNPCSpawnFrequency seconds.
+        /// </summary>
+        public float MaxNPCHappinessRating
+        {
+            get { return Data.MaxNPCHappinessRating; }
+        }
+
+        /// <summary>
+        /// Seconds between customers at the base happiness.
+        /// </summary>
+        public float BaseNPCSpawnFrequency
+        {
+            get { return Data.BaseNPCSpawnFrequency; }
+        }
+
+        /// <summary>
+        /// Seconds between customers at the highest happiness.
+        /// </summary>
+        public float MaxNPCSpawnFrequency
+        {
+            get { return Data.MaxNPCSpawnFrequency; }
+        }
+
+        /// <summary>
+        /// Seconds a customer waits for food at most.
+        /// </summary>
+        public float MaxAvatarWaitTime
+        {
+            get { return Data.MaxAvatarWaitTime; }
+        }
+
+        /// <summary>
+        /// How far a customer walks in one step, and how many steps a second.
+        /// </summary>
+        public float AvatarStepSize
+        {
+            get { return Data.AvatarStepSize; }
+        }
+
+        public float AvatarStepFrequency
+        {
+            get { return Data.AvatarStepFrequency; }
+        }
+
+        /// <summary>
+        /// The timed order set's board item.
+        /// </summary>
+        public int OrdersetItemId
+        {
+            get { return Data.OrdersetItemId; }
+        }
+
+        /// <summary>
+        /// Seconds an order set runs, and the cooldown after one expires or is delivered.
+        /// </summary>
+        public int OrdersetTimeout
+        {
+            get { return Data.OrdersetTimeout; }
+        }
+
+        /// <summary>
+        /// Gems that skip a whole cooldown (prorated to the time left).
+        /// </summary>
+        public int OrdersetCooldownFavorCost
+        {
+            get { return Data.OrdersetCooldownFavorCost; }
+        }
+
+        /// <summary>
+        /// Gems for new orders.
+        /// </summary>
+        public int OrdersetRefreshCost
+        {
+            get { return Data.OrdersetRefreshCost; }
+        }
+
+        /// <summary>
+        /// Scales the gem price of finishing one order.
+        /// </summary>
+        public float OrdersetSingleOrderFavorCostMultiplier
+        {
+            get { return Data.OrdersetSingleOrderFavorCostMultiplier; }
+        }
+
+        /// <summary>
+        /// The shop category that shows the order set's prizes.
+        /// </summary>
+        public int OrderSetPrizeShopCategoryIndex
+        {
+            get { return Data.OrderSetPrizeShopCategoryIndex; }
+        }
+
+        /// <summary>
+        /// Seconds a customer eats, by the player's level.
+        /// </summary>
+        public LevelValueSchedule EatingTimeSchedule
+        {
+            get { return new LevelValueSchedule(Data.EatingTimeSchedule); }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Belsavel.Core;
 using Belsavel.Crafting;
 
@@ -8,5 +9,25 @@ namespace Belsavel.Game
     /// </summary>
     public class AppCraftList : GameContextModel<CraftDictionaryMessage, AppCraftList>
     {
+        /// <summary>
+        /// The crafts that make the item; empty before the data has arrived.
+        /// </summary>
+        public List<AppCraftMessage> GetCraftsWithResult(int itemId)
+        {
+            var crafts = new List<AppCraftMessage>();
+            if (Data == null)
+            {
+                return crafts;
+            }
+            foreach (CraftMessage craft in Data.data.Values)
+            {
+                var appCraft = craft as AppCraftMessage;
+                if (appCraft != null && appCraft.BaseCraft != null && appCraft.BaseCraft.product != null && appCraft.BaseCraft.product.itemId == itemId)
+                {
+                    crafts.Add(appCraft);
+                }
+            }
+            return crafts;
+        }
     }
 }

@@ -8,6 +8,16 @@ namespace Belsavel.Game
     /// </summary>
     public class AppUserInfo : GameContextModel<AppUserInfoMessage, AppUserInfo>
     {
+        /// <summary>
+        /// When earnings were last simulated (seconds, as TimeUtils.Now); kept locally between
+        /// the game's pauses and resumes.
+        /// </summary>
+        public long LastFastSimulationTime
+        {
+            get { return Data.lastFastSimulationTime; }
+            set { Data.lastFastSimulationTime = value; }
+        }
+
         protected override void HandleDataUpdated(AppUserInfoMessage data)
         {
             UserInfo.Instance.SetUserInfo(data);

@@ -7,6 +7,7 @@ using Belsavel.Core.Graphics;
 using Belsavel.CameraTools;
 using Belsavel.Social;
 using Belsavel.Tutorials;
+using Belsavel.PerformanceTracking;
 using System;
 
 namespace Belsavel.Game

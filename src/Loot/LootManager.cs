@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Belsavel.Core;
 using Belsavel.Core.GameContext;
 
@@ -16,6 +18,14 @@ namespace Belsavel.Loot
         public override void InitGameContextModel(GameContextController gc)
         {
             InitGameContextModel(gc, kLootDropKey, CacheDataType.System, true);
+        }
+
+        /// <summary>
+        /// Adds to results the drops that the loot entry gives for that hash.
+        /// </summary>
+        public void SelectLootForLootEntry(string lootEntryKey, string hash, List<ILootDrop> results)
+        {
+            throw new NotImplementedException("loot selection");
         }
     }
 }

@@ -11,6 +11,7 @@ using Belsavel.Core.Protobuf;
 using Belsavel.Currency;
 using Belsavel.Game;
 using Belsavel.Game.ChangeEvents;
+using Belsavel.Items;
 using Belsavel.OrderBoard.ChangeEvents;
 using Belsavel.Social;
 using Server;
@@ -50,12 +51,30 @@ public class GameDataTests : IDisposable
         Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, "http://127.0.0.1:" + port);
     }
 
+    /// <summary>
+    /// The models of AppGameContextModelLoader that are in the build, under its keys and cache
+    /// types. (That loader itself compiles once AppConstantModel.cs and ValuePackManager.cs do.)
+    /// </summary>
+    private class GameDataModelLoader : IGameContextModelLoader
+    {
+        public void LoadModels(GameContextController controller)
+        {
+            new GameContextModelLoaderCore().LoadModels(controller);
+            GameContextModel<AppConstantsMessage, AppConstants>.Instance.InitGameContextModel(controller, "AppConstants", CacheDataType.System);
+            GameContextModel<AppUserInfoMessage, AppUserInfo>.Instance.InitGameContextModel(controller, "UserInfo", CacheDataType.User);
+            GameContextModel<ItemDictionaryMessage, ItemList>.Instance.InitGameContextModel(controller, "Items", CacheDataType.SDV);
+            GameContextModel<FacebookFriendPlayingGameDictionaryMessage, FacebookFriendsPlayingGame>.Instance.InitGameContextModel(controller, "FacebookFriendsPlayingGame", CacheDataType.User, true);
+            GameContextModel<BoardMessage, SharedBoard>.Instance.InitGameContextModel(controller, "Board", CacheDataType.User);
+            GameContextModel<BoardMessage, AppBoard>.Instance.InitGameContextModel(controller, "Board", CacheDataType.User);
+            CurrencyManager.Instance.InitGameContextModel(controller);
+            controller.LoadUserGameContextModels(this);
+        }
+    }
+
     /// <summary>What the game does at start: set its loader; the controller runs it on its first frame.</summary>
     private static void LoadGameData()
     {
-#if LOADER
-        GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
-#endif
+        GameContextModelLoaderFactory.SetGameContextModelLoader(new GameDataModelLoader());
         Assert.NotNull(GameContextController.Instance);
         Engine.Step(0.1f);
     }
@@ -84,7 +103,6 @@ public class GameDataTests : IDisposable
         }
     }
 
-#if LOADER
     [Fact]
     public void J2_LoadTheGameData()
     {
@@ -92,13 +110,11 @@ public class GameDataTests : IDisposable
 
         Assert.Equal(ServerUser.Level, UserInfo.Instance.Level);
         Assert.Equal("Bakery Story", GameContextModel<AppConstantsMessage, AppConstants>.Instance.NotificationHeader);
-        Assert.Equal("Oven", AppItemList.Instance.LoadById(2000001).BaseItem.name);
+        Assert.Equal("Oven", ItemList.Instance.LoadById(2000001).BaseItem.name);
         Assert.Equal(((BoardMessage)_server.Player["Board"]).cells.Keys, GameContextModel<BoardMessage, SharedBoard>.Instance.Data.cells.Keys);
         Assert.Same(GameContextModel<BoardMessage, SharedBoard>.Instance.Data, GameContextModel<BoardMessage, AppBoard>.Instance.Data);
     }
 
-#endif
-#if LOADER
     [Fact]
     public void J7_SpendAndEarnCurrency()
     {
@@ -126,7 +142,6 @@ public class GameDataTests : IDisposable
         Assert.Equal(1, CurrencyManager.Instance.CurrencyMissing(gems - 1, CurrencyType.Gems));
     }
 
-#endif
     [Fact]
     public void J16_RegisterChangeEventWrappersAtStart()
     {
@@ -177,7 +192,6 @@ public class GameDataTests : IDisposable
         Assert.Equal(coins + 40, ServerUser.Coins);
     }
 
-#if LOADER
     [Fact]
     public void ReloadFetchesUserKeysButNotCacheOnlyOrSystemKeys()
     {
@@ -187,14 +201,13 @@ public class GameDataTests : IDisposable
         _server.Player["FacebookFriendsPlayingGame"] = new FacebookFriendPlayingGameDictionaryMessage();
         ServerUser.Level = 9;
 
-        GameContextController.Instance.LoadUserGameContextModels(new AppGameContextModelLoader());
+        GameContextController.Instance.LoadUserGameContextModels(new GameDataModelLoader());
 
         Assert.Equal(9, UserInfo.Instance.Level);
         Assert.Same(friends, FacebookFriendsPlayingGame.Instance.Data);
         Assert.Same(constants, GameContextModel<AppConstantsMessage, AppConstants>.Instance.Data);
     }
 
-#endif
     [Fact]
     public void ApiRequestIsAnsweredOnALaterFrame()
     {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ProtoBuf;
 using Belsavel.Core.Protobuf;
 
@@ -13,5 +14,22 @@ namespace Belsavel.Game
         [ProtoMember(2)] public int FTUETutorialId { get; set; }
         [ProtoMember(3)] public float MinCameraZoom { get; set; }
         [ProtoMember(4)] public float MaxCameraZoom { get; set; }
+        [ProtoMember(5)] public int FastSimulationMinTimeElapsed { get; set; }
+        [ProtoMember(6)] public bool FastSimulationDisabled { get; set; }
+        [ProtoMember(7)] public float FastSimulationMultiplier { get; set; }
+        [ProtoMember(8)] public float BaseNPCHappinessRating { get; set; }
+        [ProtoMember(9)] public float MaxNPCHappinessRating { get; set; }
+        [ProtoMember(10)] public float BaseNPCSpawnFrequency { get; set; }
+        [ProtoMember(11)] public float MaxNPCSpawnFrequency { get; set; }
+        [ProtoMember(12)] public float MaxAvatarWaitTime { get; set; }
+        [ProtoMember(13)] public float AvatarStepSize { get; set; }
+        [ProtoMember(14)] public float AvatarStepFrequency { get; set; }
+        [ProtoMember(15)] public int OrdersetItemId { get; set; }
+        [ProtoMember(16)] public int OrdersetTimeout { get; set; }
+        [ProtoMember(17)] public int OrdersetCooldownFavorCost { get; set; }
+        [ProtoMember(18)] public int OrdersetRefreshCost { get; set; }
+        [ProtoMember(19)] public float OrdersetSingleOrderFavorCostMultiplier { get; set; }
+        [ProtoMember(20)] public int OrderSetPrizeShopCategoryIndex { get; set; }
+        [ProtoMember(21)] public Dictionary<int, int> EatingTimeSchedule { get; set; } = new Dictionary<int, int>();
     }
 }

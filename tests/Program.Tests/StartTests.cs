@@ -1,0 +1,164 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using Belsavel.Core;
+using Belsavel.Core.Initialization;
+using Belsavel.Currency;
+using Belsavel.Game;
+using Belsavel.Tutorials;
+using Belsavel.UI;
+using Server;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class StartTests : IDisposable
+{
+    private readonly GameServer _server;
+
+    public StartTests()
+    {
+        Engine.Reset();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        _server = new GameServer(port);
+        _server.Start();
+        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, "http://127.0.0.1:" + port);
+    }
+
+    public void Dispose()
+    {
+        _server.Stop();
+        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, null);
+    }
+
+    private AppUserInfoMessage ServerUser
+    {
+        get { return (AppUserInfoMessage)_server.Player["UserInfo"]; }
+    }
+
+    private static void StepUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 100 && !done(); i++)
+        {
+            Engine.Step(0.1f);
+        }
+        Assert.True(done());
+    }
+
+    /// <summary>The start scene's objects, as the example host makes them, then frames until the HUD shows.</summary>
+    private static HUDView Start()
+    {
+        new GameObject("AppInit").AddComponent<AppInit>();
+        var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
+        new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
+        StepUntil(() => GameObject.Find("HUDView") != null);
+        Engine.Step(0.1f);
+        return GameObject.Find("HUDView").GetComponent<HUDView>();
+    }
+
+    private static string Label(HUDView hud, string path)
+    {
+        return hud.transform.Find(path).GetComponent<FontController>().text;
+    }
+
+    [Fact]
+    public void J3_StartShowsTheHUDWithThePlayersFigures()
+    {
+        HUDView hud = Start();
+
+        Assert.Equal(ServerUser.Coins.ToString(), Label(hud, "CoinButton/CoinLabel"));
+        Assert.Equal(ServerUser.Gems.ToString(), Label(hud, "GemButton/GemLabel"));
+        Assert.Equal(ServerUser.Level.ToString(), Label(hud, "ExpButton/LevelLabel"));
+        Assert.Equal(ServerUser.Experience.ToString(), Label(hud, "ExpButton/ExpLabel"));
+        // 4 of the 10 experience that level 1 spans.
+        Assert.Equal(0.4f, hud.transform.Find("ExpButton/ExpProgressBar").GetComponent<UnityEngine.UI.Slider>().value, 3);
+        // The first-time tutorial has not been completed, so it plays and is tracked.
+        Assert.Equal(1, GameObject.Find("ApplicationController").GetComponent<TutorialAppEventBehaviour>().TrackedTutorialId);
+    }
+
+    [Fact]
+    public void J4_HUDShowsTheNewBalanceAfterEachChange()
+    {
+        HUDView hud = Start();
+        int coins = ServerUser.Coins;
+
+        CurrencyManager.Instance.AddCurrency(25, CurrencyType.Coins);
+        Assert.Equal((coins + 25).ToString(), Label(hud, "CoinButton/CoinLabel"));
+
+        CurrencyManager.Instance.SpendCurrency(100, CurrencyType.Coins);
+        Assert.Equal((coins - 75).ToString(), Label(hud, "CoinButton/CoinLabel"));
+    }
+
+    [Fact]
+    public void J5_HUDButtonWithoutItsScreenFailsLoudly()
+    {
+        HUDView hud = Start();
+
+        var error = Assert.Throws<NotImplementedException>(() => hud.OnCoinButtonPressed());
+        Assert.Equal("coin shop", error.Message);
+    }
+
+    [Fact]
+    public void HUDHideAndUnhideDriveTheAnimatorState()
+    {
+        HUDView hud = Start();
+        var adapter = hud.GetComponent<AnimatorStateMachineAdapter>();
+
+        HUDViewController.Hide();
+        Engine.Step(0.1f);
+        Engine.Step(0.1f);
+        Assert.True(adapter.IsInState("Hidden"));
+
+        HUDViewController.Unhide();
+        Engine.Step(0.1f);
+        Engine.Step(0.1f);
+        Assert.True(adapter.IsInState("Idle"));
+    }
+
+    [Fact]
+    public void TutorialPlaysOnlyIfNotCompletedAndOneAtATime()
+    {
+        var tutorials = new UserTutorialsMessage();
+        tutorials.completedTutorialIds.Add(1);
+        TutorialManager.Instance.Data = tutorials;
+
+        Assert.False(TutorialManager.Instance.PlayTutorial(1));
+        Assert.False(TutorialManager.Instance.PlayTutorial(0));
+        Assert.True(TutorialManager.Instance.PlayTutorial(2));
+        Assert.False(TutorialManager.Instance.PlayTutorial(3));
+        Assert.True(TutorialManager.Instance.IsPlayingTutorial(2));
+    }
+
+    [Theory]
+    [InlineData(1, 4, 0.4f)]
+    [InlineData(2, 15, 0.25f)]
+    [InlineData(2, 5, 0f)]       // below the level's start
+    [InlineData(3, 30, 1f)]      // the last level of the schedule
+    [InlineData(0, 5, 0f)]
+    public void ExperienceProgressSpansTheLevel(int level, int experience, float expected)
+    {
+        var schedule = new LevelScheduleMessage();
+        schedule.levelExperience.AddRange(new[] { 0, 10, 30 });
+        LevelScheduleManager.Instance.Data = schedule;
+
+        Assert.Equal(expected, LevelScheduleManager.Instance.ExperienceProgress(level, experience), 3);
+    }
+
+    [Fact]
+    public void CoinShortfallIsPricedByTheSmallestRedemptionThatCoversIt()
+    {
+        var schedule = new Belsavel.Core.Protobuf.IntToIntDictionaryMessage();
+        schedule.data[500] = 8;
+        schedule.data[100] = 2;
+        Belsavel.CurrencyShop.CoinRedemptionSchedule.Instance.Data = schedule;
+        var converter = new AppCurrencyPackageConverter();
+
+        Assert.Equal(2, converter.FavorCostForCurrency(100, CurrencyType.Coins));
+        Assert.Equal(500, converter.RewardAmountForCurrency(101, CurrencyType.Coins));
+        Assert.Equal(0, converter.FavorCostForCurrency(501, CurrencyType.Coins));
+        Assert.Equal(0, converter.FavorCostForCurrency(10, CurrencyType.Gems));
+    }
+}
