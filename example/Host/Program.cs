@@ -60,7 +60,7 @@ namespace Host
         /// <summary>
         /// The root objects that the start scene held, which the game's code does not make itself:
         /// the main camera, the event system, the packed sprite codex, AppInit, and the
-        /// ApplicationController with its feature preloader. AppInit comes first, so that its Awake
+        /// ApplicationController with its feature preloader, and the Board. AppInit comes first, so that its Awake
         /// subscribes to the shared init before any object starts.
         /// </summary>
         private static void CreateStartScene()

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.GameContext;
@@ -11,34 +9,23 @@ using Belsavel.Currency;
 using Belsavel.Game;
 using Belsavel.Game.ChangeEvents;
 using Belsavel.Items;
-using Server;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class BoardTests : IDisposable
+public class BoardTests : ServerTest
 {
-    private readonly GameServer _server;
     private List<Cell> _initialCells;
 
     public BoardTests()
     {
-        Engine.Reset();
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        _server = new GameServer(port);
-        _server.Start();
-        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, "http://127.0.0.1:" + port);
         BoardManager.OnInitialCellsAddedToBoard += HandleInitialCells;
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
         BoardManager.OnInitialCellsAddedToBoard -= HandleInitialCells;
-        _server.Stop();
-        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, null);
+        base.Dispose();
     }
 
     private void HandleInitialCells(List<Cell> cells)

@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.API;
@@ -14,42 +12,12 @@ using Belsavel.Game.ChangeEvents;
 using Belsavel.Items;
 using Belsavel.OrderBoard.ChangeEvents;
 using Belsavel.Social;
-using Server;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class GameDataTests : IDisposable
+public class GameDataTests : ServerTest
 {
-    private readonly GameServer _server;
-
-    public GameDataTests()
-    {
-        Engine.Reset();
-        _server = new GameServer(FreePort());
-        _server.Start();
-        UseServerPort(_server.Port);
-    }
-
-    public void Dispose()
-    {
-        _server.Stop();
-        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, null);
-    }
-
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
-    private static void UseServerPort(int port)
-    {
-        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, "http://127.0.0.1:" + port);
-    }
 
     /// <summary>
     /// The models of AppGameContextModelLoader that are in the build, under its keys and cache
@@ -77,11 +45,6 @@ public class GameDataTests : IDisposable
         GameContextModelLoaderFactory.SetGameContextModelLoader(new GameDataModelLoader());
         Assert.NotNull(GameContextController.Instance);
         Engine.Step(0.1f);
-    }
-
-    private AppUserInfoMessage ServerUser
-    {
-        get { return (AppUserInfoMessage)_server.Player["UserInfo"]; }
     }
 
     private BaseCellMessage ServerCell(ulong cellId)

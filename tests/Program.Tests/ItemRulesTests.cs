@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.GameContext;
@@ -13,41 +11,16 @@ using Belsavel.Currency;
 using Belsavel.Events;
 using Belsavel.Game;
 using Belsavel.Items;
-using Server;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class ItemRulesTests : IDisposable
+public class ItemRulesTests : ServerTest
 {
     private const ulong kGrocerCellId = 8;
     private const int kGrocerItemId = 7000001;
     private const int kBrickItemId = 7100001;
 
-    private readonly GameServer _server;
-
-    public ItemRulesTests()
-    {
-        Engine.Reset();
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        _server = new GameServer(port);
-        _server.Start();
-        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, "http://127.0.0.1:" + port);
-    }
-
-    public void Dispose()
-    {
-        _server.Stop();
-        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, null);
-    }
-
-    private AppUserInfoMessage ServerUser
-    {
-        get { return (AppUserInfoMessage)_server.Player["UserInfo"]; }
-    }
 
     private BoardMessage ServerBoard
     {

@@ -1,43 +1,16 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using Belsavel.Core;
 using Belsavel.Core.Initialization;
 using Belsavel.Currency;
 using Belsavel.Game;
 using Belsavel.Tutorials;
 using Belsavel.UI;
-using Server;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class StartTests : IDisposable
+public class StartTests : ServerTest
 {
-    private readonly GameServer _server;
-
-    public StartTests()
-    {
-        Engine.Reset();
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        _server = new GameServer(port);
-        _server.Start();
-        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, "http://127.0.0.1:" + port);
-    }
-
-    public void Dispose()
-    {
-        _server.Stop();
-        Environment.SetEnvironmentVariable(AppConfig.kServerUrlVariable, null);
-    }
-
-    private AppUserInfoMessage ServerUser
-    {
-        get { return (AppUserInfoMessage)_server.Player["UserInfo"]; }
-    }
 
     private static void StepUntil(Func<bool> done)
     {
