@@ -33,24 +33,11 @@ public class BoardTests : ServerTest
         _initialCells = cells;
     }
 
-    /// <summary>The models the board reads, registered under the keys the game's loader uses.</summary>
-    private class BoardModelLoader : IGameContextModelLoader
-    {
-        public void LoadModels(GameContextController controller)
-        {
-            GameContextModel<ItemDictionaryMessage, CellBoardItemList>.Instance.InitGameContextModel(controller, "Items", CacheDataType.SDV);
-            CurrencyManager.Instance.InitGameContextModel(controller);
-            GameContextModel<BoardMessage, SharedBoard>.Instance.InitGameContextModel(controller, "Board", CacheDataType.User);
-            GameContextModel<BoardMessage, AppBoard>.Instance.InitGameContextModel(controller, "Board", CacheDataType.User);
-            controller.LoadUserGameContextModels(this);
-        }
-    }
-
     /// <summary>The start scene's board, then the game data loads on the first frame.</summary>
     private static void StartGame()
     {
         new GameObject("Board").AddComponent<BoardManager>();
-        GameContextModelLoaderFactory.SetGameContextModelLoader(new BoardModelLoader());
+        GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
         Assert.NotNull(GameContextController.Instance);
         Engine.Step(0.1f);
         Engine.Step(0.1f);

@@ -18,31 +18,10 @@ using Xunit;
 [Collection("Engine")]
 public class GameDataTests : ServerTest
 {
-
-    /// <summary>
-    /// The models of AppGameContextModelLoader that are in the build, under its keys and cache
-    /// types. (That loader itself compiles once AppConstantModel.cs and ValuePackManager.cs do.)
-    /// </summary>
-    private class GameDataModelLoader : IGameContextModelLoader
-    {
-        public void LoadModels(GameContextController controller)
-        {
-            new GameContextModelLoaderCore().LoadModels(controller);
-            GameContextModel<AppConstantsMessage, AppConstants>.Instance.InitGameContextModel(controller, "AppConstants", CacheDataType.System);
-            GameContextModel<AppUserInfoMessage, AppUserInfo>.Instance.InitGameContextModel(controller, "UserInfo", CacheDataType.User);
-            GameContextModel<ItemDictionaryMessage, ItemList>.Instance.InitGameContextModel(controller, "Items", CacheDataType.SDV);
-            GameContextModel<FacebookFriendPlayingGameDictionaryMessage, FacebookFriendsPlayingGame>.Instance.InitGameContextModel(controller, "FacebookFriendsPlayingGame", CacheDataType.User, true);
-            GameContextModel<BoardMessage, SharedBoard>.Instance.InitGameContextModel(controller, "Board", CacheDataType.User);
-            GameContextModel<BoardMessage, AppBoard>.Instance.InitGameContextModel(controller, "Board", CacheDataType.User);
-            CurrencyManager.Instance.InitGameContextModel(controller);
-            controller.LoadUserGameContextModels(this);
-        }
-    }
-
     /// <summary>What the game does at start: set its loader; the controller runs it on its first frame.</summary>
     private static void LoadGameData()
     {
-        GameContextModelLoaderFactory.SetGameContextModelLoader(new GameDataModelLoader());
+        GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
         Assert.NotNull(GameContextController.Instance);
         Engine.Step(0.1f);
     }
@@ -73,7 +52,7 @@ public class GameDataTests : ServerTest
 
         Assert.Equal(ServerUser.Level, UserInfo.Instance.Level);
         Assert.Equal("Bakery Story", GameContextModel<AppConstantsMessage, AppConstants>.Instance.NotificationHeader);
-        Assert.Equal("Oven", ItemList.Instance.LoadById(2000001).BaseItem.name);
+        Assert.Equal("Oven", AppItemList.Instance.LoadById(2000001).BaseItem.name);
         Assert.Equal(((BoardMessage)_server.Player["Board"]).cells.Keys, GameContextModel<BoardMessage, SharedBoard>.Instance.Data.cells.Keys);
         Assert.Same(GameContextModel<BoardMessage, SharedBoard>.Instance.Data, GameContextModel<BoardMessage, AppBoard>.Instance.Data);
     }
@@ -164,7 +143,7 @@ public class GameDataTests : ServerTest
         _server.Player["FacebookFriendsPlayingGame"] = new FacebookFriendPlayingGameDictionaryMessage();
         ServerUser.Level = 9;
 
-        GameContextController.Instance.LoadUserGameContextModels(new GameDataModelLoader());
+        GameContextController.Instance.LoadUserGameContextModels(new AppGameContextModelLoader());
 
         Assert.Equal(9, UserInfo.Instance.Level);
         Assert.Same(friends, FacebookFriendsPlayingGame.Instance.Data);
