@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Belsavel.Core.GameContext;
 using Belsavel.Game;
+using Belsavel.GameModes;
 using Belsavel.InputHandling;
 using Belsavel.Items;
 using UnityEngine;
@@ -12,7 +13,7 @@ namespace Belsavel.CellBoard
     /// <summary>
     /// Builds the board from the player's "Board" data: one cell object per cell, under this object,
     /// named "ITEMNAME_CELLID" (the item's name without spaces, e.g. "Oven_1"), with AppCell,
-    /// TappableObject and the components of its item's kind. The first build raises
+    /// TappableObject, the game mode handlers (GameModeRegistry) and the components of its item's kind. The first build raises
     /// OnInitialCellsAddedToBoard; each later update of the data adds, removes, moves and changes
     /// the cells that differ from it.
     /// </summary>
@@ -47,7 +48,7 @@ namespace Belsavel.CellBoard
         private static readonly Dictionary<CellKind, string[]> kKindComponents = new Dictionary<CellKind, string[]>
         {
             { CellKind.Decoration, new string[0] },
-            { CellKind.Appliance, new[] { "CookingCellBehaviour" } },
+            { CellKind.Appliance, new[] { "CookingCellBehaviour", "AppCellBuildingBehaviour" } },
             { CellKind.Counter, new[] { "CounterCellBehaviour" } },
             { CellKind.Table, new[] { "TableCellBehaviour" } },
             { CellKind.Chair, new[] { "ChairCellBehaviour" } },
@@ -122,6 +123,11 @@ namespace Belsavel.CellBoard
             _isBuilt = true;
             List<Cell> cells = SharedBoard.Instance.Data.cells.Values.Select(CreateCell).ToList();
             OnInitialCellsAddedToBoard(cells);
+            // The board is in play once it is built.
+            if (!GameMode.IsActive<GameMode>())
+            {
+                Singleton<GameModeManager>.Instance.EnableGameMode<LocalBoardMode>();
+            }
         }
 
         /// <summary>
@@ -161,6 +167,7 @@ namespace Belsavel.CellBoard
             cell.SetCellInfo(cellInfo);
             CellRegistry.Instance.Register(cell);
             cellObject.AddComponent<TappableObject>();
+            GameModeRegistry.Instance.Register(cellObject);
             foreach (string typeName in kKindComponents[KindOf(item)])
             {
                 Type type;

@@ -7,6 +7,7 @@ using Belsavel.Core.MeshMerge;
 using Belsavel.Currency;
 using Belsavel.Game;
 using Belsavel.Items;
+using Belsavel.UI;
 using UnityEngine;
 
 namespace Belsavel.CellBoard
@@ -41,6 +42,7 @@ namespace Belsavel.CellBoard
 
         private Vector3 _squarePosition;
         private bool _removed;
+        private ItemEditViewController _editView;
 
         /// <summary>
         /// The cell's message in the player's board.
@@ -192,6 +194,10 @@ namespace Belsavel.CellBoard
         public void RotateEditableItem()
         {
             transform.localRotation = Quaternion.Euler(0f, (PendingOrientation + 1) * kQuarterTurn, 0f);
+            if (_editView != null)
+            {
+                _editView.HandleRotateComplete();
+            }
         }
 
         /// <summary>
@@ -296,6 +302,25 @@ namespace Belsavel.CellBoard
         }
 
         #endregion
+
+        /// <summary>
+        /// Edit mode on this cell (EditableItemEditModeHandler) shows the item-edit view over it:
+        /// confirm keeps the square and turn the cell was given, cancel puts it back.
+        /// </summary>
+        private void DidEnterCellEditMode()
+        {
+            _editView = new ItemEditViewController(this, () => CommitPosition(), ResetPosition);
+            _editView.Present(ViewPresentation.Immediate);
+        }
+
+        private void WillLeaveCellEditMode()
+        {
+            if (_editView != null)
+            {
+                _editView.Dismiss();
+                _editView = null;
+            }
+        }
 
         private int SquareX
         {

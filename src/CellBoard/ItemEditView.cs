@@ -1,11 +1,11 @@
 using UnityEngine;
-using UI = UnityEngine.UI;
 
 using Belsavel.Core;
 using Belsavel.UI;
 
 namespace Belsavel.CellBoard
 {
+	using UI = UnityEngine.UI;
 	public class ItemEditView : MonoBehaviour, IConfigurable<ItemEditViewController>
 	{
 		/// <summary>

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace Belsavel.CellBoard
@@ -8,12 +7,27 @@ namespace Belsavel.CellBoard
     /// </summary>
     public class TableCellBehaviour : MonoBehaviour
     {
+        private const int kChairCategory = 41;
+
         /// <summary>
-        /// A chair stands at the table, so a customer can sit there.
+        /// A chair stands on a square next to the table, so a customer can sit there.
         /// </summary>
         public bool HasChair
         {
-            get { throw new NotImplementedException("tables and chairs"); }
+            get
+            {
+                var table = GetComponent<Cell>().CellInfo.BaseCell;
+                foreach (Cell chair in Cell.GetCellsWithCategory(kChairCategory))
+                {
+                    var seat = chair.CellInfo.BaseCell;
+                    int dx = Mathf.Abs(seat.x - table.x), dy = Mathf.Abs(seat.y - table.y);
+                    if (dx + dy == 1)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Belsavel.Game
   /// </summary>
   public class AppTimedOrderSetShareableRepairModelBehaviour : MonoBehaviour
   {
-    public static event Action OnSharedRepairModelInitialized;
+    public static event Action OnSharedRepairModelInitialized = delegate { };
     public static AppTimedOrderSetRepairModel Model
     {
       get;

@@ -3,10 +3,10 @@ using UnityEngine;
 using Belsavel.Core;
 using Belsavel.UI;
 
-using UI = UnityEngine.UI;
 
 namespace Belsavel.Game
 {
+	using UI = UnityEngine.UI;
 	public class ConfirmSellView : MonoBehaviour, IConfigurable<ConfirmSellViewController>
 	{
 		[SerializeField]

@@ -99,6 +99,22 @@ namespace Server
                 return null;
             }
 
+            var serve = changeEvent as ServeFoodChangeEventMessage;
+            if (serve != null)
+            {
+                Touch(touchedKeys, kBoardKey);
+                BaseCellMessage counter = Cell(player, serve.cellId);
+                if (counter == null || counter.servings <= 0)
+                {
+                    return "no food on cell " + serve.cellId;
+                }
+                if (--counter.servings == 0)
+                {
+                    counter.craftId = 0;
+                }
+                return null;
+            }
+
             string boardRefusal;
             if (ApplyBoardRule(player, content, changeEvent, touchedKeys, out boardRefusal))
             {

@@ -159,4 +159,25 @@ public class BoardTests : ServerTest
         Assert.Equal(new Vector3(6f, 0f, 0f), CellNamed("Oven_1").transform.position);
         Assert.Equal(new[] { new Vector3(6f, 0f, 0f), new Vector3(4f, 0f, 3f) }, moves);
     }
+
+    [Fact]
+    public void ACounterServesItsFoodAndATableNeedsAChairNextToIt()
+    {
+        ServerBoard.cells[2].BaseCell.craftId = 1;
+        ServerBoard.cells[2].BaseCell.servings = 4;
+        StartGame();
+        var counter = CellNamed("Counter_2").GetComponent<CounterCellBehaviour>();
+
+        Assert.Equal(5, counter.IncomeFromServingQuantity(2));
+        Assert.False(counter.ServeFood(5));
+        Assert.True(counter.ServeFood(3));
+        Engine.Step(0.1f);
+        Assert.Equal(1, ServerBoard.cells[2].BaseCell.servings);
+        Assert.Equal(1, counter.TotalOrderQuantity);
+
+        Assert.True(CellNamed("Table_3").GetComponent<TableCellBehaviour>().HasChair);
+        CellNamed("Chair_4").SellEditableItem();
+        Engine.Step(0.1f);
+        Assert.False(CellNamed("Table_3").GetComponent<TableCellBehaviour>().HasChair);
+    }
 }

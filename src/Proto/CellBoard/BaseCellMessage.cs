@@ -20,6 +20,8 @@ namespace Belsavel.CellBoard
         [ProtoMember(6)] public int x;
         [ProtoMember(7)] public int y;
         [ProtoMember(8)] public int orientation;
+        /// <summary>Servings of food waiting on a counter; craftId made them.</summary>
+        [ProtoMember(9)] public int servings;
 
         /// <summary>
         /// The cell waits for its construction parts.

@@ -67,7 +67,7 @@ namespace Belsavel.Game
         /// </summary>
         public AppItemMessage GetProductItemMessage()
         {
-            throw new NotImplementedException("#4");
+            return AppItemList.Instance.LoadById(BaseCraft.product.itemId);
         }
 
         /// <summary>
@@ -75,7 +75,8 @@ namespace Belsavel.Game
         /// </summary>
         public string GetName()
         {
-            throw new NotImplementedException("#4");
+            var item = GetProductItemMessage();
+            return item != null ? item.BaseItem.name : "";
         }
 
         /// <summary>
@@ -83,7 +84,7 @@ namespace Belsavel.Game
         /// </summary>
         public bool IsUnlocked()
         {
-            throw new NotImplementedException("#4");
+            return UserInfo.Instance.Level >= BaseCraft.minLevel;
         }
 
         /// <summary>
@@ -91,7 +92,7 @@ namespace Belsavel.Game
         /// </summary>
         public bool IsLockedByTask()
         {
-            throw new NotImplementedException("#4");
+            throw new NotImplementedException("quest tasks");
         }
 
         /// <summary>
@@ -99,7 +100,7 @@ namespace Belsavel.Game
         /// </summary>
         public ICraftMasteryViewData GetCraftMasteryDataSource()
         {
-            throw new NotImplementedException("#4");
+            throw new NotImplementedException("item mastery");
         }
     }
 }
