@@ -59,9 +59,10 @@ namespace Host
 
         /// <summary>
         /// The root objects that the start scene held, which the game's code does not make itself:
-        /// the main camera, the event system, the packed sprite codex, AppInit, and the
-        /// ApplicationController with its feature preloader, and the Board. AppInit comes first, so that its Awake
-        /// subscribes to the shared init before any object starts.
+        /// the main camera, the event system, the packed sprite codex, AppInit, the
+        /// ApplicationController with its feature preloader, the FastSimulationManager (it must hear
+        /// the board's first build) and the Board. AppInit comes first, so that its Awake subscribes
+        /// to the shared init before any object starts.
         /// </summary>
         private static void CreateStartScene()
         {
@@ -74,6 +75,7 @@ namespace Host
             new GameObject("AppInit").AddComponent<AppInit>();
             var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
             new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
+            new GameObject("FastSimulationManager").AddComponent<FastSimulationManager>();
             new GameObject("Board").AddComponent<BoardManager>();
         }
 
