@@ -5,6 +5,7 @@ namespace S8Proto.ProtobufApp { }
 namespace Belsavel.Shop { }
 namespace Belsavel.Core.Utils { }
 namespace Belsavel.Game.VirtualItems { }
+namespace Belsavel.Game.Utility { }
 namespace Belsavel.Core.SafeStorage { }
 namespace Belsavel.Core.Utility { }
 namespace Belsavel.Game.TimedOrderset { }

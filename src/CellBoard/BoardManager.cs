@@ -71,6 +71,7 @@ namespace Belsavel.CellBoard
 
         private void Awake()
         {
+            gameObject.AddComponent<BoardCellFactory>();
             GameContextController.OnGameContextUpdated += HandleGameContextUpdated;
         }
 

@@ -308,7 +308,7 @@ namespace Belsavel.Game
 
         public void OpenShopDialog()
         {
-            throw new NotImplementedException("shop");
+            ShopViewController.Present(new ShopViewController(), ViewPresentation.Immediate);
         }
 
         public void OpenQuestDialog()

@@ -63,6 +63,14 @@ namespace Belsavel.UI
             }
         }
 
+        public void SetBool(string parameter, bool value)
+        {
+            if (Animator != null)
+            {
+                Animator.SetBool(parameter, value);
+            }
+        }
+
         private void LateUpdate()
         {
             if (Animator == null || !Animator.isInitialized)

@@ -18,9 +18,13 @@ public class ItemEditTests : ServerTest
         get { return (BoardMessage)_server.Player["Board"]; }
     }
 
-    /// <summary>An item left in edit mode would keep its listener in the static Messenger.</summary>
+    /// <summary>An item left in edit mode would keep its listener in the static Messenger, and an open shop its listeners in the static board events.</summary>
     public override void Dispose()
     {
+        if (GameObject.Find("ShopSlider") != null)
+        {
+            CloseShop();
+        }
         if (GameMode.IsActive<EditableItemEditMode>())
         {
             Singleton<GameModeManager>.Instance.DisableCurrentGameMode();
@@ -57,6 +61,13 @@ public class ItemEditTests : ServerTest
         }
         GameObject view = GameObject.Find("ItemEditView");
         return view == null ? null : view.GetComponent<ItemEditView>();
+    }
+
+    /// <summary>The lift opens the shop, which stays open after the edit; closing it puts the board back in play.</summary>
+    private static void CloseShop()
+    {
+        GameObject.Find("ShopSlider").GetComponent<ShopView>().OnClosePressed();
+        Engine.Step(0.1f);
     }
 
     [Fact]
@@ -97,6 +108,7 @@ public class ItemEditTests : ServerTest
         view.RotateTapped();
         view.ConfirmTapped();
         Engine.Step(0.1f);
+        CloseShop();
 
         Assert.Equal(1, ServerBoard.cells[1].BaseCell.orientation);
         Assert.Equal(90f, CellNamed("Oven_1").transform.eulerAngles.y, 3);
@@ -114,6 +126,7 @@ public class ItemEditTests : ServerTest
         pot.transform.position = new Vector3(6f, 0f, 6f);
         view.CancelTapped();
         Engine.Step(0.1f);
+        CloseShop();
         Assert.Equal(new Vector3(4f, 0f, 4f), pot.transform.position);
         Assert.Equal(4, ServerBoard.cells[5].BaseCell.x);
 
@@ -143,6 +156,7 @@ public class ItemEditTests : ServerTest
         Assert.Equal("5", dialog.transform.Find("SellAmountText").GetComponent<Belsavel.UI.FontController>().text);
         dialog.OnConfirmPressed();
         Engine.Step(0.1f);
+        CloseShop();
 
         Assert.Null(CellRegistry.Instance.GetCellById(3));
         Assert.Equal(coins + 5, ServerUser.Coins);
