@@ -142,6 +142,8 @@ namespace Belsavel.UI
 
             var view = (Component)element;
             view.transform.SetSiblingIndex(index);
+            // Named by its index, so that each element can be found by name (the host's press).
+            view.name = elementName + "_" + index;
             SetElementSize(view.gameObject, index);
 
             element.Index = index;
