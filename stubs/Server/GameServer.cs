@@ -172,8 +172,14 @@ namespace Server
                     found.Add(new KeyValuePair<string, ProtobufMessage>(key, message));
                 }
             }
-            writer.Write(found.Count);
-            foreach (var pair in found)
+            WriteGameContext(writer, found);
+        }
+
+        /// <summary>A game-context block: the count, then each key, its message's type name and protobuf bytes.</summary>
+        public static void WriteGameContext(BinaryWriter writer, ICollection<KeyValuePair<string, ProtobufMessage>> entries)
+        {
+            writer.Write(entries.Count);
+            foreach (var pair in entries)
             {
                 byte[] bytes = pair.Value.Serialize();
                 writer.Write(pair.Key);

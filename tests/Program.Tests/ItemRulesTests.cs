@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
@@ -176,20 +175,6 @@ public class ItemRulesTests : ServerTest
         Assert.True(offer.gameObject.activeInHierarchy);
     }
 
-    // Hands the models of key a message as a server answer does: key, type name and protobuf bytes.
-    private static void Feed(string key, ProtobufMessage message)
-    {
-        var stream = new MemoryStream();
-        var writer = new BinaryWriter(stream);
-        byte[] bytes = message.Serialize();
-        writer.Write(1);
-        writer.Write(key);
-        writer.Write(message.GetType().FullName);
-        writer.Write(bytes.Length);
-        writer.Write(bytes);
-        stream.Position = 0;
-        GameContextController.Instance.ApplyGameContext(new BinaryReader(stream));
-    }
 
     private static AppCellMessage AppBoardCell()
     {
@@ -217,7 +202,7 @@ public class ItemRulesTests : ServerTest
         items.data[2] = Item(2, 0);
         items.data[3] = Item(3, 0);
         LoadGameData();
-        Feed("Items", items);
+        GameContextFeed.Feed("Items", items);
         AppItemMessage upgrade = AppItemList.Instance.LoadById(2);
 
         Assert.Equal(1, ItemUpgradeManager.Instance.BaseItemId(2));

@@ -18,21 +18,6 @@ public class ModelTests
         UnityEngine.Engine.Reset();
     }
 
-    // Hands the models of the key a message as a server answer does: the game-context block of
-    // key, type name and protobuf bytes.
-    private static void Feed(string key, ProtobufMessage message)
-    {
-        var stream = new MemoryStream();
-        var writer = new BinaryWriter(stream);
-        byte[] bytes = message.Serialize();
-        writer.Write(1);
-        writer.Write(key);
-        writer.Write(message.GetType().FullName);
-        writer.Write(bytes.Length);
-        writer.Write(bytes);
-        stream.Position = 0;
-        GameContextController.Instance.ApplyGameContext(new BinaryReader(stream));
-    }
 
     private static AppItemMessage Item(int itemId, int category, bool onBoard = true)
     {
@@ -47,7 +32,7 @@ public class ModelTests
     public void CurrencyManagerRefusesToSpendMoreThanTheBalanceAndRaisesItsEvent()
     {
         CurrencyManager.Instance.InitGameContextModel(GameContextController.Instance);
-        Feed("UserInfo", new AppUserInfoMessage { Coins = 100, Gems = 5 });
+        GameContextFeed.Feed("UserInfo", new AppUserInfoMessage { Coins = 100, Gems = 5 });
         var changes = new List<Tuple<CurrencyType, int>>();
         Action<CurrencyType, int> handler = (type, balance) => changes.Add(Tuple.Create(type, balance));
         CurrencyManager.OnCurrencyChanged += handler;
@@ -83,8 +68,8 @@ public class ModelTests
         UserLevelManager.OnUserLevelChanged += onLevel;
         try
         {
-            Feed("UserInfo", new AppUserInfoMessage { Level = 1, Experience = 10, UnlockedItems = { "42" } });
-            Feed("UserInfo", new AppUserInfoMessage { Level = 2, Experience = 10 });
+            GameContextFeed.Feed("UserInfo", new AppUserInfoMessage { Level = 1, Experience = 10, UnlockedItems = { "42" } });
+            GameContextFeed.Feed("UserInfo", new AppUserInfoMessage { Level = 2, Experience = 10 });
 
             Assert.Equal(2, GameContextModel<IUserInfoMessage, UserInfo>.Instance.Level);
             Assert.Equal(10, UserInfo.Instance.Experience);
@@ -111,7 +96,7 @@ public class ModelTests
         items.data[2] = Item(2, 30);
         items.data[3] = Item(3, 20, onBoard: false);
         items.data[4] = Item(4, 50);
-        Feed("Items", items);
+        GameContextFeed.Feed("Items", items);
 
         List<ICellBoardItemMessage> found = CellBoardItemList.Instance.GetItemsForCategory(new[] { 20, 50 });
         Assert.Equal(new[] { 1, 4 }, found.Select(item => item.CellBoardItem.itemId));
@@ -126,7 +111,7 @@ public class ModelTests
         AppStrings.Instance.InitGameContextModel(GameContextController.Instance, "AppStrings", CacheDataType.System, true);
         var strings = new AppStringsMessage();
         strings.data["LN:COOKING:ITEM"] = "Your {0} is ready!";
-        Feed("AppStrings", strings);
+        GameContextFeed.Feed("AppStrings", strings);
 
         var notification = new AppScheduleLocalNotification(1, 0, 60, 7, "LN:COOKING:ITEM", "Cupcake");
         Assert.Equal("Your Cupcake is ready!", notification.NotificationMessage);
