@@ -37,9 +37,7 @@ public class BoardTests : ServerTest
     private static void StartGame()
     {
         new GameObject("Board").AddComponent<BoardManager>();
-        GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
-        Assert.NotNull(GameContextController.Instance);
-        Engine.Step(0.1f);
+        LoadGameData();
         Engine.Step(0.1f);
     }
 

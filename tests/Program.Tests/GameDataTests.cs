@@ -18,14 +18,6 @@ using Xunit;
 [Collection("Engine")]
 public class GameDataTests : ServerTest
 {
-    /// <summary>What the game does at start: set its loader; the controller runs it on its first frame.</summary>
-    private static void LoadGameData()
-    {
-        GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
-        Assert.NotNull(GameContextController.Instance);
-        Engine.Step(0.1f);
-    }
-
     private BaseCellMessage ServerCell(ulong cellId)
     {
         return ((BoardMessage)_server.Player["Board"]).cells[cellId].BaseCell;

@@ -38,9 +38,7 @@ public class ItemEditTests : ServerTest
         Object.Instantiate(Resources.Load("PackedSpriteCodex")).name = "PackedSpriteCodex";
         CurrencyConverterFactory.SetCurrencyConverter(new AppCurrencyConverter());
         Assert.NotNull(BoardManager.Instance);
-        GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
-        Assert.NotNull(GameContextController.Instance);
-        Engine.Step(0.1f);
+        LoadGameData();
         Engine.Step(0.1f);
     }
 

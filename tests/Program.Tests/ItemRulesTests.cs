@@ -27,14 +27,12 @@ public class ItemRulesTests : ServerTest
     }
 
     /// <summary>What the game's start does: the converters, the board, then the game data.</summary>
-    private static void LoadGameData()
+    private static void StartGame()
     {
         CurrencyConverterFactory.SetCurrencyConverter(new AppCurrencyConverter());
         CurrencyManager.Instance.currencyPackageConverter = new AppCurrencyPackageConverter();
         Assert.NotNull(BoardManager.Instance);
-        GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
-        Assert.NotNull(GameContextController.Instance);
-        Engine.Step(0.1f);
+        LoadGameData();
     }
 
     private static int Gems
@@ -54,7 +52,7 @@ public class ItemRulesTests : ServerTest
     public void J8_BuyAllMissingRepairPartsWithGems()
     {
         ServerBoard.storedItems.Clear();
-        LoadGameData();
+        StartGame();
         var repair = new AppRepairModel(kGrocerCellId, kGrocerItemId);
         int gems = Gems;
 
@@ -77,7 +75,7 @@ public class ItemRulesTests : ServerTest
     {
         ServerBoard.storedItems.Clear();
         ServerUser.Gems = 3;
-        LoadGameData();
+        StartGame();
         var repair = new AppRepairModel(kGrocerCellId, kGrocerItemId);
 
         Assert.False(repair.BuyAllParts());
@@ -90,7 +88,7 @@ public class ItemRulesTests : ServerTest
     public void CoinsShortOfTheCostAreBoughtWithTheParts()
     {
         ServerUser.Coins = 150;
-        LoadGameData();
+        StartGame();
         var repair = new AppRepairModel(kGrocerCellId, kGrocerItemId);
         int gems = Gems;
 
@@ -107,7 +105,7 @@ public class ItemRulesTests : ServerTest
     [Fact]
     public void J9_RepairWithThePartsInHand_ThenJ7_FinishTheBuildingWithGems()
     {
-        LoadGameData();
+        StartGame();
         var repair = new AppRepairModel(kGrocerCellId, kGrocerItemId);
         var gains = new GainListener();
         gains.AttachToEvents();
@@ -147,7 +145,7 @@ public class ItemRulesTests : ServerTest
     public void RepairIsRefusedWhilePartsAreMissing()
     {
         ServerBoard.storedItems[kBrickItemId] = 1;
-        LoadGameData();
+        StartGame();
         var repair = new AppRepairModel(kGrocerCellId, kGrocerItemId);
 
         Assert.False(repair.RepairItem());
@@ -160,7 +158,7 @@ public class ItemRulesTests : ServerTest
     public void FertilizingWithoutTheGemsIsRefusedAndOffersGems()
     {
         ServerUser.Gems = 1;
-        LoadGameData();
+        StartGame();
         var repair = new AppRepairModel(kGrocerCellId, kGrocerItemId);
         Assert.True(repair.RepairItem());
         Engine.Step(0.1f);
@@ -201,7 +199,7 @@ public class ItemRulesTests : ServerTest
         items.data[1] = Item(1, 40, upgradeItemId: 2, limits: limits);
         items.data[2] = Item(2, 0);
         items.data[3] = Item(3, 0);
-        LoadGameData();
+        StartGame();
         GameContextFeed.Feed("Items", items);
         AppItemMessage upgrade = AppItemList.Instance.LoadById(2);
 
@@ -215,7 +213,7 @@ public class ItemRulesTests : ServerTest
     [Fact]
     public void OnlyPlaceableFurnitureIsAStoreItem()
     {
-        LoadGameData();
+        StartGame();
 
         Assert.True(AppItemList.Instance.LoadById(2000001).IsStoreItem());
         Assert.False(AppItemList.Instance.LoadById(kBrickItemId).IsStoreItem());
@@ -226,7 +224,7 @@ public class ItemRulesTests : ServerTest
     public void ShopSlotsListTheirItemsAndTheFeaturedSlotAddsTheLevelsNewItems()
     {
         ServerUser.Level = 2;
-        LoadGameData();
+        StartGame();
         var items = GameContextModel<ItemDictionaryMessage, AppItemList>.Instance.Data;
         var loot = Item(2000009, 0);
         loot.CellBoardItem.isLoot = true;

@@ -1,10 +1,12 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using Belsavel.Core.GameContext;
 using Belsavel.Core.Initialization;
 using Belsavel.Game;
 using Server;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// A test with a fresh scene and the game-server stand-in running in-process on a free loopback
@@ -31,6 +33,14 @@ public abstract class ServerTest : IDisposable
     protected AppUserInfoMessage ServerUser
     {
         get { return (AppUserInfoMessage)_server.Player["UserInfo"]; }
+    }
+
+    /// <summary>What the game does at start: set its loader; the controller runs it on its first frame.</summary>
+    protected static void LoadGameData()
+    {
+        GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
+        Assert.NotNull(GameContextController.Instance);
+        Engine.Step(0.1f);
     }
 
     protected static int FreePort()

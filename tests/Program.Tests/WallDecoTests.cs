@@ -11,9 +11,7 @@ public class WallDecoTests : ServerTest
     public void TheAssociatedApplianceIsTheOvenThatBakesTheRecipe()
     {
         new GameObject("Board").AddComponent<BoardManager>();
-        GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
-        Assert.NotNull(GameContextController.Instance);
-        Engine.Step(0.1f);
+        LoadGameData();
         Engine.Step(0.1f);
 
         // The cupcake is baked in an oven: the board's first oven.
