@@ -43,7 +43,7 @@ public class GameDataTests : ServerTest
         LoadGameData();
 
         Assert.Equal(ServerUser.Level, UserInfo.Instance.Level);
-        Assert.Equal("Bakery Story", GameContextModel<AppConstantsMessage, AppConstants>.Instance.NotificationHeader);
+        Assert.Equal("Program", GameContextModel<AppConstantsMessage, AppConstants>.Instance.NotificationHeader);
         Assert.Equal("Oven", AppItemList.Instance.LoadById(2000001).BaseItem.name);
         Assert.Equal(((BoardMessage)_server.Player["Board"]).cells.Keys, GameContextModel<BoardMessage, SharedBoard>.Instance.Data.cells.Keys);
         Assert.Same(GameContextModel<BoardMessage, SharedBoard>.Instance.Data, GameContextModel<BoardMessage, AppBoard>.Instance.Data);
