@@ -76,6 +76,8 @@ namespace Belsavel.Game
         {
             PrefabLoader.InstantiateOnObject(_parentObject, _prefabName, (GameObject obj) =>
             {
+                // Named by its index, so that each cell can be found by name (the host's press).
+                obj.name = _prefabName + "_" + _index;
                 _view = obj.GetComponent<CurrencyShopItemView>();
                 Refresh();
                 if (_onViewLoaded != null)

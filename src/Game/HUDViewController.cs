@@ -125,11 +125,12 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// The gem shop has no sale: the game data offers no store products.
+        /// A store product is on sale while the value pack's product stands in the store beside
+        /// the old product whose price it cuts.
         /// </summary>
         public bool HasProductOnSale
         {
-            get { return false; }
+            get { return HasValuePack && ValuePackManager.Instance.ValuePack.OldStoreProduct != null; }
         }
 
         /// <summary>
@@ -268,12 +269,12 @@ namespace Belsavel.Game
         #region Button actions
         public void OpenCoinShopDialog()
         {
-            throw new NotImplementedException("coin shop");
+            NotEnoughCoinsViewController.Present(new NotEnoughCoinsViewController(0), ViewPresentation.Immediate);
         }
 
         public void OpenGemShopDialog()
         {
-            throw new NotImplementedException("gem shop");
+            NotEnoughGemsViewController.Present(new NotEnoughGemsViewController(0), ViewPresentation.Immediate);
         }
 
         public void OnExtraCurrencyButtonPressed()
@@ -321,9 +322,14 @@ namespace Belsavel.Game
             throw new NotImplementedException("star rating");
         }
 
+        /// <summary>
+        /// Opens nothing while there is no value pack.
+        /// </summary>
         public void OpenValuePackDialog()
         {
-            throw new NotImplementedException("value pack");
+            var controller = new ValuePackViewController();
+            controller.SetNoticeMessage(null);
+            controller.Present(ViewPresentation.Immediate);
         }
         #endregion
 

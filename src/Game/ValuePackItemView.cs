@@ -1,6 +1,5 @@
 using Belsavel.UI;
 using Belsavel.Core;
-using Belsavel.Game.UI;
 using UnityEngine;
 using Belsavel.Currency;
 using Belsavel.S8Debug;

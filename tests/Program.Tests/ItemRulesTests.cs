@@ -167,10 +167,12 @@ public class ItemRulesTests : ServerTest
         Engine.Step(0.1f);
         Assert.Equal(1, Gems);
         Assert.True(repair.TimeLeft > 0);
-        // The gem offer opens; the store can't be reached, so it shows its error.
+        // The gem offer opens; closed, it leaves the static coin-animation event.
         var offer = UnityEngine.Object.FindObjectOfType<NotEnoughCurrencyView>();
         Assert.NotNull(offer);
         Assert.True(offer.gameObject.activeInHierarchy);
+        offer.OnClosePressed();
+        Engine.Step(0.1f);
     }
 
 

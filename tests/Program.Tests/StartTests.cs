@@ -12,7 +12,7 @@ using Xunit;
 public class StartTests : ServerTest
 {
 
-    private static void StepUntil(Func<bool> done)
+    internal static void StepUntil(Func<bool> done)
     {
         for (int i = 0; i < 100 && !done(); i++)
         {
@@ -22,8 +22,10 @@ public class StartTests : ServerTest
     }
 
     /// <summary>The start scene's objects, as the example host makes them, then frames until the HUD shows.</summary>
-    private static HUDView Start()
+    internal static HUDView Start()
     {
+        var codex = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("PackedSpriteCodex"));
+        codex.name = "PackedSpriteCodex";
         new GameObject("AppInit").AddComponent<AppInit>();
         var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
         new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
@@ -70,8 +72,8 @@ public class StartTests : ServerTest
     {
         HUDView hud = Start();
 
-        var error = Assert.Throws<NotImplementedException>(() => hud.OnCoinButtonPressed());
-        Assert.Equal("coin shop", error.Message);
+        var error = Assert.Throws<NotImplementedException>(() => hud.OnSettingsButtonPressed());
+        Assert.Equal("settings", error.Message);
     }
 
     [Fact]
