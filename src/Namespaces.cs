@@ -2,6 +2,7 @@
 // from this list when a type of it is written.
 namespace Belsavel.S8Debug { }
 namespace S8Proto.ProtobufApp { }
+namespace Cocos2dConstants { }
 namespace Belsavel.Shop { }
 namespace Belsavel.Core.Utils { }
 namespace Belsavel.Game.VirtualItems { }

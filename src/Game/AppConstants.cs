@@ -168,5 +168,54 @@ namespace Belsavel.Game
         {
             get { return new LevelValueSchedule(Data.EatingTimeSchedule); }
         }
+
+        /// <summary>
+        /// Whether friends can be invited through the social network.
+        /// </summary>
+        public bool IsFacebookSupported
+        {
+            get { return Data.IsFacebookSupported; }
+        }
+
+        /// <summary>
+        /// How many friends one send of requests reaches at most.
+        /// </summary>
+        public int FacebookMaximumRequests
+        {
+            get { return Data.FacebookMaximumRequests; }
+        }
+
+        /// <summary>
+        /// Seconds the invite dialog keeps its page of preselected friends; then it starts again
+        /// from the first friends.
+        /// </summary>
+        public int FacebookFriendListPageExpirationTime
+        {
+            get { return Data.FacebookFriendListPageExpirationTime; }
+        }
+
+        /// <summary>
+        /// Seconds a friend has to take a gift request.
+        /// </summary>
+        public int FbTimeLimitPerRequest
+        {
+            get { return Data.FbTimeLimitPerRequest; }
+        }
+
+        /// <summary>
+        /// The item that friends give each other, counted on the HUD.
+        /// </summary>
+        public int SocialPointsItemId
+        {
+            get { return Data.SocialPointsItemId; }
+        }
+
+        /// <summary>
+        /// Gems for the player's first login to the social network.
+        /// </summary>
+        public int FacebookInitialLoginBonusFavor
+        {
+            get { return Data.FacebookInitialLoginBonusFavor; }
+        }
     }
 }

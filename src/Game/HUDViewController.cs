@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.GameContext;
 using Belsavel.Currency;
+using Belsavel.Social;
 using Belsavel.UI;
 using UnityEngine;
 
@@ -112,16 +114,20 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// The game data holds no social points, so the social label reads 0/0.
+        /// The social points the player holds, out of the most the points item allows.
         /// </summary>
         public int SocialAmount
         {
-            get { return 0; }
+            get { return BoardStorageManager.Instance.GetNumberInStorage(AppConstants.Instance.SocialPointsItemId); }
         }
 
         public int SocialMax
         {
-            get { return 0; }
+            get
+            {
+                AppItemMessage item = AppItemList.Instance.LoadById(AppConstants.Instance.SocialPointsItemId);
+                return item == null ? 0 : item.CellBoardItem.maxAllowed;
+            }
         }
 
         /// <summary>
@@ -183,13 +189,16 @@ namespace Belsavel.Game
             get { return AppFacebookHandler.Instance.SignedInAccountId == null; }
         }
 
+        /// <summary>
+        /// The connect button with the login reward shows instead while the reward is still due.
+        /// </summary>
         public bool ShouldDisplaySocialConnectedWithReward
         {
-            get { return false; }
+            get { return !FacebookManager.Instance.IsConnected() && FacebookManager.Instance.ShouldAwardLoginIncentive(); }
         }
 
         /// <summary>
-        /// The message center is for signed-in players; the game data holds no messages for it.
+        /// The message center is for signed-in players; its count is the gifts they have received.
         /// </summary>
         public bool ShouldDisplayMessageCenter
         {
@@ -198,7 +207,7 @@ namespace Belsavel.Game
 
         public int MessageCenterCount
         {
-            get { return 0; }
+            get { return Singleton<FBGiftingModel>.Instance.ReceivedGifts().Count; }
         }
 
         public bool ShouldDisplayMessageCenterNotification
@@ -283,12 +292,12 @@ namespace Belsavel.Game
 
         public void OpenSocialFriendsDialog()
         {
-            throw new NotImplementedException("add friends");
+            new NeighborViewController().ShowAddsFriend();
         }
 
         public void OpenSocialDialog()
         {
-            throw new NotImplementedException("message center");
+            MessageCenterViewController.Present(new MessageCenterViewController(), ViewPresentation.Immediate);
         }
 
         public void OpenTimedOrderSetDialog(AppTimedOrderSetRepairBehaviour repairBehaviour)
@@ -298,7 +307,7 @@ namespace Belsavel.Game
 
         public void OpenNeighborDialog()
         {
-            throw new NotImplementedException("neighbors");
+            NeighborViewController.Present(new NeighborViewController(), ViewPresentation.Immediate);
         }
 
         public void OpenSettingsDialog()
@@ -341,6 +350,7 @@ namespace Belsavel.Game
             ValuePackManager.ValuePackInfoChanged += HandleValuePackInfoChanged;
             HUDStack.Instance.OnStackChanged += HandleStackChanged;
             QuestUIManager.OnQuestStatusChanged += HandleQuestStatusChanged;
+            FacebookManager.OnLoginSuccess += RefreshView;
         }
 
         private void Unsubscribe()
@@ -355,6 +365,7 @@ namespace Belsavel.Game
                 HUDStack.Instance.OnStackChanged -= HandleStackChanged;
             }
             QuestUIManager.OnQuestStatusChanged -= HandleQuestStatusChanged;
+            FacebookManager.OnLoginSuccess -= RefreshView;
         }
 
         /// <summary>

@@ -147,8 +147,8 @@ namespace Belsavel.Game
         // implements ICollectionViewDataProvider
         public int GetElementsCount()
         {
-            // Connection is checked on each call. Count, cell names, setup and cleanup agree only
-            // while it does not change between them.
+            // Connection is checked on each call. Count, cell names and setup agree only while it
+            // does not change between them.
             if (!FacebookManager.Instance.IsConnected())
             {
                 return 1;
@@ -253,7 +253,7 @@ namespace Belsavel.Game
 
         public void OnCleanupElement(S8UI.ICollectionViewElement element)
         {
-            if (!FacebookManager.Instance.IsConnected() && element.Index == 0)
+            if (element is NeighborFBConnectView)
             {
                 var fbConnectView = element as NeighborFBConnectView;
                 fbConnectView.CleanUp();

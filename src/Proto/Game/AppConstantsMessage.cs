@@ -31,5 +31,11 @@ namespace Belsavel.Game
         [ProtoMember(19)] public float OrdersetSingleOrderFavorCostMultiplier { get; set; }
         [ProtoMember(20)] public int OrderSetPrizeShopCategoryIndex { get; set; }
         [ProtoMember(21)] public Dictionary<int, int> EatingTimeSchedule { get; set; } = new Dictionary<int, int>();
+        [ProtoMember(22)] public bool IsFacebookSupported { get; set; }
+        [ProtoMember(23)] public int FacebookMaximumRequests { get; set; }
+        [ProtoMember(24)] public int FacebookFriendListPageExpirationTime { get; set; }
+        [ProtoMember(25)] public int FbTimeLimitPerRequest { get; set; }
+        [ProtoMember(26)] public int SocialPointsItemId { get; set; }
+        [ProtoMember(27)] public int FacebookInitialLoginBonusFavor { get; set; }
     }
 }
