@@ -12,3 +12,4 @@ namespace Belsavel.Game.TimedOrderset { }
 namespace Belsavel.Core.Graphics { }
 namespace Belsavel.CellBoard.Pathfinding { }
 namespace Pathfinding { }
+namespace Belsavel.Unity { }

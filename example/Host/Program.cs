@@ -13,6 +13,7 @@ using System.Reflection;
 using Belsavel.CellBoard;
 using Belsavel.Core.Initialization;
 using Belsavel.Game;
+using Belsavel.Game.OrderBoard;
 using Belsavel.InputHandling;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -76,6 +77,7 @@ namespace Host
             var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
             new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
             new GameObject("FastSimulationManager").AddComponent<FastSimulationManager>();
+            new GameObject("OrderBoardManager").AddComponent<OrderBoardManager>();
             new GameObject("Board").AddComponent<BoardManager>();
         }
 

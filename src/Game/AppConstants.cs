@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Belsavel.Core;
 
 namespace Belsavel.Game
@@ -167,6 +168,56 @@ namespace Belsavel.Game
         public LevelValueSchedule EatingTimeSchedule
         {
             get { return new LevelValueSchedule(Data.EatingTimeSchedule); }
+        }
+
+        /// <summary>
+        /// Seconds an order board slot cools after its order is delivered, or thrown away.
+        /// </summary>
+        public long OrderBoardSubmitSlotCooldown
+        {
+            get { return Data.OrderBoardSubmitSlotCooldown; }
+        }
+
+        public long OrderBoardDiscardSlotCooldown
+        {
+            get { return Data.OrderBoardDiscardSlotCooldown; }
+        }
+
+        /// <summary>
+        /// Gems that skip a whole cooldown after a delivery, or after a discard (prorated to the time left).
+        /// </summary>
+        public int OrderBoardSpeedupSubmitFavorCost
+        {
+            get { return Data.OrderBoardSpeedupSubmitFavorCost; }
+        }
+
+        public int OrderBoardSpeedupDiscardFavorCost
+        {
+            get { return Data.OrderBoardSpeedupDiscardFavorCost; }
+        }
+
+        /// <summary>
+        /// The tutorial that the first tap on the order board plays; 0 for none.
+        /// </summary>
+        public int OrderboardTutorialId
+        {
+            get { return Data.OrderboardTutorialId; }
+        }
+
+        /// <summary>
+        /// The special customers whose return the local notifications announce.
+        /// </summary>
+        public IEnumerable<int> NotificationSpecialCustomersIds
+        {
+            get { return Data.NotificationSpecialCustomersIds; }
+        }
+
+        /// <summary>
+        /// The weight of an ordinary customer against the special customers' arrival weights.
+        /// </summary>
+        public int DefaultCustomerArrivalProbablity
+        {
+            get { return Data.DefaultCustomerArrivalProbablity; }
         }
     }
 }

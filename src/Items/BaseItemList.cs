@@ -17,6 +17,19 @@ namespace Belsavel.Items
         }
 
         /// <summary>
+        /// The item with the id, which must be there (KeyNotFoundException otherwise).
+        /// </summary>
+        public TItem this[int itemId]
+        {
+            get { return Data.data[itemId] as TItem; }
+        }
+
+        public bool ContainsKey(int itemId)
+        {
+            return Data != null && Data.data.ContainsKey(itemId);
+        }
+
+        /// <summary>
         /// The item with the id; null when there is none (or it is not a TItem).
         /// </summary>
         public TItem LoadById(int itemId)

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Belsavel.Core;
 using Belsavel.Core.GameContext;
@@ -21,11 +20,15 @@ namespace Belsavel.Loot
         }
 
         /// <summary>
-        /// Adds to results the drops that the loot entry gives for that hash.
+        /// Adds to results the drops that the loot entry gives for that hash; none before the data
+        /// has arrived.
         /// </summary>
         public void SelectLootForLootEntry(string lootEntryKey, string hash, List<ILootDrop> results)
         {
-            throw new NotImplementedException("loot selection");
+            if (Data != null)
+            {
+                Data.SelectLoot(lootEntryKey, hash, results);
+            }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Belsavel.Core;
 
 namespace Belsavel.OrderBoard
@@ -7,5 +8,23 @@ namespace Belsavel.OrderBoard
     /// </summary>
     public class OrderSlotList : GameContextModel<OrderSlotListMessage, OrderSlotList>
     {
+        /// <summary>
+        /// The slots by slot id; empty, not null, before the data has arrived.
+        /// </summary>
+        public SingleOrderSlotMessage[] Slots
+        {
+            get { return Data == null ? new SingleOrderSlotMessage[0] : Data.slots; }
+        }
+
+        /// <summary>
+        /// Appends the slot after the last one.
+        /// </summary>
+        public void AddSlot(SingleOrderSlotMessage slot)
+        {
+            if (Data != null)
+            {
+                Data.slots = Data.slots.Concat(new[] { slot }).ToArray();
+            }
+        }
     }
 }

@@ -6,5 +6,17 @@ namespace Belsavel.Rewards
     /// </summary>
     public interface IRewardDescriptor
     {
+        int Cash { get; }
+
+        int Experience { get; }
+
+        /// <summary>
+        /// Gems.
+        /// </summary>
+        int FavorPoints { get; }
+
+        int ItemId { get; }
+
+        int ItemQuantity { get; }
     }
 }

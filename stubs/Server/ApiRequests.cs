@@ -24,9 +24,7 @@ namespace Server
             }
             if (request is OrderBoardUpdateTicketsMessage)
             {
-                // New tickets are drawn from the order board content, which the order board feature
-                // brings.
-                return "no order board content to draw new tickets from";
+                return OrderBoardRules.FillTickets(player, content, touchedKeys);
             }
             return "no answer for " + request.GetType().Name;
         }

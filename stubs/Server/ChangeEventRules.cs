@@ -14,7 +14,7 @@ using Belsavel.Currency;
 using Belsavel.Game;
 using Belsavel.Game.ChangeEvents;
 using Belsavel.Items;
-using Belsavel.OrderBoard.ChangeEvents;
+using Belsavel.Rewards;
 
 namespace Server
 {
@@ -27,11 +27,10 @@ namespace Server
 
         /// <summary>
         /// Events priced in gems by the client: the price is spent here. What else they change (the
-        /// order board, the timed order set, the grocer) comes with the rules of those features.
+        /// timed order set, the grocer) comes with the rules of those features.
         /// </summary>
         private static readonly Dictionary<Type, Func<ProtobufMessage, int>> _gemPrices = new Dictionary<Type, Func<ProtobufMessage, int>>
         {
-            { typeof(SpeedUpOrderBoardCooldownChangeEventMessage), m => ((SpeedUpOrderBoardCooldownChangeEventMessage)m).cost },
             { typeof(TimedOrderSpeedUpCooldownWithFavorChangeEventMessage), m => ((TimedOrderSpeedUpCooldownWithFavorChangeEventMessage)m).cost },
             { typeof(TimedOrderCompleteOrderWithFavorChangeEventMessage), m => ((TimedOrderCompleteOrderWithFavorChangeEventMessage)m).cost },
             { typeof(TimedOrderCompleteOrdersetWithFavorChangeEventMessage), m => ((TimedOrderCompleteOrdersetWithFavorChangeEventMessage)m).cost },
@@ -116,7 +115,8 @@ namespace Server
             }
 
             string boardRefusal;
-            if (ApplyBoardRule(player, content, changeEvent, touchedKeys, out boardRefusal))
+            if (ApplyBoardRule(player, content, changeEvent, touchedKeys, out boardRefusal)
+                || OrderBoardRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal))
             {
                 return boardRefusal;
             }
@@ -247,7 +247,7 @@ namespace Server
         /// <summary>
         /// Takes amount of the currency and then runs apply; refused when the balance is short.
         /// </summary>
-        private static string Spend(Dictionary<string, ProtobufMessage> player, int amount, CurrencyType currency, Action apply)
+        internal static string Spend(Dictionary<string, ProtobufMessage> player, int amount, CurrencyType currency, Action apply)
         {
             AppUserInfoMessage user = UserInfo(player);
             if (user == null)
@@ -266,6 +266,30 @@ namespace Server
             SetBalance(user, currency, balance - amount);
             apply();
             return null;
+        }
+
+        /// <summary>
+        /// Gives the player what the reward describes: coins, gems, items into the board's storage,
+        /// and experience, raising the level (more than once if need be) as the experience reaches
+        /// the next level's start in the "LevelSchedule" content.
+        /// </summary>
+        internal static void GrantReward(Dictionary<string, ProtobufMessage> player, Dictionary<string, ProtobufMessage> content, IRewardDescriptor reward)
+        {
+            AppUserInfoMessage user = UserInfo(player);
+            user.Coins += reward.Cash;
+            user.Gems += reward.FavorPoints;
+            user.Experience += reward.Experience;
+            ProtobufMessage message;
+            var schedule = content.TryGetValue("LevelSchedule", out message) ? (LevelScheduleMessage)message : new LevelScheduleMessage();
+            while (user.Level < schedule.levelExperience.Count && user.Experience >= schedule.levelExperience[user.Level])
+            {
+                user.Level++;
+            }
+            if (reward.ItemQuantity > 0 && Item(content, reward.ItemId) != null)
+            {
+                BoardMessage board = Board(player);
+                board.storedItems[reward.ItemId] = Stored(board, reward.ItemId) + reward.ItemQuantity;
+            }
         }
 
         private static int Balance(AppUserInfoMessage user, CurrencyType currency)
@@ -288,7 +312,7 @@ namespace Server
             }
         }
 
-        private static AppUserInfoMessage UserInfo(Dictionary<string, ProtobufMessage> player)
+        internal static AppUserInfoMessage UserInfo(Dictionary<string, ProtobufMessage> player)
         {
             ProtobufMessage message;
             return player.TryGetValue(kUserInfoKey, out message) ? message as AppUserInfoMessage : null;
@@ -301,13 +325,13 @@ namespace Server
             return board != null && board.cells.TryGetValue(cellId, out cell) ? cell.BaseCell : null;
         }
 
-        private static BoardMessage Board(Dictionary<string, ProtobufMessage> player)
+        internal static BoardMessage Board(Dictionary<string, ProtobufMessage> player)
         {
             ProtobufMessage message;
             return player.TryGetValue(kBoardKey, out message) ? message as BoardMessage : null;
         }
 
-        private static int Stored(BoardMessage board, int itemId)
+        internal static int Stored(BoardMessage board, int itemId)
         {
             int count;
             return board.storedItems.TryGetValue(itemId, out count) ? count : 0;
@@ -325,7 +349,7 @@ namespace Server
             return appItem != null && appItem.CellBoardItem != null ? appItem : null;
         }
 
-        private static void Touch(List<string> touchedKeys, string key)
+        internal static void Touch(List<string> touchedKeys, string key)
         {
             if (!touchedKeys.Contains(key))
             {

@@ -31,5 +31,12 @@ namespace Belsavel.Game
         [ProtoMember(19)] public float OrdersetSingleOrderFavorCostMultiplier { get; set; }
         [ProtoMember(20)] public int OrderSetPrizeShopCategoryIndex { get; set; }
         [ProtoMember(21)] public Dictionary<int, int> EatingTimeSchedule { get; set; } = new Dictionary<int, int>();
+        [ProtoMember(22)] public long OrderBoardSubmitSlotCooldown { get; set; }
+        [ProtoMember(23)] public long OrderBoardDiscardSlotCooldown { get; set; }
+        [ProtoMember(24)] public int OrderBoardSpeedupSubmitFavorCost { get; set; }
+        [ProtoMember(25)] public int OrderBoardSpeedupDiscardFavorCost { get; set; }
+        [ProtoMember(26)] public int OrderboardTutorialId { get; set; }
+        [ProtoMember(27)] public List<int> NotificationSpecialCustomersIds { get; set; } = new List<int>();
+        [ProtoMember(28)] public int DefaultCustomerArrivalProbablity { get; set; }
     }
 }

@@ -9,6 +9,6 @@ namespace Belsavel.OrderBoard
     [ProtoContract]
     public class OrderSlotListMessage : ProtobufMessage
     {
-        [ProtoMember(1)] public SingleOrderSlotMessage[] slots;
+        [ProtoMember(1)] public SingleOrderSlotMessage[] slots = new SingleOrderSlotMessage[0];
     }
 }
