@@ -4,11 +4,9 @@ using System.IO;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
-using Belsavel.Core.Initialization;
 using Belsavel.Currency;
 using Belsavel.Game;
 using Belsavel.Game.OrderBoard;
-using Belsavel.GameModes;
 using Belsavel.InputHandling;
 using Belsavel.Items;
 using Belsavel.Loot;
@@ -26,28 +24,6 @@ public class OrderBoardTests : ServerTest
 
     private OrderSlotListMessage ServerSlots { get { return (OrderSlotListMessage)_server.Player["OrderBoardSlotList"]; } }
     private OrderTicketListMessage ServerTickets { get { return (OrderTicketListMessage)_server.Player["OrderBoardTicketList"]; } }
-
-    private static void StepUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 100 && !done(); i++)
-        {
-            Engine.Step(0.1f);
-        }
-        Assert.True(done());
-    }
-
-    /// <summary>The start scene as the example host makes it, until the board is in play.</summary>
-    private static void Start()
-    {
-        var codex = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("PackedSpriteCodex"));
-        codex.name = "PackedSpriteCodex";
-        new GameObject("AppInit").AddComponent<AppInit>();
-        var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
-        new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
-        new GameObject("OrderBoardManager").AddComponent<OrderBoardManager>();
-        new GameObject("Board").AddComponent<BoardManager>();
-        StepUntil(() => GameObject.Find("HUDView") != null && GameMode.IsActive<LocalBoardMode>());
-    }
 
     /// <summary>A tap on the board through the game's input path, then its dialog.</summary>
     private static void TapBoard(string dialog)
@@ -80,7 +56,7 @@ public class OrderBoardTests : ServerTest
     [Fact]
     public void J1_J6_J11_TheBoardShowsItsSlotsAndTheNextOneLocked()
     {
-        Start();
+        StartScene();
         TapBoard("OrderBoardDialog");
 
         Assert.True(GameObject.Find("OrderBoardCell_0/Normal/DeliverButton").activeSelf);
@@ -97,7 +73,7 @@ public class OrderBoardTests : ServerTest
     public void J5_ALockedBoardTellsTheLevelItNeeds()
     {
         ((AppItemMessage)((ItemDictionaryMessage)_server.Content["Items"]).data[6020000]).CellBoardItem.minLevel = 3;
-        Start();
+        StartScene();
         TapBoard("LevelLockedDialog");
 
         Assert.Equal("Order Board", Text("LevelLockedDialog/headerLabel"));
@@ -111,7 +87,7 @@ public class OrderBoardTests : ServerTest
     [Fact]
     public void J7_DeliveringAFilledOrderGrantsItsRewardsAndLootAndRaisesTheLevel()
     {
-        Start();
+        StartScene();
         TapBoard("OrderBoardDialog");
         int coins = ServerUser.Coins;
 
@@ -146,7 +122,7 @@ public class OrderBoardTests : ServerTest
     public void J9_J2_J10_J3_DiscardingAsksForTicketsAndASpeedUpBringsTheNextOrder()
     {
         ServerTickets.tickets.RemoveAt(2);
-        Start();
+        StartScene();
         TapBoard("OrderBoardDialog");
 
         Cell(1).OnRefreshButtonPressed();
@@ -178,7 +154,7 @@ public class OrderBoardTests : ServerTest
     [Fact]
     public void J8_J10_GemsFinishAnOrderOrSpeedUpACooldownOnlyWhenThereAreEnough()
     {
-        Start();
+        StartScene();
         TapBoard("OrderBoardDialog");
         int gems = ServerUser.Gems;
 
@@ -207,7 +183,7 @@ public class OrderBoardTests : ServerTest
     [Fact]
     public void J12_ProducedItemsFillTheReadySlotsInOrder()
     {
-        Start();
+        StartScene();
         OrderBoardManager board = OrderBoardManager.Instance;
 
         Assert.Equal(4, board.GetCountConsumedByOrderBoard(kCupcake));
@@ -222,7 +198,7 @@ public class OrderBoardTests : ServerTest
     [Fact]
     public void J13_J14_RemindersAndArrivalsFollowTheCooldownsAndTheSpawnSchedule()
     {
-        Start();
+        StartScene();
         TapBoard("OrderBoardDialog");
         Cell(0).OnDeliverButtonPressed();
         Engine.Step(0.1f);
@@ -248,7 +224,7 @@ public class OrderBoardTests : ServerTest
     [Fact]
     public void J15_TappingASpecialCustomerRecordsItsLeaveAndGrantsItsLoot()
     {
-        Start();
+        StartScene();
         var customer = new GameObject("FoodCritic").AddComponent<LootCustomer>();
         customer.customerItemId = kFoodCritic;
         int coins = ServerUser.Coins;

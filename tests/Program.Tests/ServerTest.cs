@@ -3,7 +3,10 @@ using System.Net;
 using System.Net.Sockets;
 using Belsavel.Core.GameContext;
 using Belsavel.Core.Initialization;
+using Belsavel.CellBoard;
 using Belsavel.Game;
+using Belsavel.Game.OrderBoard;
+using Belsavel.GameModes;
 using Server;
 using UnityEngine;
 using Xunit;
@@ -41,6 +44,28 @@ public abstract class ServerTest : IDisposable
         GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
         Assert.NotNull(GameContextController.Instance);
         Engine.Step(0.1f);
+    }
+
+    protected static void StepUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 100 && !done(); i++)
+        {
+            Engine.Step(0.1f);
+        }
+        Assert.True(done());
+    }
+
+    /// <summary>The start scene as the example host makes it, until the board is in play.</summary>
+    protected static void StartScene()
+    {
+        var codex = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("PackedSpriteCodex"));
+        codex.name = "PackedSpriteCodex";
+        new GameObject("AppInit").AddComponent<AppInit>();
+        var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
+        new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
+        new GameObject("OrderBoardManager").AddComponent<OrderBoardManager>();
+        new GameObject("Board").AddComponent<BoardManager>();
+        StepUntil(() => GameObject.Find("HUDView") != null && GameMode.IsActive<LocalBoardMode>());
     }
 
     protected static int FreePort()

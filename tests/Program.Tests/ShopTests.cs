@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using Belsavel.CameraTools;
-using Belsavel.CellBoard;
 using Belsavel.Core;
-using Belsavel.Core.Initialization;
 using Belsavel.Game;
 using Belsavel.GameModes;
 using Belsavel.UI;
@@ -24,25 +22,10 @@ public class ShopTests : ServerTest
         base.Dispose();
     }
 
-    private static void StepUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 100 && !done(); i++)
-        {
-            Engine.Step(0.1f);
-        }
-        Assert.True(done());
-    }
-
-    /// <summary>The start scene as the example host makes it, then the shop button on the HUD.</summary>
+    /// <summary>The start scene, then the shop button on the HUD.</summary>
     private static GameObject OpenShop()
     {
-        var codex = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("PackedSpriteCodex"));
-        codex.name = "PackedSpriteCodex";
-        new GameObject("AppInit").AddComponent<AppInit>();
-        var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
-        new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
-        new GameObject("Board").AddComponent<BoardManager>();
-        StepUntil(() => GameObject.Find("HUDView") != null && GameMode.IsActive<LocalBoardMode>());
+        StartScene();
         GameObject.Find("HUDView").GetComponent<HUDView>().OnShopButtonPressed();
         StepUntil(() => GameObject.Find("ShopSlider") != null);
         return GameObject.Find("ShopSlider");
