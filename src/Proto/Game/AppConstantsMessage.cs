@@ -37,5 +37,12 @@ namespace Belsavel.Game
         [ProtoMember(25)] public int FbTimeLimitPerRequest { get; set; }
         [ProtoMember(26)] public int SocialPointsItemId { get; set; }
         [ProtoMember(27)] public int FacebookInitialLoginBonusFavor { get; set; }
+        [ProtoMember(28)] public long OrderBoardSubmitSlotCooldown { get; set; }
+        [ProtoMember(29)] public long OrderBoardDiscardSlotCooldown { get; set; }
+        [ProtoMember(30)] public int OrderBoardSpeedupSubmitFavorCost { get; set; }
+        [ProtoMember(31)] public int OrderBoardSpeedupDiscardFavorCost { get; set; }
+        [ProtoMember(32)] public int OrderboardTutorialId { get; set; }
+        [ProtoMember(33)] public List<int> NotificationSpecialCustomersIds { get; set; } = new List<int>();
+        [ProtoMember(34)] public int DefaultCustomerArrivalProbablity { get; set; }
     }
 }
