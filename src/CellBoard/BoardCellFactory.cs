@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Belsavel.Events;
 using Belsavel.Game;
 using Belsavel.GameModes;
@@ -15,6 +16,11 @@ namespace Belsavel.CellBoard
     /// </summary>
     public class BoardCellFactory : MonoBehaviour, IEventListener
     {
+        // A new cell stands on the first free square of the floor's row 0; a wall decoration on the
+        // first free spot of the wall along the board's edge before that row, one spot a square.
+        private const int kFloorRow = 0;
+        private const int kWallRow = -1;
+
         private GameObject _preview;
 
         public static BoardCellFactory Instance { get; private set; }
@@ -41,11 +47,13 @@ namespace Belsavel.CellBoard
         public void AttachToEvents()
         {
             EventManager.AttachListenerToEvent(new EnterWallEditModeEvent(0), this);
+            EventManager.AttachListenerToEvent(new InstantiateWallDecoItemEvent(0, null), this);
         }
 
         public void DetachFromEvents()
         {
             EventManager.DetachListenerForEvent(new EnterWallEditModeEvent(0), this);
+            EventManager.DetachListenerForEvent(new InstantiateWallDecoItemEvent(0, null), this);
         }
 
         public void OnEventReceived(IEvent receivedEvent)
@@ -54,6 +62,13 @@ namespace Belsavel.CellBoard
             if (enterWallEditMode != null)
             {
                 EnterWallEditModeWithId(enterWallEditMode.ItemId);
+            }
+            var instantiateWallDeco = receivedEvent as InstantiateWallDecoItemEvent;
+            if (instantiateWallDeco != null)
+            {
+                var block = CreatePreviewCell(instantiateWallDeco.ItemId, (int)CellOrientation.South, kWallRow).gameObject.AddComponent<WallDecoBlock>();
+                block.ItemId = instantiateWallDeco.ItemId;
+                instantiateWallDeco.Callback(block);
             }
         }
 
@@ -79,15 +94,27 @@ namespace Belsavel.CellBoard
         /// </summary>
         public void CreateOffBoardCell(int itemId, int orientation, Action<Cell> callback)
         {
-            var item = CellBoardItemList.Instance.LoadById(itemId) as AppItemMessage;
-            string itemName = item == null ? "Cell" : item.BaseItem.name.Replace(" ", "");
-            var cellObject = new GameObject(itemName + "_New");
+            callback(CreatePreviewCell(itemId, orientation, kFloorRow));
+        }
+
+        /// <summary>
+        /// The off-board cell, named ITEMNAME_New, on the first square of the row that no cell on the
+        /// board stands on.
+        /// </summary>
+        private Cell CreatePreviewCell(int itemId, int orientation, int row)
+        {
+            var cellObject = new GameObject(BoardManager.CellName(itemId, "New"));
             cellObject.transform.SetParent(transform, false);
             var cell = cellObject.AddComponent<AppCell>();
-            cell.SetCellInfo(new CellMessage { BaseCell = new BaseCellMessage { itemId = itemId, orientation = orientation } });
+            int x = 0;
+            while (CellRegistry.Instance.Cells.Any(other => other.CellInfo.BaseCell.x == x && other.CellInfo.BaseCell.y == row))
+            {
+                x++;
+            }
+            cell.SetCellInfo(new AppCellMessage { BaseCell = new BaseCellMessage { itemId = itemId, x = x, y = row, orientation = orientation } });
             cellObject.AddComponent<TappableObject>();
             GameModeRegistry.Instance.Register(cellObject);
-            callback(cell);
+            return cell;
         }
 
         private GameObject CreatePreview(string name)

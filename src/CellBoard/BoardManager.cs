@@ -15,7 +15,8 @@ namespace Belsavel.CellBoard
     /// named "ITEMNAME_CELLID" (the item's name without spaces, e.g. "Oven_1"), with AppCell,
     /// TappableObject, the game mode handlers (GameModeRegistry) and the components of its item's kind. The first build raises
     /// OnInitialCellsAddedToBoard; each later update of the data adds, removes, moves and changes
-    /// the cells that differ from it.
+    /// the cells that differ from it. Wall decorations are announced by BoardWallFeature's events,
+    /// the other cells by this manager's.
     /// </summary>
     public class BoardManager : Singleton<BoardManager>
     {
@@ -99,8 +100,35 @@ namespace Belsavel.CellBoard
         {
             cell.HandleRemovedFromBoard();
             CellRegistry.Instance.Unregister(cell);
-            OnCellRemovedFromBoard(cell);
+            if (IsWallDeco(cell))
+            {
+                BoardWallFeature.RaiseWallDecoRemovedFromBoard(cell);
+            }
+            else
+            {
+                OnCellRemovedFromBoard(cell);
+            }
             Destroy(cell.gameObject);
+        }
+
+        /// <summary>
+        /// Puts a bought preview (a child of this object, its message holding its new cell id) on the
+        /// board as a cell made here: into the board's data, named, registered, with its kind's components.
+        /// </summary>
+        internal void AddCell(Cell cell)
+        {
+            SharedBoard.Instance.Data.cells[cell.CellId] = cell.CellInfo;
+            SetUpCell(cell);
+            AnnounceAdded(cell);
+        }
+
+        /// <summary>
+        /// The name of a cell of the item: the item's name without spaces, "_", then the suffix.
+        /// </summary>
+        internal static string CellName(int itemId, string suffix)
+        {
+            var item = CellBoardItemList.Instance.LoadById(itemId) as AppItemMessage;
+            return (item == null ? "Cell" : item.BaseItem.name.Replace(" ", "")) + "_" + suffix;
         }
 
         private void HandleGameContextUpdated(Dictionary<string, object> updatedKeys)
@@ -149,7 +177,7 @@ namespace Belsavel.CellBoard
                 Cell cell = CellRegistry.Instance.GetCellById(cellInfo.BaseCell.cellId);
                 if (cell == null)
                 {
-                    OnCellAddedToBoard(CreateCell(cellInfo));
+                    AnnounceAdded(CreateCell(cellInfo));
                 }
                 else
                 {
@@ -160,16 +188,22 @@ namespace Belsavel.CellBoard
 
         private Cell CreateCell(CellMessage cellInfo)
         {
-            var item = CellBoardItemList.Instance.LoadById(cellInfo.BaseCell.itemId) as AppItemMessage;
-            string itemName = item == null ? "Cell" : item.BaseItem.name.Replace(" ", "");
-            var cellObject = new GameObject(itemName + "_" + cellInfo.BaseCell.cellId);
+            var cellObject = new GameObject();
             cellObject.transform.SetParent(transform, false);
             var cell = cellObject.AddComponent<AppCell>();
             cell.SetCellInfo(cellInfo);
+            SetUpCell(cell);
+            return cell;
+        }
+
+        private void SetUpCell(Cell cell)
+        {
+            GameObject cellObject = cell.gameObject;
+            cellObject.name = CellName(cell.ItemId, cell.CellId.ToString());
             CellRegistry.Instance.Register(cell);
-            cellObject.AddComponent<TappableObject>();
+            cellObject.GetOrAddComponent<TappableObject>();
             GameModeRegistry.Instance.Register(cellObject);
-            foreach (string typeName in kKindComponents[KindOf(item)])
+            foreach (string typeName in kKindComponents[KindOf(CellBoardItemList.Instance.LoadById(cell.ItemId) as AppItemMessage)])
             {
                 Type type;
                 if (_componentTypes.TryGetValue(typeName, out type))
@@ -177,7 +211,24 @@ namespace Belsavel.CellBoard
                     cellObject.AddComponent(type);
                 }
             }
-            return cell;
+        }
+
+        private static void AnnounceAdded(Cell cell)
+        {
+            if (IsWallDeco(cell))
+            {
+                BoardWallFeature.RaiseWallDecoAddedToBoard(cell);
+            }
+            else
+            {
+                OnCellAddedToBoard(cell);
+            }
+        }
+
+        private static bool IsWallDeco(Cell cell)
+        {
+            var item = CellBoardItemList.Instance.LoadById(cell.ItemId) as AppItemMessage;
+            return item != null && item.IsWallDeco;
         }
 
         private static CellKind KindOf(AppItemMessage item)

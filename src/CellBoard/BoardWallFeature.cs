@@ -10,5 +10,15 @@ namespace Belsavel.CellBoard
     {
         public static event Action<IEditableItem> OnWallDecoAddedToBoard = delegate { };
         public static event Action<IEditableItem> OnWallDecoRemovedFromBoard = delegate { };
+
+        internal static void RaiseWallDecoAddedToBoard(IEditableItem wallDeco)
+        {
+            OnWallDecoAddedToBoard(wallDeco);
+        }
+
+        internal static void RaiseWallDecoRemovedFromBoard(IEditableItem wallDeco)
+        {
+            OnWallDecoRemovedFromBoard(wallDeco);
+        }
     }
 }

@@ -16,7 +16,8 @@ namespace Belsavel.CellBoard
     /// An item placed on the board. BoardManager makes one per cell of the player's board and binds it
     /// to the cell's message (CellInfo): the cell stands on its board square (one square each) turned
     /// to its orientation, and shows its item under its pivot. As an editable item it is dragged and
-    /// turned, then committed, stored or sold; each change is queued for the server.
+    /// turned, then committed, stored or sold; each change is queued for the server. A preview from
+    /// the shop (BoardCellFactory) has no cell id and is not placed in the world until AddItem buys it.
     /// </summary>
     public class Cell : MonoBehaviour, IEditableItem
     {
@@ -43,6 +44,7 @@ namespace Belsavel.CellBoard
         private Vector3 _squarePosition;
         private bool _removed;
         private ItemEditViewController _editView;
+        private ItemMoveViewController _moveView;
 
         /// <summary>
         /// The cell's message in the player's board.
@@ -198,6 +200,10 @@ namespace Belsavel.CellBoard
             {
                 _editView.HandleRotateComplete();
             }
+            if (_moveView != null)
+            {
+                _moveView.HandleRotateComplete();
+            }
         }
 
         /// <summary>
@@ -235,15 +241,34 @@ namespace Belsavel.CellBoard
 
         public bool IsPlacedInWorld()
         {
-            return CellInfo != null && !_removed;
+            return CellInfo != null && CellId != 0 && !_removed;
         }
 
         /// <summary>
-        /// A cell made from the board's data is on the board already: there is nothing to add.
+        /// Puts a preview on the board where it stands: one of its item from the board's storage if
+        /// there is one, else bought at the item's price. False, changing nothing, for a cell on the
+        /// board already, on a taken square or when the balance is short.
         /// </summary>
         public bool AddItem()
         {
-            return false;
+            var info = item.ItemInfo as AppItemMessage;
+            if (IsPlacedInWorld() || _removed || info == null || !IsItemPlacementValid())
+            {
+                return false;
+            }
+            bool fromStorage = BoardStorageManager.Instance.HasItem(ItemId);
+            if (fromStorage ? !BoardStorageManager.Instance.TakeBoardItems(ItemId, 1) : !CurrencyManager.Instance.SpendCurrency(info.CurrencyCost, info.CostCurrency))
+            {
+                return false;
+            }
+            BaseCellMessage baseCell = CellInfo.BaseCell;
+            baseCell.cellId = SharedBoard.Instance.Data.cells.Keys.DefaultIfEmpty().Max() + 1;
+            baseCell.x = SquareX;
+            baseCell.y = SquareY;
+            baseCell.orientation = PendingOrientation;
+            ChangeEventController.Instance.AddChangeEvent(new AddCellChangeEventMessage(CellId, ItemId, baseCell.x, baseCell.y, baseCell.orientation, fromStorage));
+            BoardManager.Instance.AddCell(this);
+            return true;
         }
 
         /// <summary>
@@ -305,10 +330,17 @@ namespace Belsavel.CellBoard
 
         /// <summary>
         /// Edit mode on this cell (EditableItemEditModeHandler) shows the item-edit view over it:
-        /// confirm keeps the square and turn the cell was given, cancel puts it back.
+        /// confirm keeps the square and turn the cell was given, cancel puts it back. A preview gets
+        /// the buy panel instead.
         /// </summary>
         private void DidEnterCellEditMode()
         {
+            if (!IsPlacedInWorld())
+            {
+                _moveView = new ItemMoveViewController(this);
+                _moveView.Present(ViewPresentation.Immediate);
+                return;
+            }
             _editView = new ItemEditViewController(this, () => CommitPosition(), ResetPosition);
             _editView.Present(ViewPresentation.Immediate);
         }
@@ -319,6 +351,11 @@ namespace Belsavel.CellBoard
             {
                 _editView.Dismiss();
                 _editView = null;
+            }
+            if (_moveView != null)
+            {
+                _moveView.Dismiss();
+                _moveView = null;
             }
         }
 

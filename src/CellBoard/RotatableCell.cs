@@ -8,7 +8,7 @@ namespace Belsavel.CellBoard
     /// </summary>
     public class RotatableCell : MonoBehaviour
     {
-        private void OnObjectTapEnded(TappableObject tappableObject)
+        private void EditableItemEditModeOnObjectTapEnded(TappableObject tappableObject)
         {
             IEditableItem item = GetComponent<IEditableItem>();
             if (item != null && item.CanRotateEditableItem())

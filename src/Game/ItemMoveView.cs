@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI = UnityEngine.UI;
 
 using Belsavel.Core;
 using Belsavel.UI;
@@ -7,6 +6,7 @@ using Belsavel.UI;
 
 namespace Belsavel.Game
 {
+	using UI = UnityEngine.UI;
 	/// <summary>
 	/// Panel for placing a new item: buy, rotate or cancel. Wall items get the same taller panel as
 	/// the edit view, 450 + 180 = 630 high.

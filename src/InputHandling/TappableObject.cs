@@ -7,9 +7,10 @@ namespace Belsavel.InputHandling
     /// <summary>
     /// Makes a board object tappable. A tap that reaches it (its layer is in the camera's layer
     /// mask) sends the tap messages to the object's components, each with this component as the
-    /// argument: OnObjectTapEnded, then the running mode's own "(mode name)OnObjectTapEnded" (e.g.
-    /// BoardDesignModeOnObjectTapEnded). On the board in play the tap also selects the object. A
-    /// hold sends OnObjectTapHoldStarted the same way; the tap that ends the hold is a Tap.
+    /// argument: on the board in play (or with no mode) the tap selects the object and sends
+    /// OnObjectTapEnded; then the running mode's own "(mode name)OnObjectTapEnded" (e.g.
+    /// BoardDesignModeOnObjectTapEnded). A hold sends OnObjectTapHoldStarted and the mode's own
+    /// form; the tap that ends the hold is a Tap.
     /// </summary>
     public class TappableObject : MonoBehaviour
     {
@@ -25,11 +26,12 @@ namespace Belsavel.InputHandling
             }
 
             GameMode mode = Singleton<GameModeManager>.Instance.CurrentGameMode;
-            if (mode == null || mode is LocalBoardMode)
+            bool selects = mode == null || mode is LocalBoardMode;
+            if (selects)
             {
                 Singleton<SelectionManager>.Instance.SelectObject(gameObject);
             }
-            Send(kTapEnded, mode);
+            Send(kTapEnded, mode, selects);
             return true;
         }
 
@@ -41,7 +43,7 @@ namespace Belsavel.InputHandling
                 return false;
             }
 
-            Send(kTapHoldStarted, Singleton<GameModeManager>.Instance.CurrentGameMode);
+            Send(kTapHoldStarted, Singleton<GameModeManager>.Instance.CurrentGameMode, true);
             return true;
         }
 
@@ -51,9 +53,12 @@ namespace Belsavel.InputHandling
         }
 
         /// <summary>The mode is the one running when the tap came, even if a receiver changes it.</summary>
-        private void Send(string message, GameMode mode)
+        private void Send(string message, GameMode mode, bool plain)
         {
-            gameObject.SendMessage(message, this, SendMessageOptions.DontRequireReceiver);
+            if (plain)
+            {
+                gameObject.SendMessage(message, this, SendMessageOptions.DontRequireReceiver);
+            }
             if (mode != null)
             {
                 gameObject.SendMessage(mode.GetType().Name + message, this, SendMessageOptions.DontRequireReceiver);

@@ -24,5 +24,21 @@ namespace Belsavel.Items
             ItemMessage item;
             return Data != null && Data.data.TryGetValue(itemId, out item) ? item as TItem : null;
         }
+
+        /// <summary>
+        /// The item with the id, as LoadById.
+        /// </summary>
+        public TItem this[int id]
+        {
+            get { return LoadById(id); }
+        }
+
+        /// <summary>
+        /// There is an item with the id, and it is a TItem.
+        /// </summary>
+        public bool ContainsKey(int id)
+        {
+            return LoadById(id) != null;
+        }
     }
 }

@@ -18,7 +18,7 @@ using Belsavel.OrderBoard.ChangeEvents;
 
 namespace Server
 {
-    public static class ChangeEventRules
+    public static partial class ChangeEventRules
     {
         private const string kUserInfoKey = "UserInfo";
         private const string kBoardKey = "Board";
@@ -125,13 +125,20 @@ namespace Server
         }
 
         /// <summary>
-        /// The rules of the board's cells: move (and turn), store, sell, build and the tap that ends a
-        /// building. False when the event is none of them.
+        /// The rules of the board's cells: add, move (and turn), store, sell, build and the tap that
+        /// ends a building. False when the event is none of them.
         /// </summary>
         private static bool ApplyBoardRule(Dictionary<string, ProtobufMessage> player, Dictionary<string, ProtobufMessage> content, ProtobufMessage changeEvent, List<string> touchedKeys, out string refusal)
         {
             refusal = null;
             BoardMessage board = Board(player);
+
+            var add = changeEvent as AddCellChangeEventMessage;
+            if (add != null)
+            {
+                refusal = AddCell(player, content, add, touchedKeys);
+                return true;
+            }
 
             var move = changeEvent as MoveCellChangeEventMessage;
             if (move != null)

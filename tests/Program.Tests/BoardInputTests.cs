@@ -158,7 +158,7 @@ public class BoardInputTests
         Assert.Equal(1, withoutArgument.Taps);
         Assert.True(SelectionManagerSelects(item));
 
-        // In board design mode the tap reaches BoardDesignModeOnObjectTapEnded, which starts
+        // In board design mode the tap reaches only BoardDesignModeOnObjectTapEnded, which starts
         // editing the item with its listeners.
         Modes.EnableGameMode<BoardDesignMode>();
         Assert.False(collider.enabled);
@@ -166,7 +166,7 @@ public class BoardInputTests
         Assert.True(GameMode.IsActive<EditableItemEditMode>());
         Assert.True(item.GetComponent<DisableColliderOnDecoration>().IsSubscribed);
         Assert.False(collider.enabled);
-        Assert.Equal(2, withoutArgument.Taps);
+        Assert.Equal(1, withoutArgument.Taps);
         Modes.DisableCurrentGameMode();
         Assert.True(GameMode.IsActive<BoardDesignMode>());
     }

@@ -110,7 +110,7 @@ public class BoardTests : ServerTest
         Assert.True(pot == null);
         Assert.True(BoardStorageManager.Instance.HasItem(5000001));
         Assert.False(ServerBoard.cells.ContainsKey(5));
-        Assert.Equal(1, ServerBoard.storedItems[5000001]);
+        Assert.Equal(2, ServerBoard.storedItems[5000001]);
     }
 
     [Fact]

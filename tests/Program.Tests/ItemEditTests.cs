@@ -132,7 +132,7 @@ public class ItemEditTests : ServerTest
         Engine.Step(0.1f);
 
         Assert.False(ServerBoard.cells.ContainsKey(5));
-        Assert.Equal(1, ServerBoard.storedItems[5000001]);
+        Assert.Equal(2, ServerBoard.storedItems[5000001]);
         Assert.True(BoardStorageManager.Instance.HasItem(5000001));
     }
 

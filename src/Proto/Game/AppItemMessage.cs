@@ -1,4 +1,7 @@
+using System;
+using Belsavel.Currency;
 using Belsavel.Items;
+using Belsavel.UI;
 using ProtoBuf;
 using Belsavel.Core.Protobuf;
 
@@ -9,7 +12,7 @@ namespace Belsavel.Game
     /// ApplianceItem, a grocer GrocerItem...); the Is properties without a part are flags of the data.
     /// </summary>
     [ProtoContract]
-    public class AppItemMessage : ItemMessage
+    public class AppItemMessage : ItemMessage, ICellBoardItemMessage
     {
         [ProtoMember(1)] public OrderBoardItemMessage OrderBoardItem;
         [ProtoMember(2)] public ApplianceItemMessage ApplianceItem;
@@ -83,11 +86,27 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// The price shown for the item: its gem price if it has one, otherwise its coin price.
+        /// The item's price: its gem price (favorCost) if it has one, otherwise its coin price (cost).
+        /// </summary>
+        public int CurrencyCost
+        {
+            get { return CellBoardItem.IsCashItem() ? CellBoardItem.cost : CellBoardItem.favorCost; }
+        }
+
+        /// <summary>
+        /// The currency of CurrencyCost.
+        /// </summary>
+        public CurrencyType CostCurrency
+        {
+            get { return CellBoardItem.IsCashItem() ? CurrencyType.Coins : CurrencyType.Gems; }
+        }
+
+        /// <summary>
+        /// The price shown for the item: CurrencyCost.
         /// </summary>
         public string GetCurrencyCostValueLabel()
         {
-            return (CellBoardItem.IsCashItem() ? CellBoardItem.cost : CellBoardItem.favorCost).ToString();
+            return CurrencyCost.ToString();
         }
 
         /// <summary>
@@ -96,6 +115,20 @@ namespace Belsavel.Game
         public string GetCurrencyCostIcon()
         {
             return CellBoardItem.IsCashItem() ? kCoinIcon : kGemIcon;
+        }
+
+        /// <summary>
+        /// Offers what the player lacks of the price: coin packages, then onComplete; or gem packages.
+        /// </summary>
+        public void OutOfCurrency(Action onComplete)
+        {
+            int missing = CurrencyManager.Instance.CurrencyMissing(CurrencyCost, CostCurrency);
+            if (CellBoardItem.IsCashItem())
+            {
+                // The lead wires NotEnoughCoinsViewController.Present(new NotEnoughCoinsViewController(missing, onComplete), ViewPresentation.Immediate) here.
+                throw new NotImplementedException("#17 needs #15");
+            }
+            NotEnoughGemsViewController.Present(new NotEnoughGemsViewController(missing), ViewPresentation.Immediate);
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace Belsavel.Items
 {
     /// <summary>
@@ -6,5 +8,11 @@ namespace Belsavel.Items
     public interface ICellBoardItemMessage
     {
         CellBoardItemMessage CellBoardItem { get; }
+
+        /// <summary>
+        /// The player can't pay the item's price: offers the currency that is missing; onComplete
+        /// runs once it has been bought.
+        /// </summary>
+        void OutOfCurrency(Action onComplete);
     }
 }
