@@ -272,13 +272,19 @@ namespace Belsavel.CellBoard
         }
 
         /// <summary>
-        /// Takes the cell's object off the board; the board's data is left as it is.
+        /// Takes the cell's object off the board; the board's data is left as it is. A preview, never
+        /// on the board, is only destroyed.
         /// </summary>
         public void RemoveItem()
         {
-            if (!_removed)
+            if (IsPlacedInWorld())
             {
                 BoardManager.Instance.RemoveCell(this);
+            }
+            else if (!_removed)
+            {
+                _removed = true;
+                Destroy(gameObject);
             }
         }
 

@@ -17,28 +17,25 @@ namespace Belsavel.Items
         }
 
         /// <summary>
+        /// The item with the id, which must be there (KeyNotFoundException otherwise).
+        /// </summary>
+        public TItem this[int itemId]
+        {
+            get { return Data.data[itemId] as TItem; }
+        }
+
+        public bool ContainsKey(int itemId)
+        {
+            return Data != null && Data.data.ContainsKey(itemId);
+        }
+
+        /// <summary>
         /// The item with the id; null when there is none (or it is not a TItem).
         /// </summary>
         public TItem LoadById(int itemId)
         {
             ItemMessage item;
             return Data != null && Data.data.TryGetValue(itemId, out item) ? item as TItem : null;
-        }
-
-        /// <summary>
-        /// The item with the id, as LoadById.
-        /// </summary>
-        public TItem this[int id]
-        {
-            get { return LoadById(id); }
-        }
-
-        /// <summary>
-        /// There is an item with the id, and it is a TItem.
-        /// </summary>
-        public bool ContainsKey(int id)
-        {
-            return LoadById(id) != null;
         }
     }
 }

@@ -178,4 +178,43 @@ public class BoardTests : ServerTest
         Engine.Step(0.1f);
         Assert.False(CellNamed("Table_3").GetComponent<TableCellBehaviour>().HasChair);
     }
+
+    /// <summary>The preview of the item that the shop makes.</summary>
+    private static Cell Preview(int itemId)
+    {
+        Cell preview = null;
+        BoardCellFactory.Instance.CreateOffBoardCell(itemId, 0, cell => preview = cell);
+        return preview;
+    }
+
+    [Fact]
+    public void ABuyTheServerRefusesIsUndoneAndOneTheBalanceCantPayChangesNothing()
+    {
+        StartGame();
+        // The server alone has a cell on the chair preview's square, 2,0.
+        ServerBoard.cells[20] = new AppCellMessage { BaseCell = new BaseCellMessage { cellId = 20, itemId = 5000001, x = 2, y = 0 } };
+        Cell chair = Preview(4100001);
+        Assert.True(chair.AddItem());
+        Assert.Equal(480, CurrencyManager.Instance.GetBalance(CurrencyType.Coins));
+        Engine.Step(0.1f);
+        Assert.True(chair == null);
+        Assert.Equal(500, CurrencyManager.Instance.GetBalance(CurrencyType.Coins));
+        Assert.Equal("FlowerPot_20", CellRegistry.Instance.GetCellById(20).name);
+
+        // Now the server alone has no flower pot in storage.
+        ServerBoard.storedItems[5000001] = 0;
+        Cell pot = Preview(5000001);
+        Assert.True(pot.AddItem());
+        Assert.Equal(new[] { 21, 3 }, new[] { (int)pot.CellId, pot.CellInfo.BaseCell.x });
+        Engine.Step(0.1f);
+        Assert.True(pot == null);
+        Assert.False(BoardStorageManager.Instance.HasItem(5000001));
+        Assert.Equal(500, ServerUser.Coins);
+
+        Cell statue = Preview(5000003);
+        Assert.False(statue.AddItem());
+        Assert.False(statue.IsPlacedInWorld());
+        Assert.Equal(500, CurrencyManager.Instance.GetBalance(CurrencyType.Coins));
+        Assert.Equal(10, ServerBoard.cells.Count);
+    }
 }

@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Belsavel.CameraTools;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.Initialization;
 using Belsavel.Game;
+using Belsavel.Currency;
 using Belsavel.GameModes;
+using Belsavel.InputHandling;
 using Belsavel.UI;
 using UnityEngine;
 using Xunit;
@@ -56,6 +60,27 @@ public class ShopTests : ServerTest
     private static string[] ItemNames(GameObject shop)
     {
         return Cells<ShopItemView>(shop, "ItemCollectionView").Select(cell => cell.transform.Find("shopItemName").GetComponent<FontController>().text).ToArray();
+    }
+
+    private BoardMessage ServerBoard
+    {
+        get { return (BoardMessage)_server.Player["Board"]; }
+    }
+
+    private static int Coins
+    {
+        get { return CurrencyManager.Instance.GetBalance(CurrencyType.Coins); }
+    }
+
+    /// <summary>Picks the named item of the category: its preview shows the buy panel.</summary>
+    private static ItemMoveView PickItem(GameObject shop, int category, string name)
+    {
+        Cells<ShopCategoryItemView>(shop, "CategoryCollectionView")[category].OnCategoryChanged(true);
+        Engine.Step(0.1f);
+        Cells<ShopItemView>(shop, "ItemCollectionView")[Array.IndexOf(ItemNames(shop), name)].OnItemSelected(true);
+        Engine.Step(0.1f);
+        Assert.Null(GameObject.Find("ItemEditView"));
+        return GameObject.Find("ItemMoveView").GetComponent<ItemMoveView>();
     }
 
     [Fact]
@@ -129,5 +154,132 @@ public class ShopTests : ServerTest
         {
             table.maxAllowed = maxAllowed;
         }
+    }
+
+    [Fact]
+    public void J3_J7_APickedItemIsBoughtAtItsPriceAndBecomesACellToEdit()
+    {
+        GameObject shop = OpenShop();
+        ItemMoveView view = PickItem(shop, 2, "Chair");
+        AppCell chair = GameObject.Find("Chair_New").GetComponent<AppCell>();
+        Assert.False(chair.IsPlacedInWorld());
+
+        view.RotateTapped();
+        view.BuyTapped();
+        Engine.Step(0.1f);
+
+        Assert.Equal("Chair_10", chair.name);
+        Assert.Same(chair, CellRegistry.Instance.GetCellById(10));
+        BaseCellMessage cell = ServerBoard.cells[10].BaseCell;
+        Assert.Equal(new[] { 4100001, 2, 0, 1 }, new[] { cell.itemId, cell.x, cell.y, cell.orientation });
+        Assert.Equal(480, ServerUser.Coins);
+        Assert.Equal(480, Coins);
+        Assert.Null(GameObject.Find("ItemMoveView"));
+        chair.GetComponent<TappableObject>().Tap();
+        Assert.NotNull(GameObject.Find("ItemEditView"));
+    }
+
+    [Fact]
+    public void CancellingAPickedItemRemovesItAndBuysNothing()
+    {
+        GameObject shop = OpenShop();
+        int cells = ServerBoard.cells.Count;
+
+        PickItem(shop, 2, "Chair").CancelTapped();
+        Engine.Step(0.1f);
+
+        Assert.Null(GameObject.Find("Chair_New"));
+        Assert.Null(GameObject.Find("ItemMoveView"));
+        Assert.Equal(cells, ServerBoard.cells.Count);
+        Assert.Equal(500, Coins);
+    }
+
+    [Fact]
+    public void AStoredItemIsPlacedFromStorageWithoutPaying()
+    {
+        GameObject shop = OpenShop();
+        ItemMoveView view = PickItem(shop, 3, "Flower Pot");
+        Transform stored = Cells<ShopItemView>(shop, "ItemCollectionView")[0].transform.Find("storageContainer");
+        Assert.Equal("1 stored", stored.Find("storageQtyLabel").GetComponent<FontController>().text);
+
+        view.BuyTapped();
+        Engine.Step(0.1f);
+
+        Assert.False(stored.gameObject.activeSelf);
+        Assert.Equal(5000001, ServerBoard.cells[10].BaseCell.itemId);
+        Assert.Equal(0, ServerBoard.storedItems[5000001]);
+        Assert.Equal(500, ServerUser.Coins);
+        Assert.Null(GameObject.Find("FloatingTextPurchased"));
+    }
+
+    [Fact]
+    public void ABoughtWallDecorationHangsOnAFreeWallSpotAndTheWallFeatureTellsTheShop()
+    {
+        GameObject shop = OpenShop();
+        var added = new List<IEditableItem>();
+        Action<IEditableItem> onAdded = item => added.Add(item);
+        BoardWallFeature.OnWallDecoAddedToBoard += onAdded;
+        try
+        {
+            ItemMoveView view = PickItem(shop, 3, "Painting");
+            var painting = GameObject.Find("Painting_New").GetComponent<WallDecoBlock>();
+            view.BuyTapped();
+            Engine.Step(0.1f);
+
+            Assert.Equal(new IEditableItem[] { painting.GetComponent<AppCell>() }, added);
+        }
+        finally
+        {
+            BoardWallFeature.OnWallDecoAddedToBoard -= onAdded;
+        }
+        BaseCellMessage cell = ServerBoard.cells[10].BaseCell;
+        Assert.Equal(new[] { 5100001, 0, -1 }, new[] { cell.itemId, cell.x, cell.y });
+        Assert.Equal(460, ServerUser.Coins);
+    }
+
+    [Fact]
+    public void AnItemThePlayerCantPayOffersTheMissingGemsAndBuysNothing()
+    {
+        ServerUser.Level = 2;
+        ServerUser.Gems = 2;
+        GameObject shop = OpenShop();
+        int cells = ServerBoard.cells.Count;
+
+        PickItem(shop, 0, "Fountain").BuyTapped();
+        Engine.Step(0.1f);
+
+        Assert.Equal("You need 3 more gems.", GameObject.Find("NotEnoughCurrencyDialog").transform.Find("requiredActionLabel").GetComponent<FontController>().text);
+        Assert.NotNull(GameObject.Find("ItemMoveView"));
+        Assert.Equal(2, CurrencyManager.Instance.GetBalance(CurrencyType.Gems));
+        Assert.Equal(cells, ServerBoard.cells.Count);
+    }
+
+    [Fact]
+    public void ATapInTheShopPicksABuildingToEditAndOnlyATapInPlayFinishesIt()
+    {
+        GameObject shop = OpenShop();
+        TappableObject oven = GameObject.Find("Oven_9").GetComponent<TappableObject>();
+        StepUntil(() => oven.transform.Find("CTA") != null);
+        TextWriter original = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            oven.Tap();
+            Engine.Step(0.1f);
+        }
+        finally
+        {
+            Console.SetOut(original);
+        }
+        Assert.DoesNotContain("building_complete", log.ToString());
+        Assert.NotNull(GameObject.Find("ItemEditView"));
+        Assert.True(((AppCellMessage)ServerBoard.cells[9]).needsTap);
+
+        shop.GetComponent<ShopView>().OnClosePressed();
+        Engine.Step(0.1f);
+        oven.Tap();
+        Engine.Step(0.1f);
+        Assert.False(((AppCellMessage)ServerBoard.cells[9]).needsTap);
     }
 }
