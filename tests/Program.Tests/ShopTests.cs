@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Belsavel.CameraTools;
+using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Game;
 using Belsavel.Currency;
@@ -220,20 +221,23 @@ public class ShopTests : ServerTest
         Assert.Equal(460, ServerUser.Coins);
     }
 
-    [Fact]
-    public void AnItemThePlayerCantPayOffersTheMissingGemsAndBuysNothing()
+    [Theory]
+    [InlineData(3, "Statue", "You need 300 more coins.")]
+    [InlineData(0, "Fountain", "You need 3 more gems.")]
+    public void AnItemThePlayerCantPayOffersTheMissingCurrencyAndBuysNothing(int category, string item, string offer)
     {
         ServerUser.Level = 2;
         ServerUser.Gems = 2;
         GameObject shop = OpenShop();
         int cells = ServerBoard.cells.Count;
 
-        PickItem(shop, 0, "Fountain").BuyTapped();
+        PickItem(shop, category, item).BuyTapped();
         Engine.Step(0.1f);
 
-        Assert.Equal("You need 3 more gems.", GameObject.Find("NotEnoughCurrencyDialog").transform.Find("requiredActionLabel").GetComponent<FontController>().text);
+        Assert.Equal(offer, GameObject.Find("NotEnoughCurrencyDialog").transform.Find("requiredActionLabel").GetComponent<FontController>().text);
         Assert.NotNull(GameObject.Find("ItemMoveView"));
         Assert.Equal(2, CurrencyManager.Instance.GetBalance(CurrencyType.Gems));
+        Assert.Equal(500, Coins);
         Assert.Equal(cells, ServerBoard.cells.Count);
     }
 

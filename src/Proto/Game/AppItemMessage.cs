@@ -125,8 +125,8 @@ namespace Belsavel.Game
             int missing = CurrencyManager.Instance.CurrencyMissing(CurrencyCost, CostCurrency);
             if (CellBoardItem.IsCashItem())
             {
-                // The lead wires NotEnoughCoinsViewController.Present(new NotEnoughCoinsViewController(missing, onComplete), ViewPresentation.Immediate) here.
-                throw new NotImplementedException("#17 needs #15");
+                NotEnoughCoinsViewController.Present(new NotEnoughCoinsViewController(missing, onComplete), ViewPresentation.Immediate);
+                return;
             }
             NotEnoughGemsViewController.Present(new NotEnoughGemsViewController(missing), ViewPresentation.Immediate);
         }
