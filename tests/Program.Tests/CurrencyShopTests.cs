@@ -29,7 +29,7 @@ public class CurrencyShopTests : ServerTest
 
     private static Transform Cell(string name)
     {
-        StartTests.StepUntil(() => GameObject.Find(name) != null);
+        StepUntil(() => GameObject.Find(name) != null);
         return GameObject.Find(name).transform;
     }
 
@@ -41,7 +41,7 @@ public class CurrencyShopTests : ServerTest
     [Fact]
     public void J10_CoinButtonListsCoinPackagesThatGemsBuy_TooFewGemsOpenTheGemShop()
     {
-        HUDView hud = StartTests.Start();
+        HUDView hud = Start();
         int coins = ServerUser.Coins;
         hud.OnCoinButtonPressed();
         Transform cheap = Cell("NotEnoughCoinsCell_0");
@@ -52,7 +52,7 @@ public class CurrencyShopTests : ServerTest
         Assert.Equal("40", Text(Cell("NotEnoughCoinsCell_1"), "priceLabel"));
 
         cheap.GetComponent<CurrencyShopItemView>().OnBuyPressed();
-        StartTests.StepUntil(() => Dialogs().Length == 0 && ServerUser.Gems == 10);
+        StepUntil(() => Dialogs().Length == 0 && ServerUser.Gems == 10);
         Assert.Equal(coins + 1000, ServerUser.Coins);
         Assert.Equal((coins + 1000).ToString(), Text(hud, "CoinButton/CoinLabel"));
         Assert.Equal("10", Text(hud, "GemButton/GemLabel"));
@@ -71,7 +71,7 @@ public class CurrencyShopTests : ServerTest
     [Fact]
     public void J11_GemButtonListsGemPackages_TheUnpaidStoreFailsThePurchase_OfflineShowsTheError()
     {
-        HUDView hud = StartTests.Start();
+        HUDView hud = Start();
         hud.OnGemButtonPressed();
         Transform large = Cell("CurrencyShopGemCell_1");
         Transform small = Cell("CurrencyShopGemCell_0");
@@ -88,12 +88,12 @@ public class CurrencyShopTests : ServerTest
         Assert.Equal(20, CurrencyManager.Instance.GetBalance(CurrencyType.Gems));
         Assert.Single(Dialogs());
         Dialogs()[0].OnClosePressed();
-        StartTests.StepUntil(() => Dialogs().Length == 0);
+        StepUntil(() => Dialogs().Length == 0);
 
         // Offline: the error shows, a reload asks the store again.
         AppStoreService.SetOffline(true);
         hud.OnGemButtonPressed();
-        StartTests.StepUntil(() => Dialogs().Length == 1);
+        StepUntil(() => Dialogs().Length == 1);
         Engine.Step(0.1f);
         NotEnoughCurrencyView dialog = Dialogs()[0];
         Assert.True(dialog.transform.Find("errorView").gameObject.activeSelf);
@@ -109,7 +109,7 @@ public class CurrencyShopTests : ServerTest
     [Fact]
     public void J12_APaidGemPackageIsConfirmedThenFliesToTheHUDWithInputOff()
     {
-        HUDView hud = StartTests.Start();
+        HUDView hud = Start();
         bool completed = false;
         Action onComplete = () => completed = true;
         NotEnoughGemsViewController.OnPurchaseComplete += onComplete;
@@ -120,7 +120,7 @@ public class CurrencyShopTests : ServerTest
             AppStoreService.SetNextPurchase(true);
             large.GetComponent<CurrencyShopItemView>().OnBuyPressed();
             var confirmation = Cell("CurrencyShopConfirmationDialog").GetComponent<CurrencyShopConfirmationView>();
-            StartTests.StepUntil(() => confirmation.transform.Find("itemImage").GetComponent<UnityEngine.UI.Image>().sprite != null);
+            StepUntil(() => confirmation.transform.Find("itemImage").GetComponent<UnityEngine.UI.Image>().sprite != null);
             Assert.Equal("gems_large", confirmation.transform.Find("itemImage").GetComponent<UnityEngine.UI.Image>().sprite.name);
             Assert.Equal("150", Text(confirmation, "amountLabel"));
 
@@ -129,7 +129,7 @@ public class CurrencyShopTests : ServerTest
             Assert.False(hud.GetComponent<CanvasGroup>().interactable);
             Assert.False(Dialogs()[0].GetComponent<CanvasGroup>().interactable);
             Assert.False(completed);
-            StartTests.StepUntil(() => completed);
+            StepUntil(() => completed);
             Assert.True(hud.GetComponent<CanvasGroup>().interactable);
             Assert.True(Dialogs()[0].GetComponent<CanvasGroup>().interactable);
             // The store's payment credits nothing here.
@@ -144,8 +144,8 @@ public class CurrencyShopTests : ServerTest
     [Fact]
     public void J13_TheValuePackButtonShowsWithItsTimerAndTheGemSale()
     {
-        HUDView hud = StartTests.Start();
-        StartTests.StepUntil(() => hud.transform.Find("ValuePackButton").gameObject.activeSelf);
+        HUDView hud = Start();
+        StepUntil(() => hud.transform.Find("ValuePackButton").gameObject.activeSelf);
         Assert.NotEqual("", Text(hud, "ValuePackButton/ValuePackTimer/ValuePackTimerLabel"));
         Assert.True(hud.transform.Find("GemButton/GemSale").gameObject.activeSelf);
     }
@@ -154,7 +154,7 @@ public class CurrencyShopTests : ServerTest
     public void J13_WithTheStoreOfflineThereIsNoValuePack()
     {
         AppStoreService.SetOffline(true);
-        HUDView hud = StartTests.Start();
+        HUDView hud = Start();
         Engine.Step(0.5f);
         Assert.False(hud.transform.Find("ValuePackButton").gameObject.activeSelf);
         Assert.False(hud.transform.Find("GemButton/GemSale").gameObject.activeSelf);
@@ -166,8 +166,8 @@ public class CurrencyShopTests : ServerTest
     [Fact]
     public void J14_TheValuePackDialogShowsThePackAndTheStoresErrorOnBuy()
     {
-        HUDView hud = StartTests.Start();
-        StartTests.StepUntil(() => hud.transform.Find("ValuePackButton").gameObject.activeSelf);
+        HUDView hud = Start();
+        StepUntil(() => hud.transform.Find("ValuePackButton").gameObject.activeSelf);
         hud.OnValuePackButtonPressed();
         Transform dialog = Cell("ValuePackDialog");
         Engine.Step(0.1f);

@@ -29,15 +29,6 @@ public class NeighborTests : ServerTest
         base.Dispose();
     }
 
-    private static void StepUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 100 && !done(); i++)
-        {
-            Engine.Step(0.1f);
-        }
-        Assert.True(done());
-    }
-
     private static string CaptureLog(Action action)
     {
         TextWriter original = Console.Out;
@@ -46,19 +37,6 @@ public class NeighborTests : ServerTest
         try { action(); }
         finally { Console.SetOut(original); }
         return log.ToString();
-    }
-
-    /// <summary>The start scene's objects, as the example host makes them, then frames until the HUD shows.</summary>
-    private static HUDView Start()
-    {
-        var codex = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("PackedSpriteCodex"));
-        codex.name = "PackedSpriteCodex";
-        new GameObject("AppInit").AddComponent<AppInit>();
-        var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
-        new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
-        StepUntil(() => GameObject.Find("HUDView") != null);
-        Engine.Step(0.1f);
-        return GameObject.Find("HUDView").GetComponent<HUDView>();
     }
 
     private static GameObject Open(Action press, string name)

@@ -55,14 +55,28 @@ public abstract class ServerTest : IDisposable
         Assert.True(done());
     }
 
-    /// <summary>The start scene as the example host makes it, until the board is in play.</summary>
-    protected static void StartScene()
+    /// <summary>The start scene's objects, as the example host makes them, then frames until the HUD shows.</summary>
+    protected static HUDView Start()
+    {
+        StartObjects();
+        StepUntil(() => GameObject.Find("HUDView") != null);
+        Engine.Step(0.1f);
+        return GameObject.Find("HUDView").GetComponent<HUDView>();
+    }
+
+    private static void StartObjects()
     {
         var codex = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("PackedSpriteCodex"));
         codex.name = "PackedSpriteCodex";
         new GameObject("AppInit").AddComponent<AppInit>();
         var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
         new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
+    }
+
+    /// <summary>The start scene as the example host makes it, until the board is in play.</summary>
+    protected static void StartScene()
+    {
+        StartObjects();
         new GameObject("OrderBoardManager").AddComponent<OrderBoardManager>();
         new GameObject("Board").AddComponent<BoardManager>();
         StepUntil(() => GameObject.Find("HUDView") != null && GameMode.IsActive<LocalBoardMode>());

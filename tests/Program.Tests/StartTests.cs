@@ -11,29 +11,6 @@ using Xunit;
 [Collection("Engine")]
 public class StartTests : ServerTest
 {
-
-    internal static void StepUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 100 && !done(); i++)
-        {
-            Engine.Step(0.1f);
-        }
-        Assert.True(done());
-    }
-
-    /// <summary>The start scene's objects, as the example host makes them, then frames until the HUD shows.</summary>
-    internal static HUDView Start()
-    {
-        var codex = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("PackedSpriteCodex"));
-        codex.name = "PackedSpriteCodex";
-        new GameObject("AppInit").AddComponent<AppInit>();
-        var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
-        new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
-        StepUntil(() => GameObject.Find("HUDView") != null);
-        Engine.Step(0.1f);
-        return GameObject.Find("HUDView").GetComponent<HUDView>();
-    }
-
     private static string Label(HUDView hud, string path)
     {
         return hud.transform.Find(path).GetComponent<FontController>().text;
