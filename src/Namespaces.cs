@@ -14,3 +14,8 @@ namespace Belsavel.Core.Graphics { }
 namespace Belsavel.CellBoard.Pathfinding { }
 namespace Pathfinding { }
 namespace Belsavel.Unity { }
+namespace Belsavel.Core.StringTable { }
+namespace Belsavel.Core.UI.Views { }
+namespace Belsavel.Game.Items { }
+namespace Belsavel.Animators { }
+namespace Belsavel.Game.Tutorials { }

@@ -455,14 +455,13 @@ namespace Belsavel.Game
         public event Action OnRepairDelegate = () => { };
 
         protected ulong _cellId;
-        protected AppCellMessage _cell;
+        protected AppCellMessage _cell { get { return GameContextModel<BoardMessage, AppBoard>.Instance.GetCellById(_cellId); } }
         protected AppItemMessage _appItem;
         private ConstructablePartList _partsForRepair = null;
 
         public AppRepairModel(ulong cellId, int itemId)
         {
             _cellId = cellId;
-            _cell = GameContextModel<BoardMessage, AppBoard>.Instance.GetCellById(_cellId);
 
             _appItem = AppItemList.Instance.LoadById(itemId);
 

@@ -163,6 +163,30 @@ namespace Belsavel.Game
         }
 
         /// <summary>
+        /// The level from which the locked timed order board shows how it unlocks.
+        /// </summary>
+        public int OrdersetSurfaceMinLevel
+        {
+            get { return Data.OrdersetSurfaceMinLevel; }
+        }
+
+        /// <summary>
+        /// Seconds before a set runs out at which the player is reminded.
+        /// </summary>
+        public long OrderSetExpireNotificationWarningTime
+        {
+            get { return Data.OrderSetExpireNotificationWarningTime; }
+        }
+
+        /// <summary>
+        /// The tutorial played at the first tap on the ready board (0: none).
+        /// </summary>
+        public int TimedOrderTutorialId
+        {
+            get { return Data.TimedOrderTutorialId; }
+        }
+
+        /// <summary>
         /// Seconds a customer eats, by the player's level.
         /// </summary>
         public LevelValueSchedule EatingTimeSchedule

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Belsavel.Actions;
 using Belsavel.CellBoard;
 using Belsavel.Core;
-using Belsavel.Core.Math;
 using Belsavel.Events;
 using Belsavel.Game;
 using Belsavel.Game.TimedOrderSet;
@@ -265,9 +264,9 @@ namespace Belsavel.Game
         /// 9 is locked and a user at level 10 surfaces the locked state instead. The two properties
         /// are never both true.
         /// </summary>
-        private bool IsLocked { get { return GameContextModel<GameContext.IUserInfoMessage, UserInfo>.Instance.Level < GameContextModel<AppConstantsMessage, AppConstants>.Instance.OrdersetSurfaceMinLevel && !Model.IsUnlocked; } }
+        private bool IsLocked { get { return GameContextModel<Belsavel.Core.GameContext.IUserInfoMessage, UserInfo>.Instance.Level < GameContextModel<AppConstantsMessage, AppConstants>.Instance.OrdersetSurfaceMinLevel && !Model.IsUnlocked; } }
 
-        private bool ShouldSurfaceLockedState { get { return GameContextModel<GameContext.IUserInfoMessage, UserInfo>.Instance.Level >= GameContextModel<AppConstantsMessage, AppConstants>.Instance.OrdersetSurfaceMinLevel && !Model.IsUnlocked; } }
+        private bool ShouldSurfaceLockedState { get { return GameContextModel<Belsavel.Core.GameContext.IUserInfoMessage, UserInfo>.Instance.Level >= GameContextModel<AppConstantsMessage, AppConstants>.Instance.OrdersetSurfaceMinLevel && !Model.IsUnlocked; } }
 
         #endregion IAppTimedOrderSetRepairUI implementation
 

@@ -82,9 +82,9 @@ namespace Belsavel.Game {
       List<AppTimedOrderMessage> orders = GameContextModel<AppTimedOrdersetMessage, AppTimedOrderset>.Instance.Orders;
       // Stops the running timers so a second Initialize does not leave duplicate loops running.
       StopAllCoroutines();
-      // With a null list, _orders stays empty and no timer starts, but listeners are still
+      // With no orders, _orders stays empty and no timer starts, but listeners are still
       // notified.
-      if(null != orders) 
+      if(null != orders && orders.Count > 0) 
       {
         for (int i = 0; i < orders.Count; i += 1)
         {

@@ -266,12 +266,12 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// The timed order set button shows once the set has been built, unless a view attached
-        /// to the HUD (the set's repair progress) takes its place.
+        /// The timed order set button shows while the unlocked set waits for its repair, unless a
+        /// view attached to the HUD takes its place.
         /// </summary>
         public bool IsTimedOrderSetButtonActive(AppTimedOrderSetRepairBehaviour repairBehaviour)
         {
-            return repairBehaviour.HasData && repairBehaviour.HasStartedBeingBuilt && _hudAttachedViews.Count == 0;
+            return repairBehaviour.HasData && repairBehaviour.IsUnlocked && !repairBehaviour.HasStartedBeingBuilt && _hudAttachedViews.Count == 0;
         }
         #endregion
 
@@ -303,7 +303,7 @@ namespace Belsavel.Game
 
         public void OpenTimedOrderSetDialog(AppTimedOrderSetRepairBehaviour repairBehaviour)
         {
-            throw new NotImplementedException("timed order set");
+            TimedOrderSetRepairViewController.Present(new TimedOrderSetRepairViewController(repairBehaviour), ViewPresentation.Immediate);
         }
 
         public void OpenNeighborDialog()

@@ -20,6 +20,18 @@ namespace Belsavel.Game
             get { return _message.itemId; }
         }
 
+        /// <summary>
+        /// The item's image; empty for an item the game does not know.
+        /// </summary>
+        public string Thumbnail
+        {
+            get
+            {
+                AppItemMessage item = AppItemList.Instance.LoadById(ItemId);
+                return item == null || item.CellBoardItem == null ? string.Empty : item.CellBoardItem.thumbnail;
+            }
+        }
+
         public int GetRequiredCount()
         {
             return _message.requiredCount;

@@ -18,9 +18,7 @@ namespace Server
         {
             if (request is TimedOrderRequestOrderMessage)
             {
-                // A new timed order set is drawn from the timed order set content, which the timed
-                // order set feature brings.
-                return "no timed order set content to draw a new set from";
+                return TimedOrderSetRules.DrawOrders(player, content, touchedKeys);
             }
             if (request is OrderBoardUpdateTicketsMessage)
             {

@@ -27,13 +27,10 @@ namespace Server
 
         /// <summary>
         /// Events priced in gems by the client: the price is spent here. What else they change (the
-        /// timed order set, the grocer) comes with the rules of those features.
+        /// grocer) comes with the rules of those features.
         /// </summary>
         private static readonly Dictionary<Type, Func<ProtobufMessage, int>> _gemPrices = new Dictionary<Type, Func<ProtobufMessage, int>>
         {
-            { typeof(TimedOrderSpeedUpCooldownWithFavorChangeEventMessage), m => ((TimedOrderSpeedUpCooldownWithFavorChangeEventMessage)m).cost },
-            { typeof(TimedOrderCompleteOrderWithFavorChangeEventMessage), m => ((TimedOrderCompleteOrderWithFavorChangeEventMessage)m).cost },
-            { typeof(TimedOrderCompleteOrdersetWithFavorChangeEventMessage), m => ((TimedOrderCompleteOrdersetWithFavorChangeEventMessage)m).cost },
             { typeof(PurchaseIngredientSpeedUpChangeEventMessage), m => ((PurchaseIngredientSpeedUpChangeEventMessage)m).gemCost },
         };
 
@@ -116,7 +113,8 @@ namespace Server
 
             string boardRefusal;
             if (ApplyBoardRule(player, content, changeEvent, touchedKeys, out boardRefusal)
-                || OrderBoardRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal))
+                || OrderBoardRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal)
+                || TimedOrderSetRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal))
             {
                 return boardRefusal;
             }

@@ -100,8 +100,7 @@ namespace Server
             ChangeEventRules.Touch(touchedKeys, kTicketsKey);
             var queue = Get<OrderTicketListMessage>(player, kTicketsKey);
             int level = ChangeEventRules.UserInfo(player).Level;
-            List<CraftProductMessage> products = Get<CraftDictionaryMessage>(content, "Crafts").data.Values.OfType<AppCraftMessage>()
-                .Where(craft => !craft.isHidden && craft.BaseCraft.minLevel <= level).Select(craft => craft.BaseCraft.product).ToList();
+            List<CraftProductMessage> products = Products(player, content);
             if (products.Count == 0)
             {
                 return "no craft at level " + level + " to order from";
@@ -123,6 +122,16 @@ namespace Server
                 });
             }
             return null;
+        }
+
+        /// <summary>
+        /// The products of the crafts the player's level unlocks.
+        /// </summary>
+        internal static List<CraftProductMessage> Products(Dictionary<string, ProtobufMessage> player, Dictionary<string, ProtobufMessage> content)
+        {
+            int level = ChangeEventRules.UserInfo(player).Level;
+            return Get<CraftDictionaryMessage>(content, "Crafts").data.Values.OfType<AppCraftMessage>()
+                .Where(craft => !craft.isHidden && craft.BaseCraft.minLevel <= level).Select(craft => craft.BaseCraft.product).ToList();
         }
 
         /// <summary>
@@ -172,7 +181,7 @@ namespace Server
             return null;
         }
 
-        private static void GrantLoot(Dictionary<string, ProtobufMessage> player, Dictionary<string, ProtobufMessage> content, string lootEntryKey, string hash)
+        internal static void GrantLoot(Dictionary<string, ProtobufMessage> player, Dictionary<string, ProtobufMessage> content, string lootEntryKey, string hash)
         {
             var drops = new List<ILootDrop>();
             Get<LootDropDictionaryMessage>(content, "LootDrop").SelectLoot(lootEntryKey, hash, drops);

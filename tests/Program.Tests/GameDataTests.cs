@@ -25,15 +25,15 @@ public class GameDataTests : ServerTest
 
     private class Observer : IAPIRequestObserver
     {
-        public IAPIRequest Failed;
+        public IAPIRequest Succeeded;
 
         public void OnAPIRequestSuccess(IAPIRequest request, ResponseMessage response)
         {
+            Succeeded = request;
         }
 
         public void OnAPIRequestError(IAPIRequest request, ResponseMessage response)
         {
-            Failed = request;
         }
     }
 
@@ -149,10 +149,11 @@ public class GameDataTests : ServerTest
         var request = new TimedOrderRequestOrderMessage();
 
         StormAPI.Instance.PerformRequest<TimedOrderRequestOrderMessage>(request, observer);
-        Assert.Null(observer.Failed);
+        Assert.Null(observer.Succeeded);
         Engine.Step(0.1f);
 
-        // The timed order set content comes with a later issue, so the server answers an error.
-        Assert.Same(request, observer.Failed.RequestMessage);
+        // The server draws the empty timed order set its orders.
+        Assert.Same(request, observer.Succeeded.RequestMessage);
+        Assert.Equal(2, ((AppTimedOrdersetMessage)_server.Player["TimedOrderList"]).orders.Count);
     }
 }

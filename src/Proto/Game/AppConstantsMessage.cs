@@ -44,5 +44,8 @@ namespace Belsavel.Game
         [ProtoMember(32)] public int OrderboardTutorialId { get; set; }
         [ProtoMember(33)] public List<int> NotificationSpecialCustomersIds { get; set; } = new List<int>();
         [ProtoMember(34)] public int DefaultCustomerArrivalProbablity { get; set; }
+        [ProtoMember(35)] public int OrdersetSurfaceMinLevel { get; set; }
+        [ProtoMember(36)] public long OrderSetExpireNotificationWarningTime { get; set; }
+        [ProtoMember(37)] public int TimedOrderTutorialId { get; set; }
     }
 }
