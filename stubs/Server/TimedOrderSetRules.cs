@@ -61,7 +61,7 @@ namespace Server
                 refusal = time < timer.timeout ? "the set runs until " + timer.timeout : null;
                 if (refusal == null)
                 {
-                    CoolDown(set, time + timeout);
+                    CoolDown(set, time, timeout);
                 }
             }
             else if (complete != null)
@@ -72,7 +72,7 @@ namespace Server
                 if (refusal == null)
                 {
                     OrderBoardRules.GrantLoot(player, content, set.rewardComponentMessage.lootEntryKey, complete.hash);
-                    CoolDown(set, time + timeout);
+                    CoolDown(set, time, timeout);
                 }
             }
             else if (completeOne != null)
@@ -128,10 +128,15 @@ namespace Server
             return null;
         }
 
-        private static void CoolDown(AppTimedOrdersetMessage set, long cooldown)
+        /// <summary>
+        /// The orders go and the cooldown starts: startTime is its start (from which the game prices
+        /// skipping it).
+        /// </summary>
+        private static void CoolDown(AppTimedOrdersetMessage set, long time, long length)
         {
             set.orders.Clear();
-            set.AppTimerComponentMessage.cooldown = cooldown;
+            set.AppTimerComponentMessage.startTime = time;
+            set.AppTimerComponentMessage.cooldown = time + length;
         }
 
         private static void Fill(AppTimedOrderMessage order)

@@ -37,12 +37,6 @@ public class OrderBoardTests : ServerTest
         return GameObject.Find("OrderBoardCell_" + index).GetComponent<OrderBoardCollectionElementView>();
     }
 
-    private static string Text(string path)
-    {
-        Transform label = GameObject.Find(path.Split('/')[0]).transform.Find(path.Substring(path.IndexOf('/') + 1));
-        return label.gameObject.activeInHierarchy ? label.GetComponent<FontController>().text : null;
-    }
-
     private static string CaptureLog(Action action)
     {
         TextWriter original = Console.Out;

@@ -68,6 +68,13 @@ public abstract class ServerTest : IDisposable
         StepUntil(() => GameObject.Find("HUDView") != null && GameMode.IsActive<LocalBoardMode>());
     }
 
+    /// <summary>The text of the label at path ("View/Child/Label"); null while it is hidden.</summary>
+    protected static string Text(string path)
+    {
+        Transform label = GameObject.Find(path.Split('/')[0]).transform.Find(path.Substring(path.IndexOf('/') + 1));
+        return label.gameObject.activeInHierarchy ? label.GetComponent<Belsavel.UI.FontController>().text : null;
+    }
+
     protected static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
