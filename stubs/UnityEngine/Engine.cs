@@ -123,7 +123,10 @@ namespace UnityEngine
             {
                 foreach (var child in go.transform.Children.ToList()) DestroyNow(child.gameObject);
                 bool active = go.activeInHierarchy;
-                foreach (var comp in go._components.ToList()) DestroyComponent(comp, active);
+                // The siblings stay alive until every one has had its OnDestroy, as in the engine.
+                var comps = go._components.ToList();
+                foreach (var comp in comps) DestroyComponent(comp, active);
+                foreach (var comp in comps) comp._destroyed = true;
                 go.transform.Detach();
                 go._destroyed = true;
                 _objects.Remove(go);
@@ -132,6 +135,7 @@ namespace UnityEngine
             else if (obj is Component comp)
             {
                 DestroyComponent(comp, comp.gameObject.activeInHierarchy);
+                comp._destroyed = true;
                 comp.gameObject.RemoveComponent(comp);
             }
             else obj._destroyed = true;
@@ -146,7 +150,6 @@ namespace UnityEngine
                 if (b is MonoBehaviour mb) { StopCoroutines(mb, co => true); CancelInvokes(mb, null); }
                 _behaviours.Remove(b);
             }
-            c._destroyed = true;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
