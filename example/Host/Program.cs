@@ -5,6 +5,7 @@
 //   hold NAME                 tap and hold on it
 //   press NAME METHOD [ARG]   what a button or toggle does: call METHOD on the active object NAME
 //   screen                    print the active views with their texts, images and buttons
+//   pause, resume             the game goes to the background, comes back
 //   quit
 using System;
 using System.Globalization;
@@ -43,6 +44,8 @@ namespace Host
                         case "hold": Send(words[1], "OnObjectTapHoldStarted", t => t.TapAndHold()); break;
                         case "press": Press(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
                         case "screen": Screen(); break;
+                        case "pause": Engine.SetApplicationPaused(true); break;
+                        case "resume": Engine.SetApplicationPaused(false); break;
                         case "quit": return 0;
                         default: Console.WriteLine("unknown command: " + words[0]); break;
                     }

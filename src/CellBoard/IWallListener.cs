@@ -7,7 +7,7 @@ namespace Belsavel.CellBoard
         /// </summary>
         void WallTileSwitched(WallBlock oldBlock, WallBlock newBlock);
 
-        void WallDecoAdded(IEditableGridItem deco);
-        void WallDecoRemoved(IEditableGridItem deco);
+        void WallDecoAdded(IEditableItem deco);
+        void WallDecoRemoved(IEditableItem deco);
     }
 }

@@ -268,5 +268,27 @@ namespace Belsavel.Game
         {
             get { return Data.DefaultCustomerArrivalProbablity; }
         }
+
+        /// <summary>
+        /// Seconds that must pass after the notification pre-permission prompt before it shows again.
+        /// </summary>
+        public long PreAuthNotificationSurfaceElapsed
+        {
+            get { return Data.PreAuthNotificationSurfaceElapsed; }
+        }
+
+        /// <summary>
+        /// The levels whose level-up offers the pre-permission prompt, and the level from which
+        /// every level-up past the schedule offers it.
+        /// </summary>
+        public int[] PreAuthNotificationLevelSchedule
+        {
+            get { return Data.PreAuthNotificationLevelSchedule.ToArray(); }
+        }
+
+        public int PreAuthNotificationMinLevel
+        {
+            get { return Data.PreAuthNotificationMinLevel; }
+        }
     }
 }

@@ -87,6 +87,7 @@ namespace Belsavel.Game
 
 			LootManager.Instance.lootDropHandlerFactory = new LootDropHandlerFactory();
 			CurrencyManager.Instance.currencyPackageConverter = new AppCurrencyPackageConverter();
+			PushNotificationManager.Instance.localNotificationCollector = new AppLocalNotificationCollector();
 		}
 
 		/// <summary>

@@ -311,9 +311,12 @@ namespace Belsavel.Game
             NeighborViewController.Present(new NeighborViewController(), ViewPresentation.Immediate);
         }
 
+        /// <summary>
+        /// The settings dialog ("SettingsDialog") with its music and sound toggles (SettingsView).
+        /// </summary>
         public void OpenSettingsDialog()
         {
-            throw new NotImplementedException("settings");
+            MessageViewController.Present(new MessageViewController(AppStrings.Instance.StringForKey("SETTINGS:TITLE"), null, "SettingsDialog"), ViewPresentation.Immediate);
         }
 
         public void OpenShopDialog()
@@ -326,9 +329,13 @@ namespace Belsavel.Game
             throw new NotImplementedException("quests");
         }
 
+        /// <summary>
+        /// Asks the player to rate the game; the dialog only closes.
+        /// </summary>
         public void OpenStarRatingDialog()
         {
-            throw new NotImplementedException("star rating");
+            AppStrings strings = AppStrings.Instance;
+            MessageViewController.Present(new MessageViewController(strings.StringForKey("STAR_RATING:TITLE"), strings.StringForKey("STAR_RATING:MESSAGE"), "StarRatingDialog"), ViewPresentation.Immediate);
         }
 
         /// <summary>

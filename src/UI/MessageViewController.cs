@@ -44,6 +44,14 @@ namespace Belsavel.UI
             ViewPresentationManagerExtensions.Push(Singleton<ViewPresentationManager>.Instance, controller.ShowView, type);
         }
 
+        /// <summary>
+        /// Shows the dialog at once, outside the presentations' queue.
+        /// </summary>
+        public static void PresentWithoutViewPresentation(MessageViewController controller)
+        {
+            controller.ShowView();
+        }
+
         private void ShowView()
         {
             ViewManagerRegistry.MainViewManager.Create<Dialog>(_prefabName, (dialog) =>

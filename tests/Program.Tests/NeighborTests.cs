@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Belsavel.Core;
 using Belsavel.Core.Initialization;
@@ -27,16 +26,6 @@ public class NeighborTests : ServerTest
         SocialSignInService.InvitableFriends.Clear();
         SocialSignInService.Requests.Clear();
         base.Dispose();
-    }
-
-    private static string CaptureLog(Action action)
-    {
-        TextWriter original = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); }
-        finally { Console.SetOut(original); }
-        return log.ToString();
     }
 
     private static GameObject Open(Action press, string name)
@@ -81,6 +70,20 @@ public class NeighborTests : ServerTest
         Engine.Step(0.1f);
         Assert.Null(GameObject.Find("NeighborSlider"));
         Assert.Equal(before, HUDStack.Instance.CurrentState);
+    }
+
+    [Fact]
+    public void J22_WithoutSocialSupportAddingFriendsShowsComingSoon()
+    {
+        ((AppConstantsMessage)_server.Content["AppConstants"]).IsFacebookSupported = false;
+        Start();
+
+        GameObject dialog = Open(new NeighborViewController().ShowAddsFriend, "SocialComingSoonDialog");
+        Assert.NotNull(GameObject.Find("MainCanvasSnapshot"));
+        dialog.GetComponent<SocialComingSoonView>().OnClosePressed();
+        Engine.Step(0.1f);
+        Assert.True(dialog == null);
+        Assert.Null(GameObject.Find("MainCanvasSnapshot"));
     }
 
     [Fact]

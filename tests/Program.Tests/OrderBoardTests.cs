@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
@@ -41,16 +40,6 @@ public class OrderBoardTests : ServerTest
     {
         Transform label = GameObject.Find(path.Split('/')[0]).transform.Find(path.Substring(path.IndexOf('/') + 1));
         return label.gameObject.activeInHierarchy ? label.GetComponent<FontController>().text : null;
-    }
-
-    private static string CaptureLog(Action action)
-    {
-        TextWriter original = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); }
-        finally { Console.SetOut(original); }
-        return log.ToString();
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using Belsavel.Core.GameContext;
@@ -44,6 +45,17 @@ public abstract class ServerTest : IDisposable
         GameContextModelLoaderFactory.SetGameContextModelLoader(new AppGameContextModelLoader());
         Assert.NotNull(GameContextController.Instance);
         Engine.Step(0.1f);
+    }
+
+    /// <summary>What the action writes to standard output.</summary>
+    internal static string CaptureLog(Action action)
+    {
+        TextWriter original = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(original); }
+        return log.ToString();
     }
 
     protected static void StepUntil(Func<bool> done)

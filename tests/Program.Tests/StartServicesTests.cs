@@ -1,11 +1,11 @@
 using System;
-using System.IO;
 using Belsavel.Audio;
 using Belsavel.Currency;
 using Belsavel.Game;
 using Belsavel.Social;
 using UnityEngine;
 using Xunit;
+using static ServerTest;
 
 [Collection("Engine")]
 public class StartServicesTests
@@ -15,16 +15,6 @@ public class StartServicesTests
         Engine.Reset();
         PlayerPrefs.DeleteKey(AudioController.kMusicVolumeKey);
         PlayerPrefs.DeleteKey(AudioController.kSFXVolumeKey);
-    }
-
-    private static string CaptureLog(Action action)
-    {
-        TextWriter original = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); }
-        finally { Console.SetOut(original); }
-        return log.ToString();
     }
 
     [Theory]

@@ -1,4 +1,5 @@
 using System;
+using Belsavel.Audio;
 using Belsavel.Core;
 using Belsavel.Core.Initialization;
 using Belsavel.Currency;
@@ -6,6 +7,7 @@ using Belsavel.Game;
 using Belsavel.Tutorials;
 using Belsavel.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("Engine")]
@@ -44,13 +46,55 @@ public class StartTests : ServerTest
         Assert.Equal((coins - 75).ToString(), Label(hud, "CoinButton/CoinLabel"));
     }
 
+    private static GameObject Open(Action press, string dialog)
+    {
+        press();
+        StepUntil(() => GameObject.Find(dialog) != null);
+        return GameObject.Find(dialog);
+    }
+
+    private static void Close(GameObject dialog)
+    {
+        dialog.GetComponent<MessageView>().OnClosePressed();
+        StepUntil(() => dialog == null);
+    }
+
     [Fact]
-    public void J5_HUDButtonWithoutItsScreenFailsLoudly()
+    public void J5_SettingsTurnTheMusicAndTheSoundOffAndOn()
     {
         HUDView hud = Start();
+        GameObject dialog = Open(hud.OnSettingsButtonPressed, "SettingsDialog");
+        Assert.True(dialog.transform.Find("MusicToggle").GetComponent<Toggle>().isOn);
+        string log = CaptureLog(() =>
+        {
+            dialog.GetComponent<SettingsView>().OnMusicToggled(false);
+            dialog.GetComponent<SettingsView>().OnSoundToggled(false);
+            AudioController.Instance.PlaySFX("sfx_pantry.ogg");
+        });
+        Assert.DoesNotContain("Audio:", log);
+        Close(dialog);
 
-        var error = Assert.Throws<NotImplementedException>(() => hud.OnSettingsButtonPressed());
-        Assert.Equal("settings", error.Message);
+        dialog = Open(hud.OnSettingsButtonPressed, "SettingsDialog");
+        Assert.False(dialog.transform.Find("MusicToggle").GetComponent<Toggle>().isOn);
+        Assert.False(dialog.transform.Find("SoundToggle").GetComponent<Toggle>().isOn);
+        log = CaptureLog(() =>
+        {
+            dialog.GetComponent<SettingsView>().OnMusicToggled(true);
+            dialog.GetComponent<SettingsView>().OnSoundToggled(true);
+            AudioController.Instance.PlaySFX("sfx_pantry.ogg");
+        });
+        Assert.Contains("Audio: playing B2bg (loop) at volume 1", log);
+        Assert.Contains("Audio: playing sfx_pantry once at volume 1", log);
+        Close(dialog);
+    }
+
+    [Fact]
+    public void J5_StarRatingAsksToRateTheGameAndCloses()
+    {
+        HUDView hud = Start();
+        GameObject dialog = Open(hud.OnStarRatingButtonPressed, "StarRatingDialog");
+        Assert.Equal("Please take a moment to rate the game.", dialog.transform.Find("Message").GetComponent<FontController>().text);
+        Close(dialog);
     }
 
     [Fact]

@@ -1,8 +1,8 @@
 using System;
-using System.IO;
 using Belsavel.Core;
 using Belsavel.JalneLio;
 using Xunit;
+using static ServerTest;
 
 [Collection("Engine")]
 public class TrackingTests
@@ -10,16 +10,6 @@ public class TrackingTests
     public TrackingTests()
     {
         UnityEngine.Engine.Reset();
-    }
-
-    private static string CaptureLog(Action action)
-    {
-        TextWriter original = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); }
-        finally { Console.SetOut(original); }
-        return log.ToString();
     }
 
     private static void RegisterTrackersAsAppInit()

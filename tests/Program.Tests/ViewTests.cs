@@ -94,29 +94,6 @@ public class ViewTests
     }
 
     [Fact]
-    public void J22_SocialComingSoonDialogShowsThenCloses()
-    {
-        ViewPresentationManager.Instance.Initialize();
-        bool nextShown = false;
-        SocialComingSoonViewController.Present(new SocialComingSoonViewController(), ViewPresentation.Immediate);
-        ViewPresentationManagerExtensions.Push(ViewPresentationManager.Instance, () => nextShown = true, ViewPresentation.Background);
-        StepUntil(() => GameObject.Find("SocialComingSoonDialog") != null);
-        GameObject dialog = GameObject.Find("SocialComingSoonDialog");
-        Assert.NotNull(GameObject.Find("MainCanvasSnapshot"));
-        Engine.Step(0.1f);
-        Assert.False(nextShown);
-
-        dialog.GetComponent<SocialComingSoonView>().OnClosePressed();
-        Assert.False(dialog.activeSelf);
-        Engine.Step(0.1f);
-        Assert.True(dialog == null);
-        Assert.Null(GameObject.Find("MainCanvasSnapshot"));
-        // Dismissing removed its presentation, which lets the waiting one show.
-        Engine.Step(0.1f);
-        Assert.True(nextShown);
-    }
-
-    [Fact]
     public void BackgroundPresentationWaitsForInitializeAndForImmediateToBeRemoved()
     {
         var shown = new List<string>();

@@ -150,6 +150,92 @@ public class WidgetTests
         Assert.Equal(new[] { false, true }, touched);
         Assert.False(toggle.isOn);
     }
+
+    private class HoldRecorder : IHoldHandler
+    {
+        public readonly List<string> Events = new List<string>();
+        public void OnBeginHold() { Events.Add("begin"); }
+        public void OnEndHold() { Events.Add("end"); }
+    }
+
+    [Fact]
+    public void J21_APressHeldPastTheDelayBeginsAHoldThatTheReleaseEnds()
+    {
+        var recorder = new HoldRecorder();
+        var handler = new GameObject("Held").AddComponent<HoldHandler>();
+        handler.HoldDelay = 0.5f;
+        handler.Listener = recorder;
+
+        handler.OnPointerDown(null);
+        Step(3);
+        Assert.Empty(recorder.Events);
+        Step(3);
+        Assert.Equal(new[] { "begin" }, recorder.Events);
+        handler.OnPointerUp(null);
+        Assert.Equal(new[] { "begin", "end" }, recorder.Events);
+
+        // A drag before the delay cancels the press: nothing is reported, not even on release.
+        handler.OnPointerDown(null);
+        handler.OnDrag(null);
+        Step(10);
+        handler.OnPointerUp(null);
+        Assert.Equal(new[] { "begin", "end" }, recorder.Events);
+    }
+
+    [Fact]
+    public void J23_AnAnimatorStateBroadcastsItsMessageAtItsTimingOnly()
+    {
+        int heard = 0;
+        Action listener = () => heard++;
+        Messenger.AddListener(Messenger.MessageType.CellReenterEditMode, listener);
+        try
+        {
+            var state = ScriptableObject.CreateInstance<BroadcastMessage>();
+            state.timing = BroadcastTiming.OnStateExit;
+            state.broadcastedMessage = "CellReenterEditMode";
+            state.OnStateEnter(null, default(AnimatorStateInfo), 0);
+            state.OnStateUpdate(null, default(AnimatorStateInfo), 0);
+            Assert.Equal(0, heard);
+            state.OnStateExit(null, default(AnimatorStateInfo), 0);
+            Assert.Equal(1, heard);
+
+            state.broadcastedMessage = "NoSuchMessage";
+            state.OnStateExit(null, default(AnimatorStateInfo), 0);
+            Assert.Equal(1, heard);
+        }
+        finally
+        {
+            Messenger.RemoveListener(Messenger.MessageType.CellReenterEditMode, listener);
+        }
+    }
+
+    private class FeaturedButton : IFeaturedButtonDescriptor
+    {
+        public string ButtonImageName { get; set; }
+        public long TimeRemaining { get; set; }
+        public int Pressed;
+        public void ButtonAction() { Pressed++; }
+        public int CompareTo(IFeaturedButtonDescriptor other) { return TimeRemaining.CompareTo(other.TimeRemaining); }
+    }
+
+    [Fact]
+    public void J27_OfTwoFeaturedButtonsTheFirstInOrderShowsAndActs()
+    {
+        var manager = new FeaturedButtonManager();
+        var later = new FeaturedButton { ButtonImageName = "later.png", TimeRemaining = 90 };
+        var sooner = new FeaturedButton { ButtonImageName = "sooner.png", TimeRemaining = 30 };
+        manager.Add(later);
+        manager.Add(sooner);
+
+        Assert.Equal("sooner.png", manager.CurrentButtonImageName);
+        Assert.Equal(30, manager.CurrentTimeRemaining);
+        manager.CurrentButtonAction();
+        Assert.Equal(1, sooner.Pressed);
+        Assert.Equal(0, later.Pressed);
+
+        manager.Remove(sooner);
+        Assert.Equal("later.png", manager.CurrentButtonImageName);
+    }
 }
 
 public class TestCollectionCell : MonoBehaviour, ICollectionViewElement, ISelectableElement

@@ -44,5 +44,8 @@ namespace Belsavel.Game
         [ProtoMember(32)] public int OrderboardTutorialId { get; set; }
         [ProtoMember(33)] public List<int> NotificationSpecialCustomersIds { get; set; } = new List<int>();
         [ProtoMember(34)] public int DefaultCustomerArrivalProbablity { get; set; }
+        [ProtoMember(35)] public long PreAuthNotificationSurfaceElapsed { get; set; }
+        [ProtoMember(36)] public List<int> PreAuthNotificationLevelSchedule { get; set; } = new List<int>();
+        [ProtoMember(37)] public int PreAuthNotificationMinLevel { get; set; }
     }
 }
