@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
@@ -35,16 +34,6 @@ public class OrderBoardTests : ServerTest
     private static OrderBoardCollectionElementView Cell(int index)
     {
         return GameObject.Find("OrderBoardCell_" + index).GetComponent<OrderBoardCollectionElementView>();
-    }
-
-    private static string CaptureLog(Action action)
-    {
-        TextWriter original = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); }
-        finally { Console.SetOut(original); }
-        return log.ToString();
     }
 
     [Fact]

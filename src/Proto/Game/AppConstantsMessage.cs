@@ -47,5 +47,8 @@ namespace Belsavel.Game
         [ProtoMember(35)] public int OrdersetSurfaceMinLevel { get; set; }
         [ProtoMember(36)] public long OrderSetExpireNotificationWarningTime { get; set; }
         [ProtoMember(37)] public int TimedOrderTutorialId { get; set; }
+        [ProtoMember(38)] public long PreAuthNotificationSurfaceElapsed { get; set; }
+        [ProtoMember(39)] public List<int> PreAuthNotificationLevelSchedule { get; set; } = new List<int>();
+        [ProtoMember(40)] public int PreAuthNotificationMinLevel { get; set; }
     }
 }
