@@ -19,3 +19,5 @@ namespace Belsavel.Core.UI.Views { }
 namespace Belsavel.Game.Items { }
 namespace Belsavel.Animators { }
 namespace Belsavel.Game.Tutorials { }
+namespace Belsavel.Safety { }
+namespace Belsavel.UI.Animation { }

@@ -130,6 +130,25 @@ namespace Belsavel.CellBoard
         }
 
         /// <summary>
+        /// Replaces the cell's item by its upgrade when the data source allows it: the delegate is
+        /// told before (it queues the change for the server) and after, once the cell's message and
+        /// item are the upgraded item. False, changing nothing, when the upgrade is not allowed.
+        /// </summary>
+        public bool Upgrade(ICellBoardItemUpgradeDataSource dataSource, ICellBoardItemUpgradeDelegate upgradeDelegate)
+        {
+            if (!dataSource.CanUpgrade(this))
+            {
+                return false;
+            }
+            int upgradedItemId = dataSource.UpgradedItemId(this);
+            upgradeDelegate.CellItemWillUpgrade(this);
+            CellInfo.BaseCell.itemId = upgradedItemId;
+            item.LoadItem(upgradedItemId);
+            upgradeDelegate.CellItemUpgraded(this);
+            return true;
+        }
+
+        /// <summary>
         /// Binds the cell to its message. The cell is placed again when the message puts it elsewhere,
         /// and its item is loaded again when the message holds another item.
         /// </summary>

@@ -292,5 +292,13 @@ namespace Belsavel.Game
         {
             get { return Data.DefaultCustomerArrivalProbablity; }
         }
+
+        /// <summary>
+        /// The share of the pantry's capacity in use (0 to 1) from which stored items can be thrown away.
+        /// </summary>
+        public float MaxStorageCapacityBeforeDiscard
+        {
+            get { return Data.MaxStorageCapacityBeforeDiscard; }
+        }
     }
 }

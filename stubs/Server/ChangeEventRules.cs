@@ -114,7 +114,8 @@ namespace Server
             string boardRefusal;
             if (ApplyBoardRule(player, content, changeEvent, touchedKeys, out boardRefusal)
                 || OrderBoardRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal)
-                || TimedOrderSetRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal))
+                || TimedOrderSetRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal)
+                || StorageRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal))
             {
                 return boardRefusal;
             }
@@ -210,22 +211,11 @@ namespace Server
                     refusal = "cell " + build.cellId + " is not under construction";
                     return true;
                 }
-                CellBoardItemMessage cellBoardItem = item.CellBoardItem;
-                var missing = cellBoardItem.parts.FirstOrDefault(part => Stored(board, part.itemId) < part.quantity);
-                if (missing != null)
+                // The building time starts; once built it waits for a tap.
+                refusal = UseParts(player, item.CellBoardItem, () =>
                 {
-                    refusal = "needs " + missing.quantity + " of item " + missing.itemId + " in storage";
-                    return true;
-                }
-                // The parts are used and the building time starts; once built it waits for a tap.
-                refusal = Spend(player, cellBoardItem.cost, CurrencyType.Coins, () =>
-                {
-                    foreach (var part in cellBoardItem.parts)
-                    {
-                        board.storedItems[part.itemId] = Stored(board, part.itemId) - part.quantity;
-                    }
                     cell.SetIsConstructable(false);
-                    cell.startTime = TimeUtils.Now + cellBoardItem.buildMaturity;
+                    cell.startTime = TimeUtils.Now + item.CellBoardItem.buildMaturity;
                     ((AppCellMessage)board.cells[build.cellId]).needsTap = true;
                 });
                 return true;
@@ -247,6 +237,28 @@ namespace Server
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// Uses the item's parts from the board's storage and its cost in coins, then runs apply;
+        /// refused when a part is short in storage or the coins are.
+        /// </summary>
+        internal static string UseParts(Dictionary<string, ProtobufMessage> player, CellBoardItemMessage item, Action apply)
+        {
+            BoardMessage board = Board(player);
+            var missing = item.parts.FirstOrDefault(part => Stored(board, part.itemId) < part.quantity);
+            if (missing != null)
+            {
+                return "needs " + missing.quantity + " of item " + missing.itemId + " in storage";
+            }
+            return Spend(player, item.cost, CurrencyType.Coins, () =>
+            {
+                foreach (var part in item.parts)
+                {
+                    board.storedItems[part.itemId] = Stored(board, part.itemId) - part.quantity;
+                }
+                apply();
+            });
         }
 
         /// <summary>
@@ -345,7 +357,7 @@ namespace Server
         /// <summary>
         /// The item from the content; null when unknown or not placed on the board.
         /// </summary>
-        private static AppItemMessage Item(Dictionary<string, ProtobufMessage> content, int itemId)
+        internal static AppItemMessage Item(Dictionary<string, ProtobufMessage> content, int itemId)
         {
             ProtobufMessage message;
             ItemMessage item;

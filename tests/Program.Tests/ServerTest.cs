@@ -77,6 +77,7 @@ public abstract class ServerTest : IDisposable
     protected static void StartScene()
     {
         StartObjects();
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         new GameObject("OrderBoardManager").AddComponent<OrderBoardManager>();
         new GameObject("Board").AddComponent<BoardManager>();
         StepUntil(() => GameObject.Find("HUDView") != null && GameMode.IsActive<LocalBoardMode>());

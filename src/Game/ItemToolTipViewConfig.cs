@@ -1,0 +1,10 @@
+namespace Belsavel.Game
+{
+    public class ItemToolTipViewConfig
+    {
+        public string itemName;
+        public string itemThumbnail;
+        public bool showWithInfo;
+        public string itemInfoDescription;
+    }
+}
