@@ -314,5 +314,13 @@ namespace Belsavel.Game
         {
             get { return Data.PreAuthNotificationMinLevel; }
         }
+
+        /// <summary>
+        /// The share of the pantry's capacity in use (0 to 1) from which stored items can be thrown away.
+        /// </summary>
+        public float MaxStorageCapacityBeforeDiscard
+        {
+            get { return Data.MaxStorageCapacityBeforeDiscard; }
+        }
     }
 }

@@ -50,5 +50,6 @@ namespace Belsavel.Game
         [ProtoMember(38)] public long PreAuthNotificationSurfaceElapsed { get; set; }
         [ProtoMember(39)] public List<int> PreAuthNotificationLevelSchedule { get; set; } = new List<int>();
         [ProtoMember(40)] public int PreAuthNotificationMinLevel { get; set; }
+        [ProtoMember(41)] public float MaxStorageCapacityBeforeDiscard { get; set; }
     }
 }
