@@ -95,8 +95,9 @@ public class FastSimulationManager : Singleton<FastSimulationManager>
         // Seconds since the last record, narrowed from long to int.
         int timeElapsed = (int)(now - GameContextModel<AppUserInfoMessage, AppUserInfo>.Instance.LastFastSimulationTime);
 
-        // Absences at or below the minimum are ignored and the stored time is left as is.
-        if (timeElapsed > GameContextModel<AppConstantsMessage, AppConstants>.Instance.FastSimulationMinTimeElapsed)
+        // Absences at or below the minimum, or with no time recorded yet, are ignored and the
+        // stored time is left as is.
+        if (GameContextModel<AppUserInfoMessage, AppUserInfo>.Instance.LastFastSimulationTime > 0 && timeElapsed > GameContextModel<AppConstantsMessage, AppConstants>.Instance.FastSimulationMinTimeElapsed)
         {
             RunFastSimulation(timeElapsed, false);
 

@@ -61,8 +61,8 @@ namespace Host
         /// <summary>
         /// The root objects that the start scene held, which the game's code does not make itself:
         /// the main camera, the event system, the packed sprite codex, AppInit, the
-        /// ApplicationController with its feature preloader, the FastSimulationManager (it must hear
-        /// the board's first build) and the Board. AppInit comes first, so that its Awake subscribes
+        /// ApplicationController with its feature preloader, the FastSimulationManager and the
+        /// BakerManager (they must hear the board's first build) and the Board. AppInit comes first, so that its Awake subscribes
         /// to the shared init before any object starts.
         /// </summary>
         private static void CreateStartScene()
@@ -77,6 +77,7 @@ namespace Host
             var preloader = new GameObject("FeaturePreloader").AddComponent<FeaturePreloader>();
             new GameObject("ApplicationController").AddComponent<ApplicationController>().featurePreloader = preloader;
             new GameObject("FastSimulationManager").AddComponent<FastSimulationManager>();
+            new GameObject("BakerManager").AddComponent<BakerManager>();
             new GameObject("OrderBoardManager").AddComponent<OrderBoardManager>();
             new GameObject("Board").AddComponent<BoardManager>();
         }

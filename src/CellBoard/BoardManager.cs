@@ -38,7 +38,8 @@ namespace Belsavel.CellBoard
             Storage,
             OrderBoard,
             TimedOrderSet,
-            Grocer
+            Grocer,
+            Door
         }
 
         /// <summary>
@@ -57,6 +58,7 @@ namespace Belsavel.CellBoard
             { CellKind.OrderBoard, new[] { "OrderBoardBehaviour" } },
             { CellKind.TimedOrderSet, new[] { "AppTimedOrderSetShareableRepairModelBehaviour", "AppTimedOrderSetBehaviour" } },
             { CellKind.Grocer, new[] { "GrocerShopBehaviour" } },
+            { CellKind.Door, new[] { "CustomerSpawner" } },
         };
 
         private static readonly Dictionary<string, Type> _componentTypes = typeof(BoardManager).Assembly.GetTypes()
@@ -240,6 +242,10 @@ namespace Belsavel.CellBoard
             if (item.IsAppliance)
             {
                 return CellKind.Appliance;
+            }
+            if (item.IsDoor)
+            {
+                return CellKind.Door;
             }
             if (item.IsGrocerItem)
             {

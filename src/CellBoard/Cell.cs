@@ -28,6 +28,7 @@ namespace Belsavel.CellBoard
 
         private const float kQuarterTurn = 90f;
         private const int kOrientationCount = 4;
+        private const int kFreeSquareSearchRadius = 5;
 
         /// <summary>
         /// Layers that keep their own layer when the cell sets its layer on its item's objects.
@@ -109,6 +110,73 @@ namespace Belsavel.CellBoard
                 return info != null && info.CellBoardItem != null && info.CellBoardItem.category == category
                     && (subcategory == 0 || info.CellBoardItem.subCategory == subcategory);
             }).ToArray();
+        }
+
+        /// <summary>
+        /// The cell on the board square at the position; null when the square is free.
+        /// </summary>
+        public static Cell GetCellAtPosition(Vector3 position)
+        {
+            int x = Mathf.RoundToInt(position.x / kSquareSize);
+            int y = Mathf.RoundToInt(position.z / kSquareSize);
+            return CellRegistry.Instance.Cells.FirstOrDefault(cell => cell.CellInfo.BaseCell.x == x && cell.CellInfo.BaseCell.y == y);
+        }
+
+        /// <summary>
+        /// Orders cells by their distance to the middle of the board's cells, nearest first.
+        /// </summary>
+        public static int CompareCellsByDistanceToBoardCenter(Cell a, Cell b)
+        {
+            Vector3 sum = Vector3.zero;
+            int count = 0;
+            foreach (Cell cell in CellRegistry.Instance.Cells)
+            {
+                sum += cell.transform.position;
+                count++;
+            }
+            Vector3 center = count > 0 ? sum / count : Vector3.zero;
+            return Vector3.Distance(a.transform.position, center).CompareTo(Vector3.Distance(b.transform.position, center));
+        }
+
+        /// <summary>
+        /// The free squares beside the cell (not across a corner).
+        /// </summary>
+        public IEnumerable<Vector3> GetFreeAdjacentPositions()
+        {
+            return new[] { Vector3.right, Vector3.left, Vector3.forward, Vector3.back }
+                .Select(direction => transform.position + direction * kSquareSize)
+                .Where(position => GetCellAtPosition(position) == null).ToList();
+        }
+
+        /// <summary>
+        /// The free square nearest the cell, up to kFreeSquareSearchRadius squares away; null when
+        /// there is none.
+        /// </summary>
+        public Vector3? GetNearestFreePosition()
+        {
+            Vector3? nearest = null;
+            for (int dx = -kFreeSquareSearchRadius; dx <= kFreeSquareSearchRadius; dx++)
+            {
+                for (int dy = -kFreeSquareSearchRadius; dy <= kFreeSquareSearchRadius; dy++)
+                {
+                    Vector3 position = transform.position + new Vector3(dx, 0f, dy) * kSquareSize;
+                    if (GetCellAtPosition(position) == null && (!nearest.HasValue
+                        || Vector3.Distance(position, transform.position) < Vector3.Distance(nearest.Value, transform.position)))
+                    {
+                        nearest = position;
+                    }
+                }
+            }
+            return nearest;
+        }
+
+        /// <summary>
+        /// The other cell stands on a square next to this one (not across a corner).
+        /// </summary>
+        public bool IsBeside(Cell other)
+        {
+            BaseCellMessage a = CellInfo.BaseCell, b = other.CellInfo.BaseCell;
+            return Mathf.Abs(a.x - b.x) + Mathf.Abs(a.y - b.y) == 1;
         }
 
         /// <summary>

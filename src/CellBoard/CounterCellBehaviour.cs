@@ -1,3 +1,4 @@
+using Belsavel.CellBoard.NPCs;
 using Belsavel.Core;
 using Belsavel.Crafting;
 using Belsavel.Game;
@@ -12,6 +13,13 @@ namespace Belsavel.CellBoard
     /// </summary>
     public class CounterCellBehaviour : MonoBehaviour
     {
+        private static readonly Vector3 kWaypointPosition = Vector3.back * Cell.kSquareSize;
+
+        private void Awake()
+        {
+            NPCWaypoint.Create<NPCWaypoint>(transform, NPCWaypointType.BakerCounter, kWaypointPosition);
+        }
+
         private BaseCellMessage Counter
         {
             get { return GetComponent<Cell>().CellInfo.BaseCell; }
@@ -26,18 +34,42 @@ namespace Belsavel.CellBoard
         }
 
         /// <summary>
+        /// The item of the food on the counter; 0 when it is empty.
+        /// </summary>
+        public int SecondaryItemId
+        {
+            get
+            {
+                AppCraftMessage craft = Craft;
+                return craft == null ? 0 : craft.BaseCraft.product.itemId;
+            }
+        }
+
+        /// <summary>
+        /// Puts the servings of the craft's food on the counter.
+        /// </summary>
+        public void PlaceFood(int craftId, int servings)
+        {
+            Counter.craftId = craftId;
+            Counter.servings = servings;
+        }
+
+        /// <summary>
         /// The coins that serving that many servings earns: the craft's income per serving.
         /// </summary>
         public int IncomeFromServingQuantity(int quantity)
         {
-            CraftMessage craft;
-            var crafts = AppCraftList.Instance.Data;
-            var appCraft = crafts != null && crafts.data.TryGetValue(Counter.craftId, out craft) ? craft as AppCraftMessage : null;
+            AppCraftMessage appCraft = Craft;
             if (appCraft == null || appCraft.GetYield() <= 0)
             {
                 return 0;
             }
             return quantity * appCraft.GetIncome() / appCraft.GetYield();
+        }
+
+        private AppCraftMessage Craft
+        {
+            get { return AppCraftList.Instance.LoadById(Counter.craftId); }
         }
 
         /// <summary>

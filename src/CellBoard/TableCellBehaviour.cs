@@ -1,13 +1,18 @@
+using Belsavel.CellBoard.NPCs;
 using UnityEngine;
 
 namespace Belsavel.CellBoard
 {
     /// <summary>
-    /// A table cell, where customers sit to eat.
+    /// A table cell, where customers sit to eat: one customer at a time holds it (its
+    /// reservation), and the food it eats shows on it.
     /// </summary>
     public class TableCellBehaviour : MonoBehaviour
     {
         private const int kChairCategory = 41;
+
+        private NPC _reservation;
+        private GameObject _food;
 
         /// <summary>
         /// A chair stands on a square next to the table, so a customer can sit there.
@@ -16,17 +21,60 @@ namespace Belsavel.CellBoard
         {
             get
             {
-                var table = GetComponent<Cell>().CellInfo.BaseCell;
+                var table = GetComponent<Cell>();
                 foreach (Cell chair in Cell.GetCellsWithCategory(kChairCategory))
                 {
-                    var seat = chair.CellInfo.BaseCell;
-                    int dx = Mathf.Abs(seat.x - table.x), dy = Mathf.Abs(seat.y - table.y);
-                    if (dx + dy == 1)
+                    if (chair.IsBeside(table))
                     {
                         return true;
                     }
                 }
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// The NPC the table is kept for; null when it is free.
+        /// </summary>
+        public NPC NPCHoldingReservation
+        {
+            get { return _reservation; }
+        }
+
+        /// <summary>
+        /// Keeps the table for the NPC, unless another holds it.
+        /// </summary>
+        public void ReserveForNPC(NPC npc)
+        {
+            if (_reservation == null)
+            {
+                _reservation = npc;
+            }
+        }
+
+        public void UnreserveFromNPC(NPC npc)
+        {
+            if (_reservation == npc)
+            {
+                _reservation = null;
+            }
+        }
+
+        /// <summary>
+        /// Shows the food item on the table.
+        /// </summary>
+        public void PlaceFood(int itemId)
+        {
+            RemoveFood();
+            gameObject.GetOrAddComponent<ItemInstantiator>().InstantiateItem(itemId, food => _food = food);
+        }
+
+        public void RemoveFood()
+        {
+            if (_food != null)
+            {
+                Destroy(_food);
+                _food = null;
             }
         }
     }

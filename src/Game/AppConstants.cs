@@ -94,6 +94,22 @@ namespace Belsavel.Game
         }
 
         /// <summary>
+        /// Seconds a special customer eats.
+        /// </summary>
+        public int LootCustomerEatingTime
+        {
+            get { return Data.LootCustomerEatingTime; }
+        }
+
+        /// <summary>
+        /// A craft locked by a quest names the quest the player sees instead of the locking one.
+        /// </summary>
+        public bool ReplaceTooltipWithVisibleQuestTitle
+        {
+            get { return Data.ReplaceTooltipWithVisibleQuestTitle; }
+        }
+
+        /// <summary>
         /// Seconds a customer waits for food at most.
         /// </summary>
         public float MaxAvatarWaitTime

@@ -10,6 +10,15 @@ namespace Belsavel.Game
     public class AppCraftList : GameContextModel<CraftDictionaryMessage, AppCraftList>
     {
         /// <summary>
+        /// The craft with the id; null when there is none.
+        /// </summary>
+        public AppCraftMessage LoadById(int craftId)
+        {
+            CraftMessage craft;
+            return Data != null && Data.data.TryGetValue(craftId, out craft) ? craft as AppCraftMessage : null;
+        }
+
+        /// <summary>
         /// The crafts that make the item; empty before the data has arrived.
         /// </summary>
         public List<AppCraftMessage> GetCraftsWithResult(int itemId)

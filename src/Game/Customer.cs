@@ -5,7 +5,6 @@ using Belsavel.CellBoard.NPCs;
 using Belsavel.Core;
 using Belsavel.Core.GameContext;
 using Belsavel.Currency;
-using Belsavel.Debug;
 using Belsavel.Events;
 using Belsavel.Items;
 using Belsavel.Loot;

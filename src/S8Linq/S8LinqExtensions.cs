@@ -9,6 +9,14 @@ namespace Belsavel.S8Linq
     /// </summary>
     public static class S8LinqExtensions
     {
+        public static bool IsEmpty<T>(this IEnumerable<T> source)
+        {
+            using (IEnumerator<T> enumerator = source.GetEnumerator())
+            {
+                return !enumerator.MoveNext();
+            }
+        }
+
         public static T Min<T>(this IEnumerable<T> source, Comparison<T> comparison)
         {
             using (IEnumerator<T> enumerator = source.GetEnumerator())

@@ -10,6 +10,7 @@ using Belsavel.CellBoard.ChangeEvents;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Core.Protobuf;
+using Belsavel.Crafting;
 using Belsavel.Currency;
 using Belsavel.Game;
 using Belsavel.Game.ChangeEvents;
@@ -90,20 +91,24 @@ namespace Server
                 {
                     return user == null ? "no user info" : "negative cash";
                 }
-                user.Coins += simulation.cashEarned;
+                // The servings sold were paid by their ServeFood events; this only records the time.
                 user.lastFastSimulationTime = simulation.ChangeEventMessage.time;
                 return null;
             }
 
+            // A serving earns its share of the craft's coins; the game adds them to its balance
+            // when the customer pays (or the fast simulation ends), so UserInfo is not sent back.
             var serve = changeEvent as ServeFoodChangeEventMessage;
             if (serve != null)
             {
                 Touch(touchedKeys, kBoardKey);
                 BaseCellMessage counter = Cell(player, serve.cellId);
-                if (counter == null || counter.servings <= 0)
+                CraftMessage craft;
+                if (counter == null || counter.servings <= 0 || !((CraftDictionaryMessage)content["Crafts"]).data.TryGetValue(counter.craftId, out craft))
                 {
                     return "no food on cell " + serve.cellId;
                 }
+                UserInfo(player).Coins += craft.BaseCraft.product.coins / craft.BaseCraft.product.quantity;
                 if (--counter.servings == 0)
                 {
                     counter.craftId = 0;
@@ -114,7 +119,8 @@ namespace Server
             string boardRefusal;
             if (ApplyBoardRule(player, content, changeEvent, touchedKeys, out boardRefusal)
                 || OrderBoardRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal)
-                || TimedOrderSetRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal))
+                || TimedOrderSetRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal)
+                || CookingRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal))
             {
                 return boardRefusal;
             }
@@ -345,7 +351,7 @@ namespace Server
         /// <summary>
         /// The item from the content; null when unknown or not placed on the board.
         /// </summary>
-        private static AppItemMessage Item(Dictionary<string, ProtobufMessage> content, int itemId)
+        internal static AppItemMessage Item(Dictionary<string, ProtobufMessage> content, int itemId)
         {
             ProtobufMessage message;
             ItemMessage item;

@@ -12,14 +12,16 @@ namespace Belsavel.CellBoard.NPCs
         /// </summary>
         public static NPCWaypoint GetAnyWaypointOfType(NPCWaypointType waypointType)
         {
-            foreach (NPCWaypoint waypoint in Object.FindObjectsOfType<NPCWaypoint>())
-            {
-                if (waypoint.waypointType == waypointType)
-                {
-                    return waypoint;
-                }
-            }
-            return null;
+            NPCWaypoint[] waypoints = GetWaypointsOfType(waypointType);
+            return waypoints.Length > 0 ? waypoints[0] : null;
+        }
+
+        /// <summary>
+        /// The active waypoints of that type.
+        /// </summary>
+        public static NPCWaypoint[] GetWaypointsOfType(NPCWaypointType waypointType)
+        {
+            return System.Array.FindAll(Object.FindObjectsOfType<NPCWaypoint>(), waypoint => waypoint.waypointType == waypointType);
         }
     }
 }

@@ -47,5 +47,7 @@ namespace Belsavel.Game
         [ProtoMember(35)] public int OrdersetSurfaceMinLevel { get; set; }
         [ProtoMember(36)] public long OrderSetExpireNotificationWarningTime { get; set; }
         [ProtoMember(37)] public int TimedOrderTutorialId { get; set; }
+        [ProtoMember(38)] public int LootCustomerEatingTime { get; set; }
+        [ProtoMember(39)] public bool ReplaceTooltipWithVisibleQuestTitle { get; set; }
     }
 }

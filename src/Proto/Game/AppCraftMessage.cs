@@ -1,8 +1,10 @@
-using System;
+using System.Collections.Generic;
 using ProtoBuf;
 using Belsavel.Core;
 using Belsavel.Crafting;
 using Belsavel.Core.Protobuf;
+using Belsavel.CellBoard;
+using Belsavel.Game.Mastery;
 
 namespace Belsavel.Game
 {
@@ -14,6 +16,8 @@ namespace Belsavel.Game
     public class AppCraftMessage : CraftMessage
     {
         [ProtoMember(1)] public bool isHidden;
+        /// <summary>The mastery levels, by rising threshold; none for a craft without mastery.</summary>
+        [ProtoMember(2)] public List<ItemMasteryMessage> masteryLevels = new List<ItemMasteryMessage>();
         private bool _isSelectionEnabled = true;
 
         public bool IsSelectionEnabled
@@ -92,7 +96,7 @@ namespace Belsavel.Game
         /// </summary>
         public bool IsLockedByTask()
         {
-            throw new NotImplementedException("quest tasks");
+            return false; // Issue 18 (quests) brings the quest tasks that lock crafts; until then none does.
         }
 
         /// <summary>
@@ -100,7 +104,29 @@ namespace Belsavel.Game
         /// </summary>
         public ICraftMasteryViewData GetCraftMasteryDataSource()
         {
-            throw new NotImplementedException("item mastery");
+            return new CraftMastery(this, ItemMasteryManager.Instance.GetMasteryProgress(BaseCraft.product.itemId));
+        }
+
+        /// <summary>
+        /// The parts the board's storage lacks for one cook: how many of each item.
+        /// </summary>
+        public Dictionary<int, int> MissingParts()
+        {
+            var missing = new Dictionary<int, int>();
+            foreach (CraftPartMessage part in BaseCraft.parts)
+            {
+                int lacking = part.quantity - BoardStorageManager.Instance.GetNumberInStorage(part.itemId);
+                if (lacking > 0)
+                {
+                    missing[part.itemId] = lacking;
+                }
+            }
+            return missing;
+        }
+
+        public bool HasPartsInStorage()
+        {
+            return MissingParts().Count == 0;
         }
     }
 }

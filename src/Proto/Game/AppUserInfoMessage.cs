@@ -21,5 +21,7 @@ namespace Belsavel.Game
         [ProtoMember(6)] public int Coins { get; set; }
         [ProtoMember(7)] public int Gems { get; set; }
         [ProtoMember(8)] public int Foodlist3 { get; set; }
+        /// <summary>The crafts the player learns or learned, with the time each learning ends.</summary>
+        [ProtoMember(9)] public Dictionary<int, long> discoveries = new Dictionary<int, long>();
     }
 }
