@@ -25,6 +25,7 @@ namespace Belsavel.CellBoard
         private void Awake()
         {
             _cell = GetComponent<Cell>();
+            _wasFullyBuilt = _cell.IsFullyBuilt();
             NPCWaypoint.Create<ApplianceNPCWaypoint>(transform, NPCWaypointType.Appliance, kWaypointPosition);
         }
 

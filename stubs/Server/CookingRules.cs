@@ -77,10 +77,7 @@ namespace Server
 
         private static string StartCooking(Dictionary<string, ProtobufMessage> player, Dictionary<string, ProtobufMessage> content, AppUserInfoMessage user, BoardMessage board, BaseCellMessage appliance, AppCraftMessage craft, long time)
         {
-            long learned;
-            var discoveries = (DiscoveryDictionaryMessage)content["Discovery"];
-            if (craft == null || appliance.craftId != 0 || craft.BaseCraft.minLevel > user.Level
-                || (discoveries.data.ContainsKey(craft.BaseCraft.craftId) && !(user.discoveries.TryGetValue(craft.BaseCraft.craftId, out learned) && learned <= time)))
+            if (craft == null || appliance.craftId != 0 || craft.BaseCraft.minLevel > user.Level || !IsKnown(user, content, craft, time))
             {
                 return "the craft can't be cooked on cell " + appliance.cellId;
             }
@@ -144,6 +141,16 @@ namespace Server
             }
             appliance.craftId = 0;
             return null;
+        }
+
+        /// <summary>
+        /// The craft has no discovery, or the player's learning of it ended by the time.
+        /// </summary>
+        internal static bool IsKnown(AppUserInfoMessage user, Dictionary<string, ProtobufMessage> content, AppCraftMessage craft, long time)
+        {
+            long learned;
+            return !((DiscoveryDictionaryMessage)content["Discovery"]).data.ContainsKey(craft.BaseCraft.craftId)
+                || (user.discoveries.TryGetValue(craft.BaseCraft.craftId, out learned) && learned <= time);
         }
 
         private static bool IsKind(Dictionary<string, ProtobufMessage> content, BaseCellMessage cell, System.Func<AppItemMessage, bool> kind)

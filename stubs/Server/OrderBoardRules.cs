@@ -125,13 +125,14 @@ namespace Server
         }
 
         /// <summary>
-        /// The products of the crafts the player's level unlocks.
+        /// The products of the crafts the player can cook: those the level unlocks and the player knows.
         /// </summary>
         internal static List<CraftProductMessage> Products(Dictionary<string, ProtobufMessage> player, Dictionary<string, ProtobufMessage> content)
         {
-            int level = ChangeEventRules.UserInfo(player).Level;
+            AppUserInfoMessage user = ChangeEventRules.UserInfo(player);
             return Get<CraftDictionaryMessage>(content, "Crafts").data.Values.OfType<AppCraftMessage>()
-                .Where(craft => !craft.isHidden && craft.BaseCraft.minLevel <= level).Select(craft => craft.BaseCraft.product).ToList();
+                .Where(craft => !craft.isHidden && craft.BaseCraft.minLevel <= user.Level && CookingRules.IsKnown(user, content, craft, TimeUtils.Now))
+                .Select(craft => craft.BaseCraft.product).ToList();
         }
 
         /// <summary>

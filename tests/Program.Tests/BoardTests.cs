@@ -57,7 +57,7 @@ public class BoardTests : ServerTest
         StartGame();
 
         Assert.Equal(ServerBoard.cells.Count, _initialCells.Count);
-        string[] names = { "Oven_1", "Counter_2", "Table_3", "Chair_4", "FlowerPot_5", "OrderBoard_6", "TimedOrderBoard_7", "Grocer_8", "Oven_9" };
+        string[] names = { "Oven_1", "Counter_10", "Door_11", "Counter_2", "Table_3", "Chair_4", "FlowerPot_5", "OrderBoard_6", "TimedOrderBoard_7", "Grocer_8", "Oven_9" };
         Assert.Equal(names, _initialCells.Select(cell => cell.name).OrderBy(name => name.Split('_')[1]));
         AppCell chair = CellNamed("Chair_4");
         Assert.Equal(new Vector3(3f, 0f, 2f), chair.transform.position);
@@ -166,7 +166,7 @@ public class BoardTests : ServerTest
         StartGame();
         var counter = CellNamed("Counter_2").GetComponent<CounterCellBehaviour>();
 
-        Assert.Equal(5, counter.IncomeFromServingQuantity(2));
+        Assert.Equal(10, counter.IncomeFromServingQuantity(2));
         Assert.False(counter.ServeFood(5));
         Assert.True(counter.ServeFood(3));
         Engine.Step(0.1f);
@@ -215,6 +215,6 @@ public class BoardTests : ServerTest
         Assert.False(statue.AddItem());
         Assert.False(statue.IsPlacedInWorld());
         Assert.Equal(500, CurrencyManager.Instance.GetBalance(CurrencyType.Coins));
-        Assert.Equal(10, ServerBoard.cells.Count);
+        Assert.Equal(12, ServerBoard.cells.Count);
     }
 }

@@ -59,7 +59,7 @@ public class GameDataTests : ServerTest
 
         Assert.True(CurrencyManager.Instance.SpendCurrency(2, CurrencyType.Gems));
         ChangeEventController.Instance.AddChangeEvent(new FertilizeBuildingChangeEventMessage(1, 2));
-        ChangeEventController.Instance.AddChangeEvent(new FastSimulationChangeEventMessage(40, 3, 60, false));
+        ChangeEventController.Instance.AddChangeEvent(new BuyAllItemsChangeEventMessage(AppBuyAllItemsChangeEventSource.COIN_UPSELL, 0) { coins = 40 });
         Engine.Step(0.1f);
 
         Assert.Equal(gems - 2, ServerUser.Gems);
@@ -115,7 +115,7 @@ public class GameDataTests : ServerTest
     {
         int coins = ServerUser.Coins;
         UseServerPort(FreePort());
-        ChangeEventController.Instance.AddChangeEvent(new FastSimulationChangeEventMessage(40, 3, 60, false));
+        ChangeEventController.Instance.AddChangeEvent(new BuyAllItemsChangeEventMessage(AppBuyAllItemsChangeEventSource.COIN_UPSELL, 0) { coins = 40 });
         Engine.Step(0.1f);
 
         UseServerPort(_server.Port);

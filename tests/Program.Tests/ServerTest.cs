@@ -77,6 +77,8 @@ public abstract class ServerTest : IDisposable
     protected static void StartScene()
     {
         StartObjects();
+        new GameObject("FastSimulationManager").AddComponent<FastSimulationManager>();
+        new GameObject("BakerManager").AddComponent<BakerManager>();
         new GameObject("OrderBoardManager").AddComponent<OrderBoardManager>();
         new GameObject("Board").AddComponent<BoardManager>();
         StepUntil(() => GameObject.Find("HUDView") != null && GameMode.IsActive<LocalBoardMode>());
