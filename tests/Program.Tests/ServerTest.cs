@@ -90,6 +90,8 @@ public abstract class ServerTest : IDisposable
     {
         StartObjects();
         new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        new GameObject("FastSimulationManager").AddComponent<FastSimulationManager>();
+        new GameObject("BakerManager").AddComponent<BakerManager>();
         new GameObject("OrderBoardManager").AddComponent<OrderBoardManager>();
         new GameObject("Board").AddComponent<BoardManager>();
         StepUntil(() => GameObject.Find("HUDView") != null && GameMode.IsActive<LocalBoardMode>());
