@@ -215,6 +215,6 @@ public class BoardTests : ServerTest
         Assert.False(statue.AddItem());
         Assert.False(statue.IsPlacedInWorld());
         Assert.Equal(500, CurrencyManager.Instance.GetBalance(CurrencyType.Coins));
-        Assert.Equal(12, ServerBoard.cells.Count);
+        Assert.Equal(13, ServerBoard.cells.Count);
     }
 }

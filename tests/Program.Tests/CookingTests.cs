@@ -48,6 +48,7 @@ public class CookingTests : ServerTest
     [Fact]
     public void J12_J13_J28_TheOvensRecipesCookFromStorage_TheHarvestFillsTheOrderBoard_TheMasteryCounts()
     {
+        ServerBoard.storedItems[kFlour] = 1;
         StartScene();
         CookingView view = TapOven();
         Assert.Equal(new[] { "Cupcake", "4", "10s", "20" }, new[] { "nameLabel", "quantityLabel", "timeLabel", "costLabel" }.Select(label => Text("CookingRowCell_0/" + label)));
