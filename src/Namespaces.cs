@@ -21,3 +21,8 @@ namespace Belsavel.Animators { }
 namespace Belsavel.Game.Tutorials { }
 namespace Belsavel.Safety { }
 namespace Belsavel.UI.Animation { }
+namespace Belsavel.CellBoard.Boards { }
+namespace Belsavel.Investigation { }
+namespace Belsavel.Investigation.InvestigationPopups { }
+namespace Belsavel.Utils { }
+namespace Belsavel.Drops { }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using Belsavel.Core;
+using Belsavel.Events;
 using Belsavel.Game;
 using Belsavel.Items;
 
@@ -22,8 +24,57 @@ namespace Belsavel.CellBoard
         /// </summary>
         public StorageCellBehaviour GetDefaultStorageCell()
         {
+            return GetStorageCellForType(kDefaultStorageType);
+        }
+
+        /// <summary>
+        /// The storage cell on the board that holds the storage type (its item's subCategory); null
+        /// when there is none, as for the unlimited storage.
+        /// </summary>
+        public StorageCellBehaviour GetStorageCellForType(int storageType)
+        {
             return CellRegistry.Instance.Cells.Select(cell => cell.GetComponent<StorageCellBehaviour>())
-                .FirstOrDefault(storage => storage != null && storage.Cell.item.ItemInfo.CellBoardItem.subCategory == kDefaultStorageType);
+                .FirstOrDefault(storage => storage != null && storage.Cell.item.ItemInfo.CellBoardItem.subCategory == storageType);
+        }
+
+        /// <summary>
+        /// The items that the player unlocked by buying them ahead of their level, kept in the
+        /// player's data.
+        /// </summary>
+        public UserInfo Model
+        {
+            get { return UserInfo.Instance; }
+        }
+
+        /// <summary>
+        /// How many of the item are stored.
+        /// </summary>
+        public int GetCurrentSpaceUsedByItem(int itemId)
+        {
+            return GetNumberInStorage(itemId);
+        }
+
+        /// <summary>
+        /// How much of the storage that holds the item is in use: the count of all its items.
+        /// </summary>
+        public int GetCurrentSpaceUsedForItem(int itemId)
+        {
+            return GetItemsFromStorageType(GetStorageTypeForItem(itemId)).Sum(GetNumberInStorage);
+        }
+
+        /// <summary>
+        /// The capacity of the storage that holds the item; without a storage cell (the unlimited
+        /// storage) there is no limit.
+        /// </summary>
+        public int GetCapacityForItem(int itemId)
+        {
+            StorageCellBehaviour storage = GetStorageCellForType(GetStorageTypeForItem(itemId));
+            return storage == null ? int.MaxValue : storage.GetCapacity();
+        }
+
+        public int GetAvailableSpaceForItem(int itemId)
+        {
+            return GetCapacityForItem(itemId) - GetCurrentSpaceUsedForItem(itemId);
         }
 
         /// <summary>
@@ -60,12 +111,26 @@ namespace Belsavel.CellBoard
         /// </summary>
         public bool StoreBoardItem(int itemId)
         {
+            return StoreBoardItem(itemId, 1, false, false);
+        }
+
+        /// <summary>
+        /// Puts count of the item into storage; false, storing none, before the board's data is
+        /// there or, with checkCapacity, when its storage has no room for them. With broadcastGain
+        /// the player is announced to have gained them.
+        /// </summary>
+        public bool StoreBoardItem(int itemId, int count, bool checkCapacity, bool broadcastGain)
+        {
             BoardMessage board = SharedBoard.Instance.Data;
-            if (board == null)
+            if (board == null || (checkCapacity && GetAvailableSpaceForItem(itemId) < count))
             {
                 return false;
             }
-            board.storedItems[itemId] = GetNumberInStorage(itemId) + 1;
+            board.storedItems[itemId] = GetNumberInStorage(itemId) + count;
+            if (broadcastGain)
+            {
+                EventManager.BroadcastEvent(new GainItemEvent(itemId, count));
+            }
             return true;
         }
 

@@ -47,6 +47,19 @@ namespace Belsavel.Core
             return Data != null && Data.UnlockedItems != null && Data.UnlockedItems.Contains(itemId);
         }
 
+        public bool IsAlreadyPurchasedItem(int itemId)
+        {
+            return HasUnlockedItem(itemId.ToString());
+        }
+
+        /// <summary>
+        /// The item was bought ahead of its level: it counts as unlocked from now on.
+        /// </summary>
+        public void AddPurchasedItem(int itemId)
+        {
+            Data.UnlockedItems.Add(itemId.ToString());
+        }
+
         internal void SetUserInfo(IUserInfoMessage data)
         {
             Data = data;

@@ -1,4 +1,5 @@
 using Belsavel.CellBoard;
+using UnityEngine;
 
 namespace Belsavel.Game
 {
@@ -25,6 +26,26 @@ namespace Belsavel.Game
         public bool IsBeingBuilt()
         {
             return CellInfo.BaseCell.IsBeingBuilt();
+        }
+
+        /// <summary>
+        /// The box that takes the cell's taps stands this high over its square.
+        /// </summary>
+        public void SetItemColliderHeight(float height)
+        {
+            BoxCollider box = gameObject.GetOrAddComponent<BoxCollider>();
+            box.size = new Vector3(box.size.x, height, box.size.z);
+            box.center = new Vector3(box.center.x, height / 2f, box.center.z);
+        }
+
+        /// <summary>
+        /// The box that takes the cell's taps becomes the given one's (its loaded item's).
+        /// </summary>
+        public void SetItemBoundingVolume(BoxCollider volume)
+        {
+            BoxCollider box = gameObject.GetOrAddComponent<BoxCollider>();
+            box.center = volume.center;
+            box.size = volume.size;
         }
 
         /// <summary>

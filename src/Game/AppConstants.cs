@@ -322,5 +322,13 @@ namespace Belsavel.Game
         {
             get { return Data.MaxStorageCapacityBeforeDiscard; }
         }
+
+        /// <summary>
+        /// How many of an ingredient the player gets with its unlock at a grocer.
+        /// </summary>
+        public int NumRewardedIngredient
+        {
+            get { return Data.NumRewardedIngredient; }
+        }
     }
 }

@@ -482,6 +482,7 @@ namespace Belsavel.Game
             // Clearing both fields returns the item to full stock at once.
             grocerItem.InventoryUsed = 0;
             grocerItem.LastRestockTime = 0;
+            GrocerStorageUpdated(this);
 
             // Broadcast gain item event
             EventManager.BroadcastEvent(new GainItemEvent(grocerItem.ItemId, 1));

@@ -12,9 +12,10 @@ namespace Belsavel.Game
     public class GrocerInventoryModel : IGrocerInventoryDataSource, IGrocerInventoryDelegate 
     {
         /// <summary>
-        /// The key is the shop's index in GrocerOrderRegistry, not its item id.
+        /// The key is the shop's cell id, not its index in GrocerOrderRegistry, which moves as shops
+        /// get ready.
         /// </summary>
-        Dictionary<int, GrocerElementInventoryModel> _cachedGrocerModels = new Dictionary<int, GrocerElementInventoryModel>();
+        Dictionary<ulong, GrocerElementInventoryModel> _cachedGrocerModels = new Dictionary<ulong, GrocerElementInventoryModel>();
 
         private int _currentShopIndex;
 
@@ -53,12 +54,12 @@ namespace Belsavel.Game
         GrocerElementInventoryModel CurrentGrocerModel 
         {
             get {
-                if (!_cachedGrocerModels.ContainsKey(this._currentShopIndex))
+                if (!_cachedGrocerModels.ContainsKey(this.CurrentGrocerCellId))
                 {
                     return null;
                 }
 
-                return _cachedGrocerModels[this._currentShopIndex];
+                return _cachedGrocerModels[this.CurrentGrocerCellId];
             }
         }
 
@@ -181,19 +182,19 @@ namespace Belsavel.Game
 
         public GrocerElementInventoryModel LoadGrocerModel(int shopIndex)
         {
-            if (_cachedGrocerModels.ContainsKey(shopIndex))
-            {
-                return _cachedGrocerModels[shopIndex];
-            }
-
             var grocerOrderEntry = GrocerOrderRegistry.GrocerOrderAtIndex(shopIndex);
             // Returns null for an index with no registry entry. Nothing is cached in that case.
             if(grocerOrderEntry == null) {
                 return null;
             }
+
+            if (_cachedGrocerModels.ContainsKey(grocerOrderEntry.cellId))
+            {
+                return _cachedGrocerModels[grocerOrderEntry.cellId];
+            }
                                                                                         
             var grocerModel = new GrocerElementInventoryModel(grocerOrderEntry.cellId, grocerOrderEntry.itemId);
-            _cachedGrocerModels.Add(shopIndex, grocerModel);
+            _cachedGrocerModels.Add(grocerOrderEntry.cellId, grocerModel);
             return grocerModel;
         }
 

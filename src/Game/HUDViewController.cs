@@ -286,9 +286,13 @@ namespace Belsavel.Game
             NotEnoughGemsViewController.Present(new NotEnoughGemsViewController(0), ViewPresentation.Immediate);
         }
 
+        /// <summary>
+        /// The food list is spent at the grocers: their shop opens.
+        /// </summary>
         public void OnExtraCurrencyButtonPressed()
         {
-            throw new NotImplementedException("food list shop");
+            GrocerInventoryModel grocers = GrocerInventoryManager.Instance.SharedGrocerModel;
+            GrocerViewController.Present(new GrocerViewController(grocers, grocers, false), ViewPresentation.Immediate);
         }
 
         public void OpenSocialFriendsDialog()

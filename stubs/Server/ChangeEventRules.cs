@@ -26,27 +26,11 @@ namespace Server
         private const int kOrientationCount = 4;
 
         /// <summary>
-        /// Events priced in gems by the client: the price is spent here. What else they change (the
-        /// grocer) comes with the rules of those features.
-        /// </summary>
-        private static readonly Dictionary<Type, Func<ProtobufMessage, int>> _gemPrices = new Dictionary<Type, Func<ProtobufMessage, int>>
-        {
-            { typeof(PurchaseIngredientSpeedUpChangeEventMessage), m => ((PurchaseIngredientSpeedUpChangeEventMessage)m).gemCost },
-        };
-
-        /// <summary>
         /// Applies the event to the player's data; null when applied, else why it was refused. The
         /// keys the rule reads are added to touchedKeys. The content holds the items' data.
         /// </summary>
         public static string Apply(Dictionary<string, ProtobufMessage> player, Dictionary<string, ProtobufMessage> content, ProtobufMessage changeEvent, List<string> touchedKeys)
         {
-            Func<ProtobufMessage, int> gemPrice;
-            if (_gemPrices.TryGetValue(changeEvent.GetType(), out gemPrice))
-            {
-                Touch(touchedKeys, kUserInfoKey);
-                return Spend(player, gemPrice(changeEvent), CurrencyType.Gems, () => { });
-            }
-
             var fertilize = changeEvent as FertilizeBuildingChangeEventMessage;
             if (fertilize != null)
             {
@@ -115,6 +99,7 @@ namespace Server
             if (ApplyBoardRule(player, content, changeEvent, touchedKeys, out boardRefusal)
                 || OrderBoardRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal)
                 || TimedOrderSetRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal)
+                || GrocerRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal)
                 || StorageRules.Apply(player, content, changeEvent, touchedKeys, out boardRefusal))
             {
                 return boardRefusal;

@@ -1,6 +1,6 @@
 // Part of the game-server stand-in: the rules of the pantry. Stored ingredients can be thrown away,
 // and a cell's item can be upgraded into the next level of its chain for that level's parts (from
-// the board's storage) and coins.
+// the board's storage) and coins; an upgraded grocer is restocked.
 using System.Collections.Generic;
 using Belsavel.CellBoard;
 using Belsavel.Core.ChangeEvents;
@@ -45,7 +45,11 @@ namespace Server
                 refusal = "cell " + upgrade.cellId + " does not upgrade into item " + upgrade.upgradedItemId;
                 return true;
             }
-            refusal = ChangeEventRules.UseParts(player, upgraded.CellBoardItem, () => cell.BaseCell.itemId = upgrade.upgradedItemId);
+            refusal = ChangeEventRules.UseParts(player, upgraded.CellBoardItem, () =>
+            {
+                cell.BaseCell.itemId = upgrade.upgradedItemId;
+                GrocerRules.Restock(player, content, upgraded, touchedKeys);
+            });
             return true;
         }
     }

@@ -57,7 +57,7 @@ public class BoardTests : ServerTest
         StartGame();
 
         Assert.Equal(ServerBoard.cells.Count, _initialCells.Count);
-        string[] names = { "Oven_1", "Pantry_10", "Counter_2", "Table_3", "Chair_4", "FlowerPot_5", "OrderBoard_6", "TimedOrderBoard_7", "Grocer_8", "Oven_9" };
+        string[] names = { "Oven_1", "Pantry_10", "FruitStand_11", "DryGoods_12", "Counter_2", "Table_3", "Chair_4", "FlowerPot_5", "OrderBoard_6", "TimedOrderBoard_7", "Grocer_8", "Oven_9" };
         Assert.Equal(names, _initialCells.Select(cell => cell.name).OrderBy(name => name.Split('_')[1]));
         AppCell chair = CellNamed("Chair_4");
         Assert.Equal(new Vector3(3f, 0f, 2f), chair.transform.position);
@@ -215,6 +215,6 @@ public class BoardTests : ServerTest
         Assert.False(statue.AddItem());
         Assert.False(statue.IsPlacedInWorld());
         Assert.Equal(500, CurrencyManager.Instance.GetBalance(CurrencyType.Coins));
-        Assert.Equal(11, ServerBoard.cells.Count);
+        Assert.Equal(13, ServerBoard.cells.Count);
     }
 }

@@ -82,6 +82,8 @@ public class NotificationTests : ServerTest
     {
         ((OrderSlotListMessage)_server.Player["OrderBoardSlotList"]).slots[1].readyTime = TimeUtils.Now + 40;
         StartScene();
+        // The cells made on the last frame start on the next.
+        Engine.Step(0.1f);
 
         string paused = CaptureLog(() => Engine.SetApplicationPaused(true));
         Assert.Matches("Local notification in (39|40) s: Program: New orders are on the board.", paused);

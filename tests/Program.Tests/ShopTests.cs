@@ -152,9 +152,9 @@ public class ShopTests : ServerTest
         view.BuyTapped();
         Engine.Step(0.1f);
 
-        Assert.Equal("Chair_11", chair.name);
-        Assert.Same(chair, CellRegistry.Instance.GetCellById(11));
-        BaseCellMessage cell = ServerBoard.cells[11].BaseCell;
+        Assert.Equal("Chair_13", chair.name);
+        Assert.Same(chair, CellRegistry.Instance.GetCellById(13));
+        BaseCellMessage cell = ServerBoard.cells[13].BaseCell;
         Assert.Equal(new[] { 4100001, 2, 0, 1 }, new[] { cell.itemId, cell.x, cell.y, cell.orientation });
         Assert.Equal(480, ServerUser.Coins);
         Assert.Equal(480, Coins);
@@ -190,7 +190,7 @@ public class ShopTests : ServerTest
         Engine.Step(0.1f);
 
         Assert.False(stored.gameObject.activeSelf);
-        Assert.Equal(5000001, ServerBoard.cells[11].BaseCell.itemId);
+        Assert.Equal(5000001, ServerBoard.cells[13].BaseCell.itemId);
         Assert.Equal(0, ServerBoard.storedItems[5000001]);
         Assert.Equal(500, ServerUser.Coins);
         Assert.Null(GameObject.Find("FloatingTextPurchased"));
@@ -216,7 +216,7 @@ public class ShopTests : ServerTest
         {
             BoardWallFeature.OnWallDecoAddedToBoard -= onAdded;
         }
-        BaseCellMessage cell = ServerBoard.cells[11].BaseCell;
+        BaseCellMessage cell = ServerBoard.cells[13].BaseCell;
         Assert.Equal(new[] { 5100001, 0, -1 }, new[] { cell.itemId, cell.x, cell.y });
         Assert.Equal(460, ServerUser.Coins);
     }

@@ -51,5 +51,6 @@ namespace Belsavel.Game
         [ProtoMember(39)] public List<int> PreAuthNotificationLevelSchedule { get; set; } = new List<int>();
         [ProtoMember(40)] public int PreAuthNotificationMinLevel { get; set; }
         [ProtoMember(41)] public float MaxStorageCapacityBeforeDiscard { get; set; }
+        [ProtoMember(42)] public int NumRewardedIngredient { get; set; }
     }
 }
