@@ -41,11 +41,6 @@ public class BoardTests : ServerTest
         Engine.Step(0.1f);
     }
 
-    private BoardMessage ServerBoard
-    {
-        get { return (BoardMessage)_server.Player["Board"]; }
-    }
-
     private static AppCell CellNamed(string name)
     {
         return GameObject.Find(name).GetComponent<AppCell>();

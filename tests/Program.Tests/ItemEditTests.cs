@@ -13,11 +13,6 @@ using Xunit;
 [Collection("Engine")]
 public class ItemEditTests : ServerTest
 {
-    private BoardMessage ServerBoard
-    {
-        get { return (BoardMessage)_server.Player["Board"]; }
-    }
-
     /// <summary>An item left in edit mode would keep its listener in the static Messenger, and an open shop its listeners in the static board events.</summary>
     public override void Dispose()
     {

@@ -21,11 +21,6 @@ public class ItemRulesTests : ServerTest
     private const int kBrickItemId = 7100001;
 
 
-    private BoardMessage ServerBoard
-    {
-        get { return (BoardMessage)_server.Player["Board"]; }
-    }
-
     /// <summary>What the game's start does: the converters, the board, then the game data.</summary>
     private static void StartGame()
     {

@@ -39,6 +39,16 @@ public abstract class ServerTest : IDisposable
         get { return (AppUserInfoMessage)_server.Player["UserInfo"]; }
     }
 
+    protected BoardMessage ServerBoard
+    {
+        get { return (BoardMessage)_server.Player["Board"]; }
+    }
+
+    protected static T View<T>(string name) where T : Component
+    {
+        return GameObject.Find(name).GetComponent<T>();
+    }
+
     /// <summary>What the game does at start: set its loader; the controller runs it on its first frame.</summary>
     protected static void LoadGameData()
     {

@@ -46,11 +46,6 @@ public class ShopTests : ServerTest
         return Cells<ShopItemView>(shop, "ItemCollectionView").Select(cell => cell.transform.Find("shopItemName").GetComponent<FontController>().text).ToArray();
     }
 
-    private BoardMessage ServerBoard
-    {
-        get { return (BoardMessage)_server.Player["Board"]; }
-    }
-
     private static int Coins
     {
         get { return CurrencyManager.Instance.GetBalance(CurrencyType.Coins); }

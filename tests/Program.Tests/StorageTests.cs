@@ -20,18 +20,11 @@ public class StorageTests : ServerTest
     private const int kPlank = 7100002;
     private const int kFlour = 8000001;
 
-    private BoardMessage ServerBoard { get { return (BoardMessage)_server.Player["Board"]; } }
-
     /// <summary>The views left open leave their HUD states; a scene load clears them.</summary>
     public override void Dispose()
     {
         HUDStack.Instance.Reset();
         base.Dispose();
-    }
-
-    private static T View<T>(string name) where T : Component
-    {
-        return GameObject.Find(name).GetComponent<T>();
     }
 
     /// <summary>The scene in play, then a tap on the pantry through the game's input path.</summary>

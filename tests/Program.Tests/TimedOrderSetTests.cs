@@ -24,7 +24,6 @@ public class TimedOrderSetTests : ServerTest
     private const int kPlank = 7100002;
 
     private AppTimedOrdersetMessage ServerSet { get { return (AppTimedOrdersetMessage)_server.Player["TimedOrderList"]; } }
-    private BoardMessage ServerBoard { get { return (BoardMessage)_server.Player["Board"]; } }
     private BaseCellMessage ServerCell { get { return ServerBoard.cells[kCellId].BaseCell; } }
 
     /// <summary>The board built, with the server's own draw of a set that cools down until cooldown.</summary>
@@ -54,11 +53,6 @@ public class TimedOrderSetTests : ServerTest
         StepUntil(() => Board().CurrentState == state);
         Assert.True(Board().GetComponent<TappableObject>().Tap());
         StepUntil(() => GameObject.Find(view) != null);
-    }
-
-    private static T View<T>(string name) where T : Component
-    {
-        return GameObject.Find(name).GetComponent<T>();
     }
 
     private int Fulfilled(int order)
