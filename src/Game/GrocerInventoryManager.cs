@@ -26,8 +26,7 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// Shop models are cached by position in GrocerOrderRegistry, so the item id is first
-        /// mapped to its index.
+        /// The item id is first mapped to its shop's position in GrocerOrderRegistry.
         /// </summary>
         public GrocerElementInventoryModel GetGrocerElementModel(int grocerItemId)
         {
