@@ -53,5 +53,6 @@ namespace Belsavel.Game
         [ProtoMember(41)] public float MaxStorageCapacityBeforeDiscard { get; set; }
         [ProtoMember(42)] public int LootCustomerEatingTime { get; set; }
         [ProtoMember(43)] public bool ReplaceTooltipWithVisibleQuestTitle { get; set; }
+        [ProtoMember(44)] public int NumRewardedIngredient { get; set; }
     }
 }
