@@ -227,11 +227,13 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// Fetching an ingredient from where it is made comes with the pantry and grocer issues.
+        /// Opens the grocer that sells the first missing part, in place of this dialog.
         /// </summary>
         public void GetMissingIngredient()
         {
-            throw new NotImplementedException("#14");
+            GrocerInventoryModel grocers = GrocerInventoryManager.Instance.ReorderSharedGrocerModel(Craft.MissingParts().Keys.First());
+            DismissDialog();
+            GrocerViewController.Present(new GrocerViewController(grocers, grocers, false), ViewPresentation.Immediate);
         }
 
         /// <summary>

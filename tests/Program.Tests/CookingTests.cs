@@ -102,6 +102,17 @@ public class CookingTests : ServerTest
     }
 
     [Fact]
+    public void AMissingPartIsFetchedAtTheGrocerThatSellsIt()
+    {
+        ServerBoard.storedItems[kFlour] = 0;
+        ServerBoard.cells[8].BaseCell.isConstructable = false;
+        StartScene();
+        TapOven().OnGetIngredientButtonTapped();
+        StepUntil(() => GameObject.Find("GrocerDialog") != null && GameObject.Find("CookingDialog") == null);
+        Assert.Equal("Grocer", Text("GrocerDialog/nameLabel"));
+    }
+
+    [Fact]
     public void J14_LearningPaysTheDiscovery_ItsEndShowsTheRecipe()
     {
         StartScene();
