@@ -126,10 +126,11 @@ namespace Belsavel.Game
 
         public void RefreshModel()
         {
-            // The registry is rebuilt before the default grocer is looked up, so the selection
-            // reflects the current board.
+            // The registry is rebuilt before the shown grocer, or else the default one, is looked
+            // up, so the selection reflects the current board.
+            var shownCellId = CurrentGrocerCellId;
             GrocerOrderRegistry.Initialize();
-            var defaultGrocerEntry = GrocerOrderRegistry.DefaultGrocer;
+            var defaultGrocerEntry = GrocerOrderRegistry.GrocerOrderList.FirstOrDefault(grocerOrder => grocerOrder.cellId == shownCellId) ?? GrocerOrderRegistry.DefaultGrocer;
             if (defaultGrocerEntry != null)
             {
                 Initialize(defaultGrocerEntry.cellId, defaultGrocerEntry.itemId);

@@ -213,6 +213,10 @@ public class GrocerTests : ServerTest
         Assert.Equal("Fruit Stand", Grocer("FruitStand_11").GrocerModel.GrocerName);
 
         TapGrocer("FruitStand_11", typeof(GrocerIsFullyBuiltStateBehaviour), "GrocerDialog");
+        // A purchase updates the board: the dialog stays on its shop.
+        Press("GrocerItemCell_0", cell => cell.OnBuyTapped());
+        StepUntil(() => ServerBoard.storedItems.ContainsKey(kApple));
+        Assert.Equal("Fruit Stand", Text("GrocerDialog/nameLabel"));
         View<GrocerView>("GrocerDialog").OnNextTapped();
         Engine.Step(0.1f);
         Assert.Equal(new[] { "Grocer", "Flour" }, new[] { Text("GrocerDialog/nameLabel"), Text("GrocerItemCell_0/nameLabel") });
