@@ -18,7 +18,6 @@ namespace Belsavel.Core.StringTable { }
 namespace Belsavel.Core.UI.Views { }
 namespace Belsavel.Game.Items { }
 namespace Belsavel.Animators { }
-namespace Belsavel.Game.Tutorials { }
 namespace Belsavel.Safety { }
 namespace Belsavel.UI.Animation { }
 namespace Belsavel.CellBoard.Boards { }
@@ -26,3 +25,4 @@ namespace Belsavel.Investigation { }
 namespace Belsavel.Investigation.InvestigationPopups { }
 namespace Belsavel.Utils { }
 namespace Belsavel.Drops { }
+namespace Belsavel.Assets { }

@@ -1,6 +1,7 @@
 using Belsavel.CellBoard.NPCs;
 using Belsavel.Core;
 using Belsavel.Crafting;
+using Belsavel.Currency;
 using Belsavel.Game;
 using Belsavel.Game.ChangeEvents;
 using UnityEngine;
@@ -92,6 +93,19 @@ namespace Belsavel.CellBoard
                 counter.craftId = 0;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Serves all the food on the counter at once, for its coins.
+        /// </summary>
+        public void Fertilize()
+        {
+            int servings = TotalOrderQuantity;
+            int coins = IncomeFromServingQuantity(servings);
+            if (ServeFood(servings))
+            {
+                CurrencyManager.Instance.AddCurrency(coins, CurrencyType.Coins);
+            }
         }
     }
 }

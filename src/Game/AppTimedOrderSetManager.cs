@@ -460,7 +460,10 @@ namespace Belsavel.Game {
       IChangeEvent ce = new TimedOrderCompleteOrderWithFavorChangeEventMessage(cost, GetIndexForOrder(order));
       ChangeEventController.Instance.AddChangeEvent(ce);
 
-      EventManager.BroadcastEvent(new TimedOrdersetCompleteOrderEvent());
+      if (result)
+      {
+        EventManager.BroadcastEvent(new TimedOrdersetCompleteOrderEvent());
+      }
 
       return result;
     }

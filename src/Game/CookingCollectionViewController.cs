@@ -73,7 +73,8 @@ namespace Belsavel.Game
                 isCraftOrDiscoveryLimitedTime = craft.BaseCraft.releaseEndTime != 0,
                 shouldShowMastery = isKnown && craft.masteryLevels.Count > 0,
                 shouldShowOrderBoard = OrderBoardManager.Instance.GetCountConsumedByOrderBoard(craft.BaseCraft.product.itemId) > 0,
-                shouldShowTimedOrder = Singleton<AppTimedOrdersetManager>.Instance.IsCraftTimedOrder(craft.BaseCraft.craftId)
+                shouldShowTimedOrder = Singleton<AppTimedOrdersetManager>.Instance.IsCraftTimedOrder(craft.BaseCraft.craftId),
+                lockingQuestId = craft.questId
             });
             row.Selected = element.Index == _owner.SelectedIndex;
         }

@@ -330,7 +330,7 @@ namespace Belsavel.Game
 
         public void OpenQuestDialog()
         {
-            throw new NotImplementedException("quests");
+            QuestViewController.Present(new QuestViewController(-1), ViewPresentation.Immediate);
         }
 
         /// <summary>

@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using Belsavel.Core.GameContext;
+using Belsavel.Quests;
+using Belsavel.UI;
 
 namespace Belsavel.Game
 {
     /// <summary>
-    /// Keeps the quest UI's state: the quest arrow on the HUD. It follows the quest data from
-    /// Initialize until the returned object is disposed.
+    /// Keeps the quest UI's state: the quest arrow on the HUD, the new quest the dialog shows until
+    /// it is seen, and the notices of an expired quest. It follows the quest data from Initialize
+    /// until the returned object is disposed.
     /// </summary>
     public class QuestUIManager : Singleton<QuestUIManager>
     {
@@ -19,6 +22,7 @@ namespace Belsavel.Game
         public static event Action OnQuestStatusChanged = delegate { };
 
         private QuestArrowModel _arrowModel = new QuestArrowModel();
+        private IQuest _newQuestSelected;
 
         public QuestArrowModel ArrowModel
         {
@@ -39,8 +43,9 @@ namespace Belsavel.Game
         /// </summary>
         public IDisposable Initialize()
         {
-            GameContextController.OnGameContextUpdated += HandleGameContextUpdated;
+            // The quests are made first, so that they follow each change of the data before the arrow.
             RefreshQuestStatus();
+            GameContextController.OnGameContextUpdated += HandleGameContextUpdated;
             return new Subscription(() => GameContextController.OnGameContextUpdated -= HandleGameContextUpdated);
         }
 
@@ -53,14 +58,68 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// The arrow points out new quests while the quest list holds any.
+        /// The dialog shows a new quest: it is marked seen by the next MarkQuestSeen, the one shown
+        /// before it now.
+        /// </summary>
+        public void OnNewQuestSelected(IQuest quest)
+        {
+            MarkQuestSeen();
+            _newQuestSelected = quest;
+        }
+
+        /// <summary>
+        /// The new quest the dialog showed, if any, is seen now.
+        /// </summary>
+        public void MarkQuestSeen()
+        {
+            if (_newQuestSelected != null)
+            {
+                IQuest quest = _newQuestSelected;
+                _newQuestSelected = null;
+                Singleton<QuestManager>.Instance.MarkSeen(quest);
+            }
+        }
+
+        public void OnQuestUIStatusUpdate()
+        {
+            RefreshQuestStatus();
+        }
+
+        /// <summary>
+        /// The quest dialog selected an expired quest: it closes (dismiss), and the quest's last
+        /// chance is offered, or else the notice that it expired shows.
+        /// </summary>
+        public void OnExpiredQuestSelected(IQuest quest, Action dismiss)
+        {
+            dismiss();
+            if (quest.GetData().lastChanceCost > 0)
+            {
+                QuestLastChanceViewController.Present(new QuestLastChanceViewController(quest), ViewPresentation.Immediate);
+            }
+            else
+            {
+                QuestExpiredViewController.Present(new QuestExpiredViewController(quest), ViewPresentation.Immediate);
+            }
+        }
+
+        /// <summary>
+        /// The player closes the expired quest, or bought its last chance (paid already): it leaves
+        /// the list.
+        /// </summary>
+        public void CompleteExpiredQuest(int questId, bool bought)
+        {
+            Singleton<QuestManager>.Instance.CompleteExpiredQuest(questId, bought);
+        }
+
+        /// <summary>
+        /// The arrow points out new quests while one is unseen, else the quests in progress.
         /// </summary>
         private void RefreshQuestStatus()
         {
-            var quests = Quests.Quests.Instance.Data;
-            bool hasQuests = quests != null && quests.data.Count > 0;
+            List<IQuest> quests = Singleton<VisibleQuestList>.Instance.QuestList;
             QuestArrowModel.QuestStatus previous = _arrowModel.Status;
-            _arrowModel.SetStatus(hasQuests ? QuestArrowModel.QuestStatus.HasNew : QuestArrowModel.QuestStatus.None);
+            _arrowModel.SetStatus(quests.Exists(quest => quest.IsNew) ? QuestArrowModel.QuestStatus.HasNew
+                : quests.Count > 0 ? QuestArrowModel.QuestStatus.InProgress : QuestArrowModel.QuestStatus.None);
             if (_arrowModel.Status != previous)
             {
                 OnQuestStatusChanged();

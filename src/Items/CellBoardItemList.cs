@@ -23,5 +23,14 @@ namespace Belsavel.Items
             }
             return result;
         }
+
+        /// <summary>
+        /// The items placed on the board of the category, and of the subcategory unless it is 0,
+        /// in dictionary order.
+        /// </summary>
+        public List<ICellBoardItemMessage> GetItemsForCategory(int category, int subcategory)
+        {
+            return GetItemsForCategory(new[] { category }).FindAll(item => subcategory == 0 || item.CellBoardItem.subCategory == subcategory);
+        }
     }
 }

@@ -58,6 +58,7 @@ namespace Server
                 }
             }
             Player = Read(Path.Combine(AppContext.BaseDirectory, "player.json"), ContentReader.ReadKeys);
+            QuestRules.StartQuests(Player);
         }
 
         public void Start()
@@ -198,7 +199,7 @@ namespace Server
             {
                 string name = reader.ReadString();
                 byte[] bytes = reader.ReadBytes(reader.ReadInt32());
-                string refusal = ChangeEventRules.Apply(Player, Content, ReadMessage(name, bytes), touchedKeys);
+                string refusal = QuestRules.Apply(Player, Content, ReadMessage(name, bytes), touchedKeys);
                 Console.WriteLine("GameServer: " + name + (refusal == null ? " applied" : " refused: " + refusal));
                 writer.Write(refusal == null);
                 writer.Write(refusal ?? "");

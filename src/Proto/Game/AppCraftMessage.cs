@@ -5,6 +5,7 @@ using Belsavel.Crafting;
 using Belsavel.Core.Protobuf;
 using Belsavel.CellBoard;
 using Belsavel.Game.Mastery;
+using Belsavel.Quests;
 
 namespace Belsavel.Game
 {
@@ -18,6 +19,8 @@ namespace Belsavel.Game
         [ProtoMember(1)] public bool isHidden;
         /// <summary>The mastery levels, by rising threshold; none for a craft without mastery.</summary>
         [ProtoMember(2)] public List<ItemMasteryMessage> masteryLevels = new List<ItemMasteryMessage>();
+        /// <summary>The quest whose completion unlocks the craft; 0 for none.</summary>
+        [ProtoMember(3)] public int questId;
         private bool _isSelectionEnabled = true;
 
         public bool IsSelectionEnabled
@@ -92,11 +95,11 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// The craft is held back until a quest task unlocks it.
+        /// The craft is held back until its quest is complete.
         /// </summary>
         public bool IsLockedByTask()
         {
-            return false; // Issue 18 (quests) brings the quest tasks that lock crafts; until then none does.
+            return questId != 0 && !QuestManager.Instance.IsQuestComplete(questId);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using Belsavel.CellBoard;
 using Belsavel.Crafting;
 using Belsavel.Core;
 using Belsavel.Tutorials;
+using Belsavel.UI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,0 +1,7 @@
+namespace Belsavel.Game
+{
+    public class QuestDebugViewConfig
+    {
+        public int questId;
+    }
+}

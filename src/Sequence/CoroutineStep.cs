@@ -1,0 +1,9 @@
+namespace Belsavel.Sequence
+{
+    /// <summary>
+    /// A step of a sequence that runs as a coroutine.
+    /// </summary>
+    public class CoroutineStep
+    {
+    }
+}
