@@ -1,7 +1,7 @@
 // Stand-in for the game server. It listens on 127.0.0.1 and holds one player's state in memory,
 // starting from player.json next to the binaries. It serves the game context (the system content
 // of Resources/Content and the player's data), applies the change events it receives to the
-// player's data (ChangeEventRules) and answers API requests (ApiRequests).
+// player's data (QuestRules, ChangeEventRules) and answers API requests (ApiRequests).
 //
 // Wire format (BinaryWriter, lengths as Int32): a game-context block is a count, then per key the
 // key, the message's full type name and its protobuf-net bytes.
