@@ -1,7 +1,7 @@
 // Stand-in for the game server. It listens on 127.0.0.1 and holds one player's state in memory,
 // starting from player.json next to the binaries. It serves the game context (the system content
 // of Resources/Content and the player's data), applies the change events it receives to the
-// player's data (ChangeEventRules) and answers API requests (ApiRequests).
+// player's data (QuestRules, ChangeEventRules) and answers API requests (ApiRequests).
 //
 // Wire format (BinaryWriter, lengths as Int32): a game-context block is a count, then per key the
 // key, the message's full type name and its protobuf-net bytes.
@@ -58,6 +58,7 @@ namespace Server
                 }
             }
             Player = Read(Path.Combine(AppContext.BaseDirectory, "player.json"), ContentReader.ReadKeys);
+            QuestRules.StartQuests(Player);
         }
 
         public void Start()
@@ -198,7 +199,7 @@ namespace Server
             {
                 string name = reader.ReadString();
                 byte[] bytes = reader.ReadBytes(reader.ReadInt32());
-                string refusal = ChangeEventRules.Apply(Player, Content, ReadMessage(name, bytes), touchedKeys);
+                string refusal = QuestRules.Apply(Player, Content, ReadMessage(name, bytes), touchedKeys);
                 Console.WriteLine("GameServer: " + name + (refusal == null ? " applied" : " refused: " + refusal));
                 writer.Write(refusal == null);
                 writer.Write(refusal ?? "");
