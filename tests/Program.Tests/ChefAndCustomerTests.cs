@@ -10,8 +10,6 @@ using Xunit;
 [Collection("Engine")]
 public class ChefAndCustomerTests : ServerTest
 {
-    private BoardMessage ServerBoard { get { return (BoardMessage)_server.Player["Board"]; } }
-
     private static void Run(float seconds)
     {
         for (float t = 0f; t < seconds; t += 0.25f)

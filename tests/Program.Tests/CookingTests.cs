@@ -18,7 +18,6 @@ public class CookingTests : ServerTest
     private const int kFlour = 8000001;
     private const int kCupcake = 9000001;
 
-    private BoardMessage ServerBoard { get { return (BoardMessage)_server.Player["Board"]; } }
     private BaseCellMessage ServerOven { get { return ServerBoard.cells[1].BaseCell; } }
 
     public override void Dispose()
