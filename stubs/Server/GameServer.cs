@@ -19,6 +19,7 @@ using System.Text;
 using System.Threading;
 using Belsavel.Core.API;
 using Belsavel.Core.Protobuf;
+using Belsavel.Quests.ChangeEvents;
 
 namespace Server
 {
@@ -194,13 +195,30 @@ namespace Server
         {
             var touchedKeys = new List<string>();
             int count = reader.ReadInt32();
-            writer.Write(count);
+            var names = new string[count];
+            var events = new ProtobufMessage[count];
             for (int i = 0; i < count; i++)
             {
-                string name = reader.ReadString();
-                byte[] bytes = reader.ReadBytes(reader.ReadInt32());
-                string refusal = QuestRules.Apply(Player, Content, ReadMessage(name, bytes), touchedKeys);
-                Console.WriteLine("GameServer: " + name + (refusal == null ? " applied" : " refused: " + refusal));
+                names[i] = reader.ReadString();
+                events[i] = ReadMessage(names[i], reader.ReadBytes(reader.ReadInt32()));
+            }
+            // A quest is completed after the rest of the batch: the game completes it on its own
+            // count, which can come before the event that fills its last task in the same batch.
+            var refusals = new string[count];
+            foreach (bool questCompletions in new[] { false, true })
+            {
+                for (int i = 0; i < count; i++)
+                {
+                    if (events[i] is CompleteQuestChangeEventMessage == questCompletions)
+                    {
+                        refusals[i] = QuestRules.Apply(Player, Content, events[i], touchedKeys);
+                        Console.WriteLine("GameServer: " + names[i] + (refusals[i] == null ? " applied" : " refused: " + refusals[i]));
+                    }
+                }
+            }
+            writer.Write(count);
+            foreach (string refusal in refusals)
+            {
                 writer.Write(refusal == null);
                 writer.Write(refusal ?? "");
             }

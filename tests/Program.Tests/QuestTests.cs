@@ -106,12 +106,12 @@ public class QuestTests : ServerTest
         Assert.True(VisibleQuestList.Instance.IsQuestIdOrParentVisible(4, out int visible));
         Assert.Equal(1, visible);
 
-        // The second order: the quest completes and closes the dialog, its painting is given, the
-        // chain's second quest starts.
+        // The rest bought at once, which the game sends after the quest's completion: the quest
+        // completes and closes the dialog, its painting is given, the chain's second quest starts.
         int paintings = Stored(kPainting);
-        ServerUser.Gems = cost;
-        CurrencyManager.Instance.AddCurrency(cost, CurrencyType.Gems);
-        Assert.True(AppTimedOrdersetManager.Instance.CompleteOrderWithFavor(order(1)));
+        ServerUser.Gems = 100;
+        CurrencyManager.Instance.AddCurrency(100, CurrencyType.Gems);
+        Assert.True(AppTimedOrdersetManager.Instance.CompleteOrdersetWithFavor());
         Engine.Step(0.1f);
         Assert.Null(GameObject.Find("QuestDialog"));
         Assert.True(ServerQuests[1].completed);
