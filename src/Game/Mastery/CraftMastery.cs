@@ -57,11 +57,6 @@ namespace Belsavel.Game.Mastery
             get { return _levels[System.Math.Min(MasteryCurrentLevel, _levels.Count - 1)].MasteryThreshold; }
         }
 
-        public bool IsMaxLevel
-        {
-            get { return MasteryCurrentLevel >= _levels.Count; }
-        }
-
         public string[] MasteryRewardNames
         {
             get { return Rewards().Select(reward => reward.Value.DisplayText()).ToArray(); }
