@@ -24,12 +24,9 @@ namespace UnityEngine
         }
 
         public int fullPathHash { get { return _fullPathHash; } }
-        public int shortNameHash { get { return _shortNameHash; } }
-        public int tagHash { get { return _tagHash; } }
         public float normalizedTime { get { return _normalizedTime; } }
         public float length { get { return _length; } }
         public float speed { get { return _speed; } }
-        public float speedMultiplier { get { return 1f; } }
         public bool loop { get { return false; } }
 
         /// <summary>True for the state's name or its full path ("Base Layer.Name").</summary>

@@ -12,33 +12,5 @@ namespace UnityEngine
         public Camera worldCamera { get; set; }
 
         public int sortingOrder { get; set; }
-
-        public bool overrideSorting { get; set; }
-
-        public int sortingLayerID { get; set; }
-
-        public string sortingLayerName { get; set; } = "Default";
-
-        public float planeDistance { get; set; } = 100f;
-
-        public float scaleFactor { get; set; } = 1f;
-
-        public float referencePixelsPerUnit { get; set; } = 100f;
-
-        public bool pixelPerfect { get; set; }
-
-        /// <summary>The canvas closest to the root among this one and those above it.</summary>
-        public Canvas rootCanvas
-        {
-            get
-            {
-                var all = GetComponentsInParent<Canvas>();
-                return all.Length > 0 ? all[all.Length - 1] : this;
-            }
-        }
-
-        public bool isRootCanvas { get { return rootCanvas == this; } }
-
-        public static void ForceUpdateCanvases() { }
     }
 }

@@ -68,11 +68,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return Engine.SceneObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
-        }
-
         private bool PathEndsWith(string path)
         {
             var parts = path.TrimStart('/').Split('/');

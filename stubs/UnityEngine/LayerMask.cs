@@ -37,10 +37,6 @@ namespace UnityEngine
             return -1;
         }
 
-        // "" for an unnamed or out-of-range layer.
-        public static string LayerToName(int layer) =>
-            layer >= 0 && layer < s_LayerNames.Length ? s_LayerNames[layer] ?? "" : "";
-
         // Unknown names are skipped.
         public static int GetMask(params string[] layerNames)
         {

@@ -1,12 +1,9 @@
-// Stand-in for the Unity engine's Random: a static, seedable pseudo-random source (System.Random inside).
+// Stand-in for the Unity engine's Random: a static pseudo-random source (System.Random inside).
 namespace UnityEngine
 {
     public static class Random
     {
         private static System.Random s_Rng = new System.Random();
-
-        // Restarts the sequence; the same seed gives the same values.
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
 
         // In [0, 1].
         public static float value => (float)s_Rng.NextDouble();
@@ -21,29 +18,6 @@ namespace UnityEngine
 
         // Both ends inclusive.
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = value * 2f * Mathf.PI;
-                float r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float angle = value * 2f * Mathf.PI;
-                float r = Mathf.Sqrt(1f - z * z);
-                return new Vector3(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r, z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere => onUnitSphere * System.MathF.Cbrt(value);
 
         public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         [SerializeField] private Material _material;
         public Material material { get { return _material; } set { _material = value; } }
-        public Material sharedMaterial { get { return _material; } set { _material = value; } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
@@ -30,10 +29,7 @@ namespace UnityEngine
         public Vector3 size { get; set; } = Vector3.one;
     }
 
-    public sealed class SphereCollider : Collider
-    {
-        public float radius { get; set; } = 0.5f;
-    }
+    public sealed class SphereCollider : Collider { }
 
     public sealed class ParticleSystem : Component
     {

@@ -35,10 +35,6 @@ namespace UnityEngine
             return new ResourceRequest { asset = Load(path, type), isDone = true };
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
-
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
-
         private static Object LoadAsset(string path, Type type)
         {
             var key = path + "|" + (type == typeof(Sprite) ? "sprite" : "");

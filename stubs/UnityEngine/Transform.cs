@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public Transform root { get { return _parent == null ? this : _parent.root; } }
 
-        public int childCount { get { return Children.Count; } }
-
         public Transform GetChild(int index) { return Children[index]; }
 
         public IEnumerator GetEnumerator() { return new List<Transform>(Children).GetEnumerator(); }
@@ -83,13 +81,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
-        public void Translate(Vector3 translation) { localPosition += translation; }
-
-        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-
         public Transform Find(string path)
         {
             Transform t = this;
@@ -103,12 +94,6 @@ namespace UnityEngine
 
         public Transform FindChild(string path) { return Find(path); }
 
-        public bool IsChildOf(Transform other)
-        {
-            for (var t = this; t != null; t = t._parent) if (t == other) return true;
-            return false;
-        }
-
         public int GetSiblingIndex() { return _parent == null ? 0 : _parent.Children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
@@ -121,8 +106,6 @@ namespace UnityEngine
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public void DetachChildren() { foreach (var c in new List<Transform>(Children)) c.SetParent(null, true); }
 
         internal virtual void CopyFrom(Transform other)
         {

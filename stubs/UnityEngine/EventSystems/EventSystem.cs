@@ -9,12 +9,6 @@ namespace UnityEngine.EventSystems
     {
         private static readonly List<EventSystem> m_EventSystems = new List<EventSystem>();
 
-        // Typed Object so that instantiating a prefab does not fill it (the stand-in fills null
-        // GameObject fields); Instantiate still copies and remaps it.
-        private Object m_FirstSelected;
-        [SerializeField] private bool m_sendNavigationEvents = true;
-        [SerializeField] private int m_DragThreshold = 10;
-
         [NonSerialized] private GameObject m_CurrentSelected;
         private bool m_SelectionGuard;
         private BaseEventData m_DummyData;
@@ -31,17 +25,9 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
-
-        public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
-
-        public GameObject firstSelectedGameObject { get { return (GameObject)m_FirstSelected; } set { m_FirstSelected = value; } }
-
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
 
         public bool alreadySelecting { get { return m_SelectionGuard; } }
-
-        public bool isFocused { get { return true; } }
 
         private BaseEventData baseEventDataCache { get { return m_DummyData ?? (m_DummyData = new BaseEventData(this)); } }
 

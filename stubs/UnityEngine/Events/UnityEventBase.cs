@@ -31,10 +31,6 @@ namespace UnityEngine.Events
         /// <summary>A snapshot of the listeners, for one invoke.</summary>
         internal Delegate[] PrepareInvoke() { return Calls.ToArray(); }
 
-        public void RemoveAllListeners() { Calls.Clear(); }
-
-        public int GetPersistentEventCount() { return 0; }
-
         public override string ToString() { return base.ToString() + " " + GetType().FullName; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Graphic: the base of the UI components that would draw
-// something (Image, RawImage, Text). Nothing is drawn; it holds the colour and raycast flag.
+// something (Image, RawImage, Text). Nothing is drawn; it holds the colour.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -8,11 +8,8 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
@@ -32,18 +29,6 @@ namespace UnityEngine.UI
 
         public virtual Texture mainTexture { get { return null; } }
 
-        public virtual void SetAllDirty() { }
-
-        public virtual void SetLayoutDirty() { }
-
-        public virtual void SetVerticesDirty() { }
-
-        public virtual void SetMaterialDirty() { }
-
         public virtual void SetNativeSize() { }
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { }
-
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
     }
 }

@@ -7,16 +7,12 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class LayoutElement : UIBehaviour
     {
-        [SerializeField] private bool m_IgnoreLayout;
         [SerializeField] private float m_MinWidth = -1f;
         [SerializeField] private float m_MinHeight = -1f;
         [SerializeField] private float m_PreferredWidth = -1f;
         [SerializeField] private float m_PreferredHeight = -1f;
         [SerializeField] private float m_FlexibleWidth = -1f;
         [SerializeField] private float m_FlexibleHeight = -1f;
-        [SerializeField] private int m_LayoutPriority = 1;
-
-        public virtual bool ignoreLayout { get { return m_IgnoreLayout; } set { m_IgnoreLayout = value; } }
 
         public virtual float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
 
@@ -29,7 +25,5 @@ namespace UnityEngine.UI
         public virtual float flexibleWidth { get { return m_FlexibleWidth; } set { m_FlexibleWidth = value; } }
 
         public virtual float flexibleHeight { get { return m_FlexibleHeight; } set { m_FlexibleHeight = value; } }
-
-        public virtual int layoutPriority { get { return m_LayoutPriority; } set { m_LayoutPriority = value; } }
     }
 }

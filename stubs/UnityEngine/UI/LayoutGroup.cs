@@ -7,13 +7,5 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : UIBehaviour
     {
         protected RectTransform rectTransform { get { return transform as RectTransform; } }
-
-        public virtual void CalculateLayoutInputHorizontal() { }
-
-        public virtual void CalculateLayoutInputVertical() { }
-
-        public virtual void SetLayoutHorizontal() { }
-
-        public virtual void SetLayoutVertical() { }
     }
 }

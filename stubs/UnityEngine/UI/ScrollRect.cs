@@ -9,20 +9,11 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
-
-        public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
-
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
-        [SerializeField] private MovementType m_MovementType = MovementType.Elastic;
-        [SerializeField] private float m_Elasticity = 0.1f;
-        [SerializeField] private bool m_Inertia = true;
-        [SerializeField] private float m_DecelerationRate = 0.135f;
-        [SerializeField] private float m_ScrollSensitivity = 1f;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
         private RectTransform m_Content;
         private RectTransform m_Viewport;
@@ -37,16 +28,6 @@ namespace UnityEngine.UI
 
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
 
-        public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
-
-        public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
-
-        public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-
-        public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-
-        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
         public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
@@ -60,18 +41,6 @@ namespace UnityEngine.UI
                 m_NormalizedPosition = value;
                 m_OnValueChanged.Invoke(value);
             }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.x; }
-            set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.y; }
-            set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
         }
 
         public virtual void StopMovement() { m_Velocity = Vector2.zero; }
