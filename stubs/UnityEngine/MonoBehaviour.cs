@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's MonoBehaviour: script components with coroutines and invokes.
 // Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy and the other messages are
 // called by name (private ones too) by the frame loop in Engine.
-using System;
 using System.Collections;
 
 namespace UnityEngine
