@@ -304,7 +304,7 @@ namespace Belsavel.Game {
             servingsRemaining = ItemRequirements[i].Fulfill(servingsRemaining);
             if (servingsRemaining <= 0)
             {
-              return 0;
+              break;
             }
           }
         }

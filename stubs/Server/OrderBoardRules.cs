@@ -1,7 +1,9 @@
 // Part of the game-server stand-in: the rules of the order board and of the special (loot)
-// customers. A slot takes the ticket at the top of the queue; delivering an order grants its
-// rewards and the loot that its hash picks (as the game picks it), and the slot cools down until
-// its next order. The queue is refilled by the game's OrderBoardUpdateTicketsMessage (FillTickets).
+// customers. A slot takes the ticket at the top of the queue, which then stays at the top, ahead of
+// the queue, until the next is taken (the game's merge finds the new tickets after it); delivering
+// an order grants its rewards and the loot that its hash picks (as the game picks it), and the slot
+// cools down until its next order. The queue is refilled by the game's
+// OrderBoardUpdateTicketsMessage (FillTickets).
 using System.Collections.Generic;
 using System.Linq;
 using Belsavel.Core;
@@ -26,6 +28,11 @@ namespace Server
         private const string kUserLootCustomersKey = "UserLootCustomers";
 
         private static int _ticketSerial;
+
+        /// <summary>
+        /// The ticket that a slot took last, kept at the top of its queue.
+        /// </summary>
+        private static SingleOrderTicketMessage _taken;
 
         /// <summary>
         /// Applies an order board or special customer event; false when the event is none of theirs.
@@ -106,7 +113,7 @@ namespace Server
                 return "no craft at level " + level + " to order from";
             }
             var items = Get<ItemDictionaryMessage>(content, "Items");
-            while (queue.tickets.Count < queue.minTickets)
+            while (queue.tickets.Count - Taken(queue.tickets) < queue.minTickets)
             {
                 int serial = ++_ticketSerial;
                 CraftProductMessage product = products[serial % products.Count];
@@ -195,11 +202,20 @@ namespace Server
         private static string TicketRefusal(Dictionary<string, ProtobufMessage> player, string ticketId)
         {
             List<SingleOrderTicketMessage> tickets = Get<OrderTicketListMessage>(player, kTicketsKey).tickets;
-            return tickets.Count > 0 && tickets[0].id == ticketId ? null : "ticket " + ticketId + " is not the next ticket";
+            int next = Taken(tickets);
+            return tickets.Count > next && tickets[next].id == ticketId ? null : "ticket " + ticketId + " is not the next ticket";
         }
 
         /// <summary>
-        /// The top ticket, which must be ticketId, moves into the slot (a new one at the end, or in
+        /// 1 when the top ticket is the one a slot took last, else 0.
+        /// </summary>
+        private static int Taken(List<SingleOrderTicketMessage> tickets)
+        {
+            return tickets.Count > 0 && tickets[0] == _taken ? 1 : 0;
+        }
+
+        /// <summary>
+        /// The next ticket, which must be ticketId, moves into the slot (a new one at the end, or in
         /// place of the slot's order), ready after the cooldown.
         /// </summary>
         private static string PlaceTicket(Dictionary<string, ProtobufMessage> player, int slotId, string ticketId, long time, long cooldown)
@@ -210,8 +226,8 @@ namespace Server
                 return refusal;
             }
             List<SingleOrderTicketMessage> tickets = Get<OrderTicketListMessage>(player, kTicketsKey).tickets;
-            SingleOrderTicketMessage ticket = tickets[0];
-            tickets.RemoveAt(0);
+            tickets.RemoveRange(0, Taken(tickets));
+            SingleOrderTicketMessage ticket = _taken = tickets[0];
             var slotList = Get<OrderSlotListMessage>(player, kSlotsKey);
             var slot = new SingleOrderSlotMessage { id = slotId, name = ticket.name, startTime = time, readyTime = time + cooldown, rewards = ticket.rewards, ticketInfos = ticket.itemRequirements };
             if (slotId < slotList.slots.Length)

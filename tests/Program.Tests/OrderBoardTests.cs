@@ -91,7 +91,7 @@ public class OrderBoardTests : ServerTest
         Assert.Equal(coins + 30 + lootCoins, ServerUser.Coins);
         Assert.Equal("Bake sale", ServerSlots.slots[0].name);
         Assert.Equal("Bake sale", cooling.Name);
-        Assert.Equal(new[] { "2", "3" }, ServerTickets.tickets.Select(ticket => ticket.id));
+        Assert.Equal(new[] { "1", "2", "3" }, ServerTickets.tickets.Select(ticket => ticket.id));
         Assert.Equal(2, ServerUser.Level);
 
         GameObject.Find("OrderBoardRewardDialog").GetComponent<TimedOrderSetRewardView>().OnCollectButtonPressed();
@@ -121,7 +121,7 @@ public class OrderBoardTests : ServerTest
         GameObject.Find("OrderBoardDeleteConfirmDialog").GetComponent<OrderBoardDeleteConfirmView>().OnConfirmPressed();
         Assert.NotNull(GameObject.Find("ProcessingViewDialog"));
         StepUntil(() => GameObject.Find("ProcessingViewDialog") == null);
-        Assert.Equal(2, ServerTickets.tickets.Count);
+        Assert.Equal(3, ServerTickets.tickets.Count);
         Assert.Equal(new[] { kCupcake }, ServerTickets.tickets.Select(ticket => ticket.itemRequirements[0].itemId).Distinct());
         Assert.Equal(ServerSlots.slots[1].startTime + 20, ServerSlots.slots[1].readyTime);
         StepUntil(() => GameObject.Find("OrderBoardCell_1/Refreshing") != null);
@@ -132,6 +132,17 @@ public class OrderBoardTests : ServerTest
         Assert.Equal("Bake sale", Text("OrderBoardCell_1/Normal/OrderName"));
         Assert.InRange(ServerUser.Gems, gems - 4, gems - 1);
         Assert.True(ServerSlots.slots[1].readyTime <= TimeUtils.Now);
+
+        // Discards empty the local queue while the throttle holds the requests back; the next
+        // request that goes out brings tickets the board takes.
+        while (OrderBoardManager.Instance.DiscardSlot(1))
+        {
+        }
+        Engine.Step(0.1f);
+        System.Threading.Thread.Sleep(6000);
+        Assert.False(OrderBoardManager.Instance.DiscardSlot(1));
+        StepUntil(() => GameObject.Find("ProcessingViewDialog") == null);
+        Assert.True(OrderBoardManager.Instance.DiscardSlot(1));
     }
 
     [Fact]
@@ -245,7 +256,7 @@ public class OrderBoardTests : ServerTest
         Engine.Step(0.1f);
 
         Assert.Equal(new[] { "Bake sale", "Party order" }, ServerSlots.slots.Select(slot => slot.name));
-        Assert.Equal(new[] { "2", "3" }, ServerTickets.tickets.Select(ticket => ticket.id));
+        Assert.Equal(new[] { "1", "2", "3" }, ServerTickets.tickets.Select(ticket => ticket.id));
         Assert.Equal(5, ServerUser.Level);
     }
 

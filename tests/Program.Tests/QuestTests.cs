@@ -126,6 +126,22 @@ public class QuestTests : ServerTest
     }
 
     [Fact]
+    public void J17_J18_AHarvestWhoseLastServingsFillTheLastTimedOrderCountsItTowardTheTask()
+    {
+        // The oven's cupcakes (4): two go to the party order, one to each timed order.
+        ((AppCellMessage)ServerBoard.cells[7]).BaseCell.isConstructable = false;
+        ((AppTimedOrdersetMessage)_server.Player["TimedOrderList"]).AppTimerComponentMessage.startTime = TimeUtils.Now;
+        Assert.Null(ApiRequests.Answer(_server.Player, _server.Content, new TimedOrderRequestOrderMessage(), new List<string>()));
+        ((Belsavel.OrderBoard.OrderSlotListMessage)_server.Player["OrderBoardSlotList"]).slots[1].ticketInfos[0].fulfilledCount = 6;
+        ServerBoard.cells[1].BaseCell.craftId = 1;
+        ServerBoard.cells[1].BaseCell.startTime = TimeUtils.Now - 11;
+        StartScene();
+        Assert.True(GameObject.Find("Oven_1").GetComponent<Belsavel.InputHandling.TappableObject>().Tap());
+        StepUntil(() => ServerQuests[1].completed);
+        Assert.True(QuestManager.Instance.IsQuestComplete(1));
+    }
+
+    [Fact]
     public void J21_AnExpiredQuestShowsItsNotice_ClosingItTakesTheQuestOff()
     {
         ServerQuests[2].startTime = TimeUtils.Now - 20;
