@@ -25,7 +25,12 @@ namespace Belsavel.Game
             _progressSlider.value = repairDelegate.RepairProgress;
             _fertilizeCostLabel.text = repairDelegate.ProratedFertilizeCost.ToString();
             // A time left below zero is over already.
-            _countdownLabel.SetupCountdown(System.Math.Max(0, repairDelegate.TimeLeft), TimeUtils.FormatInHMS, null, repairDelegate.OnCountdownComplete);
+            _countdownLabel.SetupCountdown(System.Math.Max(0, repairDelegate.TimeLeft), TimeUtils.FormatInHMS, HandleCountdownUpdate, repairDelegate.OnCountdownComplete);
+        }
+
+        void HandleCountdownUpdate(long remaining)
+        {
+            _fertilizeCostLabel.text = _delegate.ProratedFertilizeCost.ToString();
         }
 
         public void OnFertilizeRepairClicked()

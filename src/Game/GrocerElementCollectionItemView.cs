@@ -9,8 +9,8 @@ namespace Belsavel.Game
     /// <summary>
     /// One ingredient of the grocer's grid: its picture, name, price, the stock left of the shop's
     /// stock and how many are stored. An unlocked ingredient offers the buy button while stock is
-    /// left, else the restock button with its gem price; a locked one offers its unlock with its
-    /// coin, gem and food list prices.
+    /// left and its level is reached, the restock button with its gem price once none is left; a
+    /// locked one offers its unlock with its coin, gem and food list prices.
     /// </summary>
     public class GrocerElementCollectionItemView : MonoBehaviour, IConfigurable<GrocerElementCollectionItemViewData>, ICollectionViewElement
     {
@@ -41,7 +41,7 @@ namespace Belsavel.Game
             _priceLabel.text = item.Cost.ToString();
             _stockLabel.text = stockLeft + "/" + data.maxStock;
             _ownedLabel.text = data.quantityOwned.ToString();
-            _buyButton.SetActive(data.isUnlocked && stockLeft > 0);
+            _buyButton.SetActive(data.isUnlocked && stockLeft > 0 && item.MinLevel <= UserInfo.Instance.Level);
             _restockButton.SetActive(data.isUnlocked && stockLeft == 0);
             _restockCostLabel.text = item.GetRestockingCost(data.maxStock).ToString();
             _lockedContainer.SetActive(!data.isUnlocked);

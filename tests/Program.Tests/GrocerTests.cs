@@ -191,6 +191,26 @@ public class GrocerTests : ServerTest
         Assert.Equal(foodLists == 1, ServerUser.UnlockedItems.Contains(kStrawberry.ToString()));
         Assert.Equal(foodLists == 1 ? new[] { 480, 19, 0, 3 } : new[] { 500, 20, 0, 0 }, new[] { ServerUser.Coins, ServerUser.Gems, ServerUser.Foodlist3, Stored(kStrawberry) });
         Assert.Equal(foodLists == 1 ? "43/50" : "40/50", Text("GrocerDialog/storageLabel"));
+        // Unlocked ahead of its level, Strawberry can't be bought yet.
+        Assert.Equal(new[] { true, false }, new[] { GameObject.Find("GrocerItemCell_0/BuyButton") != null, GameObject.Find("GrocerItemCell_1/BuyButton") != null });
+    }
+
+    [Fact]
+    public void J4_TheFinishNowCostFallsWithTheTimeLeft()
+    {
+        ServerCell(8).BaseCell.isConstructable = false;
+        ServerCell(8).BaseCell.startTime = TimeUtils.Now + 60;
+        StartScene();
+        TapGrocer("Grocer_8", typeof(GrocerIsBeingBuiltStateBehaviour), "GrocerRepairProgressSlider");
+        Assert.Equal("2", Text("GrocerRepairProgressSlider/FertilizeButton/Cost"));
+
+        // 2 of its 5 seconds left: the next tick shows what finishing takes.
+        ServerCell(8).BaseCell.startTime = AppBoard.Instance.GetCellById(8).BaseCell.startTime = TimeUtils.Now + 2;
+        Engine.Step(1f);
+        Assert.Equal("1", Text("GrocerRepairProgressSlider/FertilizeButton/Cost"));
+        View<AppRepairProgressView>("GrocerRepairProgressSlider").OnFertilizeRepairClicked();
+        Engine.Step(0.1f);
+        Assert.Equal(19, ServerUser.Gems);
     }
 
     [Fact]
