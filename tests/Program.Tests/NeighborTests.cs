@@ -179,15 +179,17 @@ public class NeighborTests : ServerTest
         Assert.Equal("3", Text(cell, "senderLevel"));
         Assert.Equal("+2 Friend Points", Text(cell, "giftText"));
 
-        // The toggle's wiring, as a prefab holds it: a change by code is not passed on.
-        var selection = new Selection();
-        var toggle = cell.GetComponent<Toggle>();
-        toggle.onValueChanged.AddListener(cell.GetComponent<SocialCurrencyGiftItemView>().OnToggled);
-        cell.GetComponent<SocialCurrencyGiftItemView>().Configure(new SocialCurrencyGiftItemViewConfig { selectionDelegate = selection, requestId = "r1", defaultSelected = true });
-        Assert.Equal("", selection.Log);
-        toggle.isOn = false;
-        toggle.isOn = true;
-        Assert.Equal("-r1 +r1 ", selection.Log);
+        // The cell's toggle, as press calls it, selects through the controller: a reload of the
+        // list sets the cell from the controller's selected ids.
+        var view = cell.GetComponent<SocialCurrencyGiftItemView>();
+        var list = dialog.transform.Find("collectionContainer").GetComponent<CollectionView>();
+        view.OnToggled(true);
+        view.OnToggled(false);
+        list.ReloadData();
+        Assert.False(cell.GetComponent<Toggle>().isOn);
+        view.OnToggled(true);
+        list.ReloadData();
+        Assert.True(cell.GetComponent<Toggle>().isOn);
     }
 
     [Fact]
@@ -206,14 +208,5 @@ public class NeighborTests : ServerTest
         // Once signed in, the reward button goes with the connect button.
         SignIn();
         Assert.False(hud.transform.Find("SocialConnectRewardButton").gameObject.activeSelf);
-    }
-
-    private class Selection : ISocialSelectionDelegate
-    {
-        public string Log = "";
-
-        public void AddSelectedSocialId(string socialId) { Log += "+" + socialId + " "; }
-
-        public void RemoveSelectedSocialId(string socialId) { Log += "-" + socialId + " "; }
     }
 }
