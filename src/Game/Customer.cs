@@ -14,8 +14,8 @@ using UnityEngine;
 namespace Belsavel.Game
 {
 	/// <summary>
-	/// A diner that takes one food from a counter, reserves a table, eats or drinks, then pays the
-	/// counter's tip when the food is removed.
+	/// A diner that takes one food from a counter, paying the counter's tip, reserves a table, eats
+	/// or drinks, then shows the tip when the food is removed.
 	/// </summary>
 	[Serializable]
 	public class Customer : NPC
@@ -78,7 +78,7 @@ namespace Belsavel.Game
 		}
 
 		/// <summary>
-		/// Food is removed first so the tip is paid and the table cleared. Only then are
+		/// Food is removed first so the tip is shown and the table cleared. Only then are
 		/// reservations dropped, before the base teardown.
 		/// </summary>
 		protected override void HandleNPCDestroy()
@@ -158,7 +158,7 @@ namespace Belsavel.Game
 				return;
 			}
 
-			// Cleared first, so the tip is paid at most once for each food grabbed.
+			// Cleared first, so the tip is shown at most once for each food grabbed.
 			_foodItemId = 0;
 
 			// Tip text appears above the table when seated, otherwise above the customer.
@@ -177,7 +177,6 @@ namespace Belsavel.Game
 
 			if (_tipAmount > 0)
 			{
-				Singleton<CurrencyManager>.Instance.AddCurrency(_tipAmount, CurrencyType.Cash);
 				var floatingText = string.Format(AppSharedStrings.CustomerTipStringFormat, _tipAmount);
 				WorldSpaceFloatingTextViewController.Present(new WorldSpaceFloatingTextViewController(kFloatingTextPrefab, tipWorldPosition + kTipTextOffset, floatingText));
 			}
@@ -395,7 +394,7 @@ namespace Belsavel.Game
 
 		/// <summary>
 		/// Takes kFoodAmountGrabbedFromCounter (1) unit. The tip is the counter's income for that
-		/// quantity and is paid later in RemoveFoodFromTable.
+		/// quantity, paid here as the serving's event goes out; RemoveFoodFromTable shows it.
 		/// </summary>
 		public bool GrabFoodFromCounter(CounterCellBehaviour counter)
 		{
@@ -413,6 +412,7 @@ namespace Belsavel.Game
 				return false;
 			}
 
+			Singleton<CurrencyManager>.Instance.AddCurrency(_tipAmount, CurrencyType.Cash);
 			return true;
 		}
 

@@ -74,6 +74,19 @@ public class ChefAndCustomerTests : ServerTest
     }
 
     [Fact]
+    public void ATipCountsOnceWhenAnAnswerComesDuringTheMeal()
+    {
+        ((Belsavel.Game.AppConstantsMessage)_server.Content["AppConstants"]).EatingTimeSchedule[1] = -1;
+        StartScene();
+        Run(13f);
+        Customer customer = Object.FindObjectOfType<Customer>();
+        Assert.True(DiscoveryManager.Instance.StartDiscovery(AppCraftList.Instance.LoadById(2)));
+        StepUntil(() => customer == null);
+        Assert.Equal(455, ServerUser.Coins);
+        Assert.Equal(455, CurrencyManager.Instance.GetBalance(CurrencyType.Coins));
+    }
+
+    [Fact]
     public void J4_AnAbsenceSellsTheFormulasServings_NotAtTheStartNorUnderTheMinimum()
     {
         StartScene();
