@@ -87,6 +87,17 @@ public class ChefAndCustomerTests : ServerTest
     }
 
     [Fact]
+    public void AChairStoredUnderADinerSendsItAway()
+    {
+        StartScene();
+        Run(20f);
+        Customer customer = Object.FindObjectOfType<Customer>();
+        Assert.True(customer.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Eat"));
+        Assert.True(GameObject.Find("Chair_4").GetComponent<Cell>().StoreEditableItem());
+        Assert.DoesNotContain("Exception", CaptureLog(() => StepUntil(() => customer == null)));
+    }
+
+    [Fact]
     public void J4_AnAbsenceSellsTheFormulasServings_NotAtTheStartNorUnderTheMinimum()
     {
         StartScene();

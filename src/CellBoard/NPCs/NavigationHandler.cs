@@ -6,6 +6,7 @@ namespace Belsavel.CellBoard.NPCs
     /// <summary>
     /// Leads an NPC to its target waypoint along a straight path, and leads it there again
     /// (RestartNavigation) when navigation resumes after a pause, as the board may have changed.
+    /// A target destroyed on the way is reported as not found when the path ends.
     /// </summary>
     public class NavigationHandler
     {
@@ -59,6 +60,11 @@ namespace Belsavel.CellBoard.NPCs
             _navigationCallbacks.PathFound(_targetWaypoint, path);
             _movementHandler.MoveAlongPath(path, () =>
             {
+                if (_targetWaypoint == null)
+                {
+                    _navigationCallbacks.PathNotFound();
+                    return;
+                }
                 _targetWaypoint = null;
                 _arrived();
             });
