@@ -17,6 +17,7 @@ namespace Belsavel.Game
     /// The cooking dialog of an appliance ("CookingDialog"): the appliance's crafts in a list, the
     /// selected one's parts, mastery and buttons. Cook starts it with the parts from storage; the
     /// instant cook first buys the missing parts with gems; Learn pays an unknown craft's discovery.
+    /// The end of a learning reloads the dialog.
     /// </summary>
     public class CookingViewController : IViewEventSubscriber, IViewDismissSubscriber
     {
@@ -300,6 +301,7 @@ namespace Belsavel.Game
                 _dialog = dialog;
                 _view = dialog.GetComponent<CookingView>();
                 _view.Configure(this);
+                Singleton<DiscoveryManager>.Instance.RecipeLearned += Refresh;
                 dialog.GetOrAddComponent<AndroidBackDefaultHideBehavior>();
                 dialog.SubscribeToViewEvents(this);
                 dialog.Show();
@@ -311,6 +313,7 @@ namespace Belsavel.Game
         {
             IsViewDismissed = true;
             Singleton<ViewPresentationManager>.Instance.Remove(ShowView);
+            Singleton<DiscoveryManager>.Instance.RecipeLearned -= Refresh;
             _dialog.UnsubscribeToViewEvents(this);
         }
     }

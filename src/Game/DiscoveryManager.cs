@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Belsavel.Core;
 using Belsavel.Crafting;
@@ -10,10 +11,12 @@ namespace Belsavel.Game
     /// <summary>
     /// The crafts learned by discovery: a craft with a discovery in the content is known once the
     /// player paid it and its learning time ended (the player's discoveries). The end of a learning
-    /// started here shows the recipe-learned dialog.
+    /// started here raises RecipeLearned and shows the recipe-learned dialog.
     /// </summary>
     public class DiscoveryManager : Singleton<DiscoveryManager>
     {
+        public event Action RecipeLearned = delegate { };
+
         private readonly List<int> _learning = new List<int>();
 
         /// <summary>
@@ -77,6 +80,7 @@ namespace Belsavel.Game
                 if (CraftLearnedByDiscovery(craftId) != null)
                 {
                     _learning.Remove(craftId);
+                    RecipeLearned();
                     CookingRecipeLearnedViewController.Present(new CookingRecipeLearnedViewController(craftId), ViewPresentation.Immediate);
                 }
             }

@@ -51,7 +51,7 @@ public class CookingTests : ServerTest
         StartScene();
         CookingView view = TapOven();
         Assert.Equal(new[] { "Cupcake", "4", "10s", "20" }, new[] { "nameLabel", "quantityLabel", "timeLabel", "costLabel" }.Select(label => Text("CookingRowCell_0/" + label)));
-        Assert.Equal("Level 2", Text("CookingRowCell_2/lockedLabel"));
+        Assert.Equal("Level 2", Text("CookingRowCell_2/lockedContainer/lockedLabel"));
         Assert.Equal("0/3", Text("CookingDialog/masteryProgressLabel"));
 
         Row(0).OnToggleValueChanged(true);
@@ -123,7 +123,7 @@ public class CookingTests : ServerTest
         view.OnLearnButtonTapped();
         StepUntil(() => ServerUser.discoveries.ContainsKey(2));
         Assert.Equal(450, ServerUser.Coins);
-        Assert.Equal("Discovering...", Text("CookingRowCell_1/lockedLabel"));
+        Assert.Equal("Discovering...", Text("CookingRowCell_1/lockedContainer/lockedLabel"));
         CloseDialog();
 
         ServerUser.discoveries[2] = AppUserInfo.Instance.Data.discoveries[2] = TimeUtils.Now - 1;
@@ -133,6 +133,19 @@ public class CookingTests : ServerTest
         GameObject.Find("CookingRecipeLearnedDialog").GetComponent<CookingRecipeLearnedView>().OnClosePressed();
         StepUntil(() => GameObject.Find("CookingRecipeLearnedDialog") == null);
         Assert.Equal(450, ServerUser.Coins);
+    }
+
+    [Fact]
+    public void TheOpenDialogShowsTheRecipeOnceLearned()
+    {
+        StartScene();
+        CookingView view = TapOven();
+        Row(1).OnToggleValueChanged(true);
+        view.OnLearnButtonTapped();
+        StepUntil(() => ServerUser.discoveries.ContainsKey(2));
+        AppUserInfo.Instance.Data.discoveries[2] = TimeUtils.Now - 1;
+        StepUntil(() => GameObject.Find("CookingRecipeLearnedDialog") != null);
+        Assert.Null(Text("CookingRowCell_1/lockedContainer/lockedLabel"));
     }
 
     private string Apply(IChangeEvent changeEvent)
