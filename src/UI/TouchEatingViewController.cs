@@ -29,6 +29,8 @@ namespace Belsavel.UI
 
 		ReusableView _touchEatingView;
 
+		bool _dismissed;
+
 		/// <summary>
 		/// Becomes true only when the ReuseOrCreate callback runs, not when Present is called.
 		/// </summary>
@@ -47,10 +49,16 @@ namespace Belsavel.UI
 
 		private void ShowView()
 		{
+			_dismissed = false;
 			ViewManagerRegistry.MainViewManager.ReuseOrCreate<ReusableView>("TouchEatingView", delegate (ReusableView reusableView)
 			{
 				_touchEatingView = reusableView;
 				_touchEatingView.Show();
+				if (_dismissed)
+				{
+					Dismiss();
+					return;
+				}
 
 				switch (_blockingType)
 				{
@@ -67,8 +75,9 @@ namespace Belsavel.UI
 
 		public void Dismiss()
 		{
-			// Calling this before the view exists, or a second time, does nothing. Setting the
-			// field to null keeps the second call from hiding the view again.
+			// Calling this before the view exists hides it as soon as it is made; a second call does
+			// nothing. Setting the field to null keeps the second call from hiding the view again.
+			_dismissed = true;
 			if(IsViewShown)
 			{
 				_touchEatingView.Hide();
