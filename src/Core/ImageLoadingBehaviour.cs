@@ -61,7 +61,8 @@ namespace Belsavel.Core
 
         /// <summary>
         /// Runs every frame, but StartSpriteLoad does nothing while _isLoading is set. This also
-        /// picks up a load that was requested while the object was inactive.
+        /// picks up a load that was requested while the object was inactive, or cut off by its
+        /// deactivation.
         /// </summary>
         private void Update()
         {
@@ -71,7 +72,9 @@ namespace Belsavel.Core
         private void OnDisable()
         {
             // Unity stops this component's coroutines on disable. This removes the spinner and
-            // shows the Image again.
+            // shows the Image again, and clears _isLoading so Update starts the load again once
+            // the object is active.
+            _isLoading = false;
             Cleanup();
         }
 
@@ -135,7 +138,10 @@ namespace Belsavel.Core
                     yield return StartCoroutine(request);
 
                     loadedTexture = request.DownloadAsset;
-                    _cachedImages[_spriteNameOrURL] = loadedTexture;
+                    if (loadedTexture != null)
+                    {
+                        _cachedImages[_spriteNameOrURL] = loadedTexture;
+                    }
                 }
             }
             else 
@@ -154,6 +160,7 @@ namespace Belsavel.Core
     
             if (loadedTexture == null) 
             {
+                Cleanup();
                 ImageFinishedLoadingCallback(false);
             }
             else
