@@ -284,8 +284,8 @@ namespace Belsavel.Game
                 !message.IsGrocerItem &&
                 !message.IsCustomer &&
                 !message.IsConstructablePart &&
-                !message.IsLoot() &&
-                message.CellBoardItem != null;
+                message.CellBoardItem != null &&
+                !message.IsLoot();
         }
 
         public static bool IsOnSale(this AppItemMessage message)

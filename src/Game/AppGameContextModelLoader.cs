@@ -98,7 +98,7 @@ namespace Belsavel.Game
 				gameContextController, "LootCustomers", CacheDataType.System);
 
 			GameContextModel<UserLootCustomerDictionaryMessage, UserLootCustomerList>.Instance.InitGameContextModel(
-				gameContextController, "UserLootCustomers", CacheDataType.System);
+				gameContextController, "UserLootCustomers", CacheDataType.User);
 
 			GameContextModel<OrderSlotListMessage, OrderSlotList>.Instance.InitGameContextModel(
 				gameContextController, "OrderBoardSlotList", CacheDataType.User);

@@ -409,6 +409,8 @@ namespace Belsavel.Game
 
 			if (!counter.ServeFood(kFoodAmountGrabbedFromCounter))
 			{
+				_foodItemId = 0;
+				_tipAmount = 0;
 				return false;
 			}
 

@@ -20,7 +20,7 @@ namespace Belsavel.Game
 			NPCEventManager.NPCNavigationResumed += HandleNPCNavigationResumed;
 			MeshBakerManager.MeshUpdated += HandleMeshUpdated;
 
-			if (renderers == null)
+			if (renderers == null || renderers.Length == 0)
 			{
 				renderers = gameObject.GetComponentsInChildren<Renderer>();
 			}

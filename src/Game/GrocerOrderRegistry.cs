@@ -109,12 +109,12 @@ namespace Belsavel.Game
         public static GrocerOrderEntry GrocerOrderWithItemId(int itemId)
         {
             var baseItemId = ItemUpgradeManager.Instance.BaseItemId(itemId);
-            return _grocerOrders.Values.First(grocerOrder => grocerOrder.baseItemId == baseItemId);
+            return _grocerOrders.Values.FirstOrDefault(grocerOrder => grocerOrder.baseItemId == baseItemId);
         }
 
         public static GrocerOrderEntry GrocerOrderWithCellId(ulong cellId)
         {
-            return _grocerOrders.Values.First(grocerOrder => grocerOrder.cellId == cellId);
+            return _grocerOrders.Values.FirstOrDefault(grocerOrder => grocerOrder.cellId == cellId);
         }
 
         /// <summary>

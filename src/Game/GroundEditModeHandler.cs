@@ -28,7 +28,7 @@ namespace Belsavel.Game
 		
 		private void OnDestroy()
 		{
-			if(CameraController.GetLayerMask() == _prevMasks)
+			if(CameraController.GetLayerMask() == _masks.Value)
 				CameraController.SetLayerMask(_prevMasks);
 		}
 

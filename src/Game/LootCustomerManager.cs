@@ -47,13 +47,13 @@ namespace Belsavel.Game
         var remainingSeconds = maxSpawnTime - (TimeUtils.Now - lastLeaveTime);
         if(remainingSeconds < 0)
         {
-          return notifications;
+          continue;
         }
 
         var baseItem = GameContextModel<ItemDictionaryMessage, AppItemList>.Instance.LoadById(itemId);
         if(baseItem == null)
         {
-          return notifications;
+          continue;
         }
 
         var notification = new AppScheduleLocalNotification(kStickerBookId, 
@@ -104,7 +104,7 @@ namespace Belsavel.Game
       // The ordinary customer goes in last, under key 0, with the default arrival weight.
       itemProbabilitiesMap.Add(0, GameContextModel<AppConstantsMessage, AppConstants>.Instance.DefaultCustomerArrivalProbablity);
 
-      var result = UnityEngine.Random.Range(1, possibleLootCustomerId);
+      var result = UnityEngine.Random.Range(0, possibleLootCustomerId);
 
       var iterator = 0;
       // Walks the weights in insertion order and returns the first key whose running total exceeds

@@ -34,8 +34,8 @@ namespace Belsavel.Game {
       }
 
       private int CompareUnavailableItems(AppItemMessage msg1, AppItemMessage msg2) {
-        if (msg1.IsUnlocked() != msg2.IsVisibleInStore()) {
-          return (msg1.IsUnlocked().CompareTo(msg2.IsVisibleInStore()));
+        if (msg1.IsVisibleInStore() != msg2.IsVisibleInStore()) {
+          return (msg1.IsVisibleInStore().CompareTo(msg2.IsVisibleInStore()));
         }
 
         // 2) Sort by min level

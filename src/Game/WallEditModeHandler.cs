@@ -26,7 +26,7 @@ namespace Belsavel.Game
 		
 		private void OnDestroy()
 		{
-			if(CameraController.GetLayerMask() == _prevMasks)
+			if(CameraController.GetLayerMask() == _masks.Value)
 				CameraController.SetLayerMask(_prevMasks);
 		}
 

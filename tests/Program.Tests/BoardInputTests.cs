@@ -141,6 +141,35 @@ public class BoardInputTests
         Assert.Null(wall.GetComponent<DraggableObjectAlongPlane>());
     }
 
+    private static int MaskAfterDestroyingInItsMode<THandler, TMode>() where THandler : MonoBehaviour, IGameModeHandler, IGameModeListener<TMode> where TMode : GameMode, new()
+    {
+        var preview = new GameObject("Preview");
+        AttachHandler<THandler>(preview);
+        Modes.EnableGameMode<TMode>(preview.GetComponents<IGameModeListener<TMode>>());
+        Object.Destroy(preview);
+        Engine.Step(0.1f);
+        return CameraController.GetLayerMask();
+    }
+
+    [Fact]
+    public void AnEditModeHandlerDestroyedInItsModeRestoresTheCameraMask()
+    {
+        int before = CameraController.GetLayerMask();
+        Assert.Equal(before, MaskAfterDestroyingInItsMode<GroundEditModeHandler, GroundEditMode>());
+        Assert.Equal(before, MaskAfterDestroyingInItsMode<WallEditModeHandler, WallEditMode>());
+    }
+
+    [Fact]
+    public void ARendererHiderWithNoRenderersAssignedHidesItsChildRenderersWhileTheBoardIsDesigned()
+    {
+        var food = (GameObject)Object.Instantiate(Resources.Load("TestFood"));
+        Renderer mesh = food.GetComponentInChildren<Renderer>();
+        Modes.EnableGameMode<BoardDesignMode>();
+        Assert.False(mesh.enabled);
+        Modes.DisableCurrentGameMode();
+        Assert.True(mesh.enabled);
+    }
+
     [Fact]
     public void TapReachesBothHandlerFormsAndTheModeHandler()
     {

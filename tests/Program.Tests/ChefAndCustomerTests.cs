@@ -87,6 +87,17 @@ public class ChefAndCustomerTests : ServerTest
     }
 
     [Fact]
+    public void ACustomerTakesNoFoodFromACounterThatCantServeIt()
+    {
+        StartScene();
+        var counter = GameObject.Find("Counter_2").GetComponent<CounterCellBehaviour>();
+        counter.PlaceFood(1, 0);
+        var customer = ((GameObject)Object.Instantiate(Resources.Load("Customer"))).GetComponent<Customer>();
+        Assert.False(customer.GrabFoodFromCounter(counter));
+        Assert.False(customer.HasFood);
+    }
+
+    [Fact]
     public void AChairStoredUnderADinerSendsItAway()
     {
         StartScene();

@@ -134,10 +134,12 @@ public class GameDataTests : ServerTest
         var constants = GameContextModel<AppConstantsMessage, AppConstants>.Instance.Data;
         _server.Player["FacebookFriendsPlayingGame"] = new FacebookFriendPlayingGameDictionaryMessage();
         ServerUser.Level = 9;
+        ((UserLootCustomerDictionaryMessage)_server.Player["UserLootCustomers"]).data[9500001] = new UserLootCustomerMessage { LastLeaveTime = 100 };
 
         GameContextController.Instance.LoadUserGameContextModels(new AppGameContextModelLoader());
 
         Assert.Equal(9, UserInfo.Instance.Level);
+        Assert.Equal(100, UserLootCustomerList.Instance.LoadById(9500001).LastLeaveTime);
         Assert.Same(friends, FacebookFriendsPlayingGame.Instance.Data);
         Assert.Same(constants, GameContextModel<AppConstantsMessage, AppConstants>.Instance.Data);
     }

@@ -293,6 +293,15 @@ public class GrocerTests : ServerTest
     }
 
     [Fact]
+    public void TheRegistryHasNoGrocerForACellOrItemNotOnTheBoard()
+    {
+        StartScene();
+        Assert.Equal(8UL, GrocerOrderRegistry.GrocerOrderWithCellId(8).cellId);
+        Assert.Null(GrocerOrderRegistry.GrocerOrderWithCellId(99));
+        Assert.Null(GrocerOrderRegistry.GrocerOrderWithItemId(2000001));
+    }
+
+    [Fact]
     public void TheServerRefusesWhatTheGrocersStockLevelStorageAndPricesDoNotAllow()
     {
         Func<IChangeEvent, string> apply = changeEvent =>

@@ -215,6 +215,7 @@ public class ItemRulesTests : ServerTest
         Assert.True(AppItemList.Instance.LoadById(2000001).IsStoreItem());
         Assert.False(AppItemList.Instance.LoadById(kBrickItemId).IsStoreItem());
         Assert.False(AppItemList.Instance.LoadById(9000001).IsStoreItem());
+        Assert.False(new AppItemMessage { BaseItem = new BaseItemMessage { itemId = 1 } }.IsStoreItem());
     }
 
     [Fact]

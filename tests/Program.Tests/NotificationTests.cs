@@ -1,3 +1,4 @@
+using System.Linq;
 using Belsavel.Core;
 using Belsavel.Game;
 using Belsavel.OrderBoard;
@@ -89,5 +90,13 @@ public class NotificationTests : ServerTest
         Assert.Matches("Local notification in (39|40) s: Program: New orders are on the board.", paused);
         Assert.Contains("Local notification in 300 s: Program: A special customer is waiting.", paused);
         Assert.Contains("Local notifications cancelled: 2", CaptureLog(() => Engine.SetApplicationPaused(false)));
+    }
+
+    [Fact]
+    public void AnUnknownSpecialCustomerLeavesTheOthersReminders()
+    {
+        ((AppConstantsMessage)_server.Content["AppConstants"]).NotificationSpecialCustomersIds.Insert(0, 9599999);
+        Start();
+        Assert.Equal(9500001, LootCustomerManager.Instance.GetScheduledNotification().Single().Id);
     }
 }

@@ -255,6 +255,12 @@ public class QuestTests : ServerTest
         Assert.False(GameObject.Find("CookingRowCell_1").transform.Find("disabledContainer").gameObject.activeSelf);
         StepUntil(() => cooking.IsExitConditionMet());
 
+        // On a cell that can't cook, the step opens nothing and is done at once.
+        var counter = new TutorialActionShowCookingDialog();
+        counter.LoadFromMessage(new TutorialActionMessage { cellId = 2, craftInfo = new TutorialCraftInfoMessage { craftId = 2 } });
+        counter.OnActionStarted();
+        Assert.True(counter.IsFinishedLoading() && counter.IsExitConditionMet());
+
         var fastSimulation = new TutorialActionDisableFastSimulation();
         fastSimulation.OnActionStarted();
         Assert.True(FastSimulationManager.disabled);

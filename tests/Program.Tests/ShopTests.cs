@@ -74,6 +74,17 @@ public class ShopTests : ServerTest
     }
 
     [Fact]
+    public void ALockedItemInStorageAtItsCapSortsWithTheOtherCappedItems()
+    {
+        ServerBoard.cells[15] = new AppCellMessage { BaseCell = new BaseCellMessage { cellId = 15, itemId = 2000002, x = 7, y = 5 } };
+        ServerBoard.storedItems[2000002] = 1;
+        GameObject shop = OpenShop();
+        Cells<ShopCategoryItemView>(shop, "CategoryCollectionView")[1].OnCategoryChanged(true);
+        Engine.Step(0.1f);
+        Assert.Equal("Espresso Machine", ItemNames(shop).Last());
+    }
+
+    [Fact]
     public void J2_GroundAndWallItemsEnterTheirEditModesAndClosingTheShopGoesBack()
     {
         GameObject shop = OpenShop();

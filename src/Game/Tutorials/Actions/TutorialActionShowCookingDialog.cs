@@ -64,7 +64,7 @@ namespace Belsavel.Game.Tutorials.Actions
 
         public override bool IsFinishedLoading()
         {
-            return _cookingViewController.IsViewShown;
+            return _cookingViewController == null || _cookingViewController.IsViewShown;
         }
 
         public override void LoadFromMessage(Belsavel.Tutorials.TutorialActionMessage message)
@@ -122,7 +122,7 @@ namespace Belsavel.Game.Tutorials.Actions
         }
         public bool IsViewDismissed
         {
-            get { return _cookingViewController.IsViewDismissed; }
+            get { return _cookingViewController == null || _cookingViewController.IsViewDismissed; }
         }
     }
 }
