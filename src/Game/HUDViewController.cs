@@ -151,8 +151,7 @@ namespace Belsavel.Game
                 {
                     foreach (AppItemMessage item in AppItemList.Instance.Items)
                     {
-                        // CellBoardItem is tested first: IsStoreItem reads it before its own test.
-                        if (item.CellBoardItem != null && item.IsStoreItem() && item.IsNewInStore())
+                        if (item.IsStoreItem() && item.IsNewInStore())
                         {
                             _unviewedUnlockedItems++;
                         }
