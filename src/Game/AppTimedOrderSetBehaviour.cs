@@ -201,10 +201,10 @@ namespace Belsavel.Game
         {
             if (type == UserInfo.UserInfoKeyType.Level)
             {
-                // On a level change, an unlocked model jumps to under construction. A still-locked
-                // model whose level now reaches the surface minimum shows the surfaced locked
-                // state.
-                if (Model.IsUnlocked) { _animator.SetTrigger(kIsUnderConstructionState); }
+                // On a level change, an unlocked model that is still under construction shows that
+                // state. A still-locked model whose level now reaches the surface minimum shows the
+                // surfaced locked state.
+                if (Model.IsUnlocked && Model.IsUnderConstruction()) { _animator.SetTrigger(kIsUnderConstructionState); }
                 else if (ShouldSurfaceLockedState) { _animator.SetTrigger(kSurfaceLocked); }
             }
         }

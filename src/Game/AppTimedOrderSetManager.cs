@@ -92,7 +92,7 @@ namespace Belsavel.Game {
         }
         if (IsOnCooldown()) 
         {
-          StartCoroutine(FinishCooldownCoroutine());
+          StartCoroutine("FinishCooldownCoroutine");
         }
         StartCoroutine(ExpireCoroutine());
       }
@@ -366,9 +366,9 @@ namespace Belsavel.Game {
       if(result)
       {
         SetTimedOrdersetTimer();
+        ChangeEventController.Instance.AddChangeEvent(new TimedOrderSpeedUpCooldownWithFavorChangeEventMessage(cost));
+        StopCoroutine("FinishCooldownCoroutine");
       }
-      ChangeEventController.Instance.AddChangeEvent(new TimedOrderSpeedUpCooldownWithFavorChangeEventMessage(cost));
-      StopCoroutine("FinishCooldownCoroutine");
     
       return result;
     }
@@ -456,12 +456,12 @@ namespace Belsavel.Game {
       int cost = GetFavorSpeedupCostForOrder(key);
       result = result && CurrencyManager.Instance.SpendCurrency(cost, CurrencyType.Favor);
       result = result && CompleteOrderWithFavorInternal(key);
-      IAppTimedOrder order = GetTimedOrderByKey(key);
-      IChangeEvent ce = new TimedOrderCompleteOrderWithFavorChangeEventMessage(cost, GetIndexForOrder(order));
-      ChangeEventController.Instance.AddChangeEvent(ce);
 
       if (result)
       {
+        IAppTimedOrder order = GetTimedOrderByKey(key);
+        IChangeEvent ce = new TimedOrderCompleteOrderWithFavorChangeEventMessage(cost, GetIndexForOrder(order));
+        ChangeEventController.Instance.AddChangeEvent(ce);
         EventManager.BroadcastEvent(new TimedOrdersetCompleteOrderEvent());
       }
 

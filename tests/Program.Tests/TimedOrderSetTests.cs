@@ -187,17 +187,37 @@ public class TimedOrderSetTests : ServerTest
         StartScene();
         TapBoard(cooling ? typeof(AppTimedOrderSetOnCooldownStateBehaviour) : typeof(AppTimedOrderSetReadyState), "TimedOrderSetPopup");
 
-        if (cooling)
+        // Nothing is sent for the server to refuse.
+        string log = CaptureLog(() =>
         {
-            View<TimedOrderSetView>("TimedOrderSetPopup").OnSpeedUpCooldownPressed();
-        }
-        else
-        {
-            View<TimedOrderSetItemView>("TimedOrderSetCell_0").OnBuyButtonPressed();
-        }
-        StepUntil(() => GameObject.Find("NotEnoughCurrencyDialog") != null);
+            if (cooling)
+            {
+                View<TimedOrderSetView>("TimedOrderSetPopup").OnSpeedUpCooldownPressed();
+            }
+            else
+            {
+                View<TimedOrderSetItemView>("TimedOrderSetCell_0").OnBuyButtonPressed();
+            }
+            StepUntil(() => GameObject.Find("NotEnoughCurrencyDialog") != null);
+            Engine.Step(0.1f);
+        });
+        Assert.DoesNotContain("refused", log);
         Assert.Equal(new[] { 2, 0 }, new[] { ServerUser.Gems, Fulfilled(0) });
         Assert.Equal(cooling, ServerSet.AppTimerComponentMessage.cooldown > TimeUtils.Now);
+    }
+
+    [Fact]
+    public void AnOrderKeyFromBeforeTheSetWasReloadedBuysNothing()
+    {
+        BuiltBoardWithOrders(0);
+        StartScene();
+        AppTimedOrdersetManager manager = AppTimedOrdersetManager.Instance;
+        string key = manager.GetCurrentOrders()[0].Key;
+        GameContextFeed.Feed("TimedOrderList", ServerSet);
+
+        Assert.False(manager.CompleteOrderWithFavor(key));
+        Engine.Step(0.1f);
+        Assert.Equal(new[] { 20, 0, 0 }, new[] { ServerUser.Gems, Fulfilled(0), Fulfilled(1) });
     }
 
     [Fact]
@@ -244,6 +264,28 @@ public class TimedOrderSetTests : ServerTest
         View<LevelLockedView>("LevelLockedDialog").OnClosePressed();
         Engine.Step(0.1f);
         Assert.Null(GameObject.Find("LevelLockedDialog"));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ALevelUpShowsAnUnlockedBoardUnderConstruction_ABuiltOneStaysBuilt(bool built)
+    {
+        if (built)
+        {
+            BuiltBoardWithOrders(0);
+        }
+        else
+        {
+            ((AppItemMessage)((ItemDictionaryMessage)_server.Content["Items"]).data[6100001]).CellBoardItem.minLevel = 2;
+        }
+        StartScene();
+        StepUntil(() => Board().CurrentState == (built ? typeof(AppTimedOrderSetReadyState) : typeof(AppTimedOrderSetSurfaceLockedState)));
+
+        GameContextFeed.Feed("UserInfo", new AppUserInfoMessage { Level = 2 });
+        Engine.Step(0.1f);
+        Engine.Step(0.1f);
+        Assert.Equal(built ? typeof(AppTimedOrderSetReadyState) : typeof(AppTimedOrderSetIsUnderConstructionState), Board().CurrentState);
     }
 
     [Fact]
