@@ -599,11 +599,6 @@ namespace Belsavel.Game
                     // 100, a call at 105 is refused and one at 106 goes out.
                     if ((currentTime - _lastRequest) > _timeout)
                     {
-                        if (!blocking)
-                        {
-                            return false;
-                        }
-                        
                         StormAPI.Instance.PerformRequest<OrderBoardUpdateTicketsMessage>(new OrderBoardUpdateTicketsMessage(blocking), new OrderBoardApiRequestObserver(blocking));
                         if (blocking)
                         {
@@ -695,7 +690,7 @@ namespace Belsavel.Game
                 {
                     return true;
                 }
-                return GameContextModel<OrderSlotListMessage, OrderSlotList>.Instance.Slots.Length != _slotList.Count;
+                return GameContextModel<OrderSlotListMessage, OrderSlotList>.Instance.Slots == null || GameContextModel<OrderSlotListMessage, OrderSlotList>.Instance.Slots.Length != _slotList.Count;
             }
 
             //Merge the current list of tickets in GCE with our existing list by removing ticketIDs that already exist
