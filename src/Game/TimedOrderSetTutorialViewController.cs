@@ -43,6 +43,9 @@ namespace Belsavel.Game
         /// </summary>
         static void DoGameActions()
         {
+			// Removes itself from the zoom-undo event so a deferred run happens once per
+			// subscription.
+			GameActionZoomToPosition.CameraUndoZoomedToPositionFinished -= DoGameActions;
             var cell = Cell.GetCellWithItemId(GameContextModel<AppConstantsMessage, AppConstants>.Instance.OrdersetItemId);
             // Stops without acting when no cell holds the order set item.
             if (cell == null)
@@ -63,9 +66,6 @@ namespace Belsavel.Game
                     CoroutineHelper.WaitOneFrame(highlightCell.Execute);
                 });
             });
-			// Removes itself from the zoom-undo event so a deferred run happens once per
-			// subscription.
-			GameActionZoomToPosition.CameraUndoZoomedToPositionFinished -= DoGameActions;
         }
 
         public static void Present(TimedOrderSetTutorialViewController controller, ViewPresentation type)

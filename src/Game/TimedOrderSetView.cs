@@ -76,7 +76,7 @@ namespace Belsavel.Game
                 // time, and the update callback rewrites the speed-up cost on each tick.
                 if (_dataSource.OnCooldown)
                 {
-                    _adapter.SetTrigger(kCooldownComplete);
+                    _adapter.SetTrigger(kOnCooldownState);
                     _countdownLabel.SetupCountdown(
                         _dataSource.CooldownTimeLeft,
                         TimeUtils.FormatInHMS,
@@ -86,6 +86,7 @@ namespace Belsavel.Game
                 }
                 else if(!_dataSource.IsExpired)
                 {
+                    _adapter.SetTrigger(kCooldownComplete);
                     _countdownLabel.SetupCountdown(
                         _dataSource.TimeLeft,
                         TimeUtils.FormatInHMS,
