@@ -599,6 +599,11 @@ namespace Belsavel.Game
                     // 100, a call at 105 is refused and one at 106 goes out.
                     if ((currentTime - _lastRequest) > _timeout)
                     {
+                        if (!blocking)
+                        {
+                            return false;
+                        }
+                        
                         StormAPI.Instance.PerformRequest<OrderBoardUpdateTicketsMessage>(new OrderBoardUpdateTicketsMessage(blocking), new OrderBoardApiRequestObserver(blocking));
                         if (blocking)
                         {
