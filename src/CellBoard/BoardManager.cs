@@ -44,8 +44,7 @@ namespace Belsavel.CellBoard
 
         /// <summary>
         /// The components a cell gets for its item's kind, by type name, added in this order after
-        /// AppCell. A type that is not in the build yet is left out: the issue that brings a cell
-        /// behaviour in finds its entry here.
+        /// AppCell. A type that is not in the build is left out.
         /// </summary>
         private static readonly Dictionary<CellKind, string[]> kKindComponents = new Dictionary<CellKind, string[]>
         {
