@@ -212,7 +212,7 @@ namespace Belsavel.Core
             // Creates at most one spinner per component.
             if (_spinner == null) 
             {
-                _spinner = (GameObject) Instantiate(prefab);
+                _spinner = Instantiate(prefab);
                 _spinner.name = _spinnerName;
                 _spinner.transform.SetParent(gameObject.transform, false);
             }

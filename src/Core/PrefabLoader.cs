@@ -219,7 +219,7 @@ namespace Belsavel.Core
                 GameObject requestObject = request.Asset<GameObject>();
                 if (requestObject != null)
                 {
-                    obj = (GameObject) Instantiate(requestObject);
+                    obj = Instantiate(requestObject);
                 }
             }
 
@@ -242,7 +242,7 @@ namespace Belsavel.Core
         {
             if (fallbackPrefab != null)
             {
-                return (GameObject) Instantiate(fallbackPrefab);
+                return Instantiate(fallbackPrefab);
             }
             else
             {

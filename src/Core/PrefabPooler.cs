@@ -62,7 +62,7 @@ namespace Belsavel.Core
                 GameObject requestObject = request.Asset<GameObject>();
                 if (requestObject != null)
                 {
-                    loadedObject = (GameObject) UnityEngine.Object.Instantiate(requestObject);
+                    loadedObject = UnityEngine.Object.Instantiate(requestObject);
                 }
             }
 
