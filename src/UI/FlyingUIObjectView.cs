@@ -105,8 +105,8 @@ namespace Belsavel.UI
                 ITargetable targetable = (_translationTween as ITargetable);
                 if(targetable != null)
                 {
-                    _originalStartPosition = (Vector3?)targetable.Source;
-                    _originalTargetPosition = (Vector3?)targetable.Target;
+                    _originalStartPosition = targetable.Source;
+                    _originalTargetPosition = targetable.Target;
                 }
             }
 
@@ -115,8 +115,8 @@ namespace Belsavel.UI
                 ITargetable targetable = (_scalingTween as ITargetable);
                 if(targetable != null)
                 {
-                    _originalStartSize = (Vector3?)targetable.Source;
-                    _originalTargetSize = (Vector3?)targetable.Target;
+                    _originalStartSize = targetable.Source;
+                    _originalTargetSize = targetable.Target;
                 }
             }
         }
@@ -185,8 +185,8 @@ namespace Belsavel.UI
             var translatable = _translationTween as ITargetable;
             if(translatable != null)
             {
-                translatable.Source = (Vector3)config.startPosition;
-                translatable.Target = (Vector3)config.targetPosition;
+                translatable.Source = config.startPosition;
+                translatable.Target = config.targetPosition;
             }
 
             var scalable = _scalingTween as ITargetable;
@@ -194,12 +194,12 @@ namespace Belsavel.UI
             {
                 if(config.startSize.HasValue)
                 {
-                    scalable.Source = (Vector3)config.startSize.Value;
+                    scalable.Source = config.startSize.Value;
                 }
 
                 if(config.targetSize.HasValue)
                 {
-                    scalable.Target = (Vector3)config.targetSize.Value;
+                    scalable.Target = config.targetSize.Value;
                 }
             }
 
