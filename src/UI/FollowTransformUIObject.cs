@@ -190,8 +190,7 @@ namespace Belsavel.UI
 
         private bool IsOutsideSafeScreenBounds(Vector2 screenPoint)
         {
-            bool isOutside = (screenPoint.x < -_screenWidth || screenPoint.x > _screenWidth * 2f || screenPoint.y < -_screenHeight || screenPoint.y > _screenHeight * 2f);
-            return isOutside;
+            return screenPoint.x < -_screenWidth || screenPoint.x > _screenWidth * 2f || screenPoint.y < -_screenHeight || screenPoint.y > _screenHeight * 2f;
         }
     }
 
