@@ -76,8 +76,8 @@ namespace Belsavel.UI
                 return false;
             }
 
-            Size rect = (Size)other;
-            return this.width.Equals(rect.width) && this.height.Equals(rect.height);
+            Size size = (Size)other;
+            return this.width.Equals(size.width) && this.height.Equals(size.height);
         }
 
         public void Set(float left, float top, float width, float height)
