@@ -52,7 +52,7 @@ public class AppTimedOrderSetRepairBehaviour : MonoBehaviour, IAppTimedOrderSetR
 	public bool HasStartedBeingBuilt
 	{
 		// True only when the model is unlocked and not under construction.
-		get { return (!Model.IsUnlocked || Model.IsUnderConstruction()) ? false : true; }
+		get { return Model.IsUnlocked && !Model.IsUnderConstruction(); }
 	}
 	
 	public bool HasData
