@@ -78,14 +78,13 @@ namespace Belsavel.JalneLio {
             // Any other track data type throws InvalidCastException here.
             LogPreAuthNotificationTrackData data = (LogPreAuthNotificationTrackData)trackData;
             // Null strings become empty so every schema position gets a value.
-            var list = new List<string>() {
+            return new List<string>() {
                 data.Game == null ? string.Empty : data.Game,
                 data.ViewName == null ? string.Empty : data.ViewName,
                 data.ChannelContext == null ? string.Empty : data.ChannelContext,
                 data.Status == null ? string.Empty : data.Status,
                 data.Level.ToString()
             };
-            return list;
         }
         #endregion
     }

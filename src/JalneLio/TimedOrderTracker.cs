@@ -43,7 +43,7 @@ namespace Belsavel.JalneLio
 
             // A null FeatureName becomes "StandardTimedOrder" and other null strings become empty.
             // Ints are sent as decimal text, e.g. 7 becomes "7".
-            List<string> array = new List<string>() {
+            return new List<string>() {
                 trackData.FeatureName == null ? FEATURENAME_STANDARD : trackData.FeatureName,
                 trackData.ChannelName == null ? string.Empty : trackData.ChannelName,
                 trackData.ViewName == null ? string.Empty : trackData.ViewName,
@@ -51,8 +51,6 @@ namespace Belsavel.JalneLio
                 trackData.Id.ToString(),
                 trackData.OrderSetDifficulty.ToString()
             };
-
-            return array;
         }
     }
 }
