@@ -26,3 +26,4 @@ namespace Belsavel.Investigation.InvestigationPopups { }
 namespace Belsavel.Utils { }
 namespace Belsavel.Drops { }
 namespace Belsavel.Assets { }
+namespace S8DebugNameSpace { }

@@ -8,8 +8,3 @@ namespace S8Debug.LoggerNameSpace
         Error
     }
 }
-
-// Imported by ImageLoadingBehaviour and MaterialLoader, which use none of its types.
-namespace S8DebugNameSpace
-{
-}
