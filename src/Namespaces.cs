@@ -1,5 +1,4 @@
-// Namespaces that a using directive names and that no type written so far belongs to. Each goes
-// from this list when a type of it is written.
+// Namespaces that a using directive names and that no type belongs to.
 namespace Belsavel.S8Debug { }
 namespace S8Proto.ProtobufApp { }
 namespace Cocos2dConstants { }
