@@ -5,7 +5,7 @@ namespace Belsavel.JalneLio
 {
     /// <summary>
     /// Tracker of social sign-on ("com.belsavel.prod.realid"). No code sends records of this
-    /// category yet, so its records are plain S8LogTrackData and its rows carry only the track id.
+    /// category, so its records are plain S8LogTrackData and its rows carry only the track id.
     /// </summary>
     public class S8LogSocialSignOnTracker : S8LogTracker
     {
