@@ -142,12 +142,12 @@ namespace Belsavel.Game
         return false;
       }
 
-      var f = new HighLightItemInMarketAction();
+      var marketAction = new HighLightItemInMarketAction();
 
       // The market action reads only index 1, the item id. Index 0 just keeps the same layout as a
       // quest command.
       string[] stringComponent = {GetCommand(), message.CellBoardItem.itemId.ToString()};
-      if (!f.Perform(stringComponent))
+      if (!marketAction.Perform(stringComponent))
       {
         return false;
       }

@@ -28,10 +28,10 @@ namespace Belsavel.Game
       CellBoard.Cell cell = CellBoard.Cell.GetCellWithItemId(itemId);
       if (cell == null)
       {
-        var a = new HighLightItemInMarketAction();
+        var marketAction = new HighLightItemInMarketAction();
         // Both actions read the item id at index 1, so the components can be passed through
         // unchanged.
-        if (!a.Perform(commandComponents))
+        if (!marketAction.Perform(commandComponents))
         {
           return false;
         }
