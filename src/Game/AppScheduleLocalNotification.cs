@@ -37,20 +37,20 @@ namespace Belsavel.Game
 			// Only categories 0 to 4 set a summary. Any other value leaves _summaryText as it was:
 			// null on a new instance, or the previous summary after a reload.
 			switch (this._category) {
-			case 0:
-				this._summaryText = AppStrings.Instance.StringForKey("LN:COOKING:SUMMARY");
+			case LocalNotificationCategory.kCooking:
+				this._summaryText = AppStrings.Instance.StringForKey(AppNotificationStringKeys.kCookingSummary);
 				break;
-			case 1:
-				this._summaryText = AppStrings.Instance.StringForKey("LN:GROCER:SUMMARY");
+			case LocalNotificationCategory.kGrocer:
+				this._summaryText = AppStrings.Instance.StringForKey(AppNotificationStringKeys.kGrocerSummary);
 				break;
-			case 2:
-				this._summaryText = AppStrings.Instance.StringForKey("LN:CONSTRUCTIONS:SUMMARY");
+			case LocalNotificationCategory.kConstruction:
+				this._summaryText = AppStrings.Instance.StringForKey(AppNotificationStringKeys.kConstructionsSummary);
 				break;
-			case 3:
-				this._summaryText = AppStrings.Instance.StringForKey("LN:EXPANSION:SUMMARY");
+			case LocalNotificationCategory.kExpansion:
+				this._summaryText = AppStrings.Instance.StringForKey(AppNotificationStringKeys.kExpansionSummary);
 				break;
-			case 4:
-				this._summaryText = AppStrings.Instance.StringForKey("LN:SPECIAL_CUSTOMERS:SUMMARY");
+			case LocalNotificationCategory.kSpecialCharacter:
+				this._summaryText = AppStrings.Instance.StringForKey(AppNotificationStringKeys.kSpecialCustomersSummary);
 				break;
 			}
 		}

@@ -460,7 +460,7 @@ namespace Belsavel.Game
             // the cooldown.
             if (IsOnCooldown())
             {
-                notifications.Add(new AppScheduleLocalNotification(5, 7, (int) CooldownTimeLeft(), 0, "LN:TIMED_ORDER_SET:NEW_ORDER_SET_READY"));
+                notifications.Add(new AppScheduleLocalNotification(LocalNotificationPriority.kTimedOrderSetNewOrderSetReady, LocalNotificationCategory.kTimedOrderSet, (int) CooldownTimeLeft(), 0, AppNotificationStringKeys.kTimedOrderSetNewOrderSetReady));
             }
             else if(TimeLeft() > GameContextModel<AppConstantsMessage, AppConstants>.Instance.OrderSetExpireNotificationWarningTime)
             {
@@ -468,7 +468,7 @@ namespace Belsavel.Game
                 // window. With TimeLeft 3600 and a warning time of 600, the delay is 3000, in the
                 // same units as TimeLeft.
                 int delay = (int)(TimeLeft() - GameContextModel<AppConstantsMessage, AppConstants>.Instance.OrderSetExpireNotificationWarningTime);
-                notifications.Add(new AppScheduleLocalNotification(3, 7, delay, 0, "LN:TIMED_ORDER_SET:RUNNING_OUT_OF_TIME"));
+                notifications.Add(new AppScheduleLocalNotification(LocalNotificationPriority.kTimedOrderSetRunningOutOfTime, LocalNotificationCategory.kTimedOrderSet, delay, 0, AppNotificationStringKeys.kTimedOrderSetRunningOutOfTime));
             }
             return notifications;
         }

@@ -610,7 +610,7 @@ namespace Belsavel.Game
                 // the item id are cast to int.
                 if (grocerItem.GetTimeUntilRestock() > 0)
                 {
-                    notificationList.Add(new AppScheduleLocalNotification(AppScheduleLocalNotificationType.RESTOCKING_COMPLETE, 1, (int) grocerItem.GetTimeUntilRestock(), (int) grocerItem.ItemId, "LN:GROCER:ITEM", new object[] { grocerItem.name }));
+                    notificationList.Add(new AppScheduleLocalNotification(AppScheduleLocalNotificationType.RESTOCKING_COMPLETE, LocalNotificationCategory.kGrocer, (int) grocerItem.GetTimeUntilRestock(), (int) grocerItem.ItemId, AppNotificationStringKeys.kGrocerItemRestocked, new object[] { grocerItem.name }));
                 }
             }
 

@@ -142,11 +142,11 @@ namespace Belsavel.Game
 			{
 				messages.Add(
 					new AppScheduleLocalNotification(
-						0,
-						2,
+						LocalNotificationPriority.kGrocerRepaired,
+						LocalNotificationCategory.kConstruction,
 						(int)TimeLeft,
 						0,
-						"LN:GROCER:CONSTRUCTED",
+						AppNotificationStringKeys.kGrocerConstructed,
 						ItemName
 					)
 				);
