@@ -606,11 +606,11 @@ namespace Belsavel.Game
 
             foreach (var grocerItem in this.GrocerItems)
             {
-                // Only items still waiting on a restock get a notification. The remaining time and
-                // the item id are cast to int.
+                // Only items still waiting on a restock get a notification. The remaining time is
+                // cast to int.
                 if (grocerItem.GetTimeUntilRestock() > 0)
                 {
-                    notificationList.Add(new AppScheduleLocalNotification(AppScheduleLocalNotificationType.RESTOCKING_COMPLETE, LocalNotificationCategory.kGrocer, (int) grocerItem.GetTimeUntilRestock(), (int) grocerItem.ItemId, AppNotificationStringKeys.kGrocerItemRestocked, new object[] { grocerItem.name }));
+                    notificationList.Add(new AppScheduleLocalNotification(AppScheduleLocalNotificationType.RESTOCKING_COMPLETE, LocalNotificationCategory.kGrocer, (int) grocerItem.GetTimeUntilRestock(), grocerItem.ItemId, AppNotificationStringKeys.kGrocerItemRestocked, new object[] { grocerItem.name }));
                 }
             }
 

@@ -203,13 +203,13 @@ namespace Belsavel.Game
         {
             // MathUtils.Wrap takes the count of ready shops as its upper bound, not the registry
             // size.
-            _currentShopIndex = (int) MathUtils.Wrap(_currentShopIndex + 1, 0, this.NumberOfAvailableShops);
+            _currentShopIndex = MathUtils.Wrap(_currentShopIndex + 1, 0, this.NumberOfAvailableShops);
             LoadGrocerModel(this._currentShopIndex);
         }
 
         public void OnPrevGrocerModel() 
         {
-            _currentShopIndex = (int) MathUtils.Wrap(_currentShopIndex - 1, 0, this.NumberOfAvailableShops);
+            _currentShopIndex = MathUtils.Wrap(_currentShopIndex - 1, 0, this.NumberOfAvailableShops);
             LoadGrocerModel(this._currentShopIndex);
         }
     }

@@ -163,7 +163,7 @@ namespace Belsavel.Game
         public long GetTimeUntilRestock()
         {
             // Time remaining is Maturity + LastRestockTime - Now, clamped at 0.
-            long timeUntilRestock = (long)Convert.ToInt64(this.Maturity) + this.LastRestockTime - TimeUtils.Now;
+            long timeUntilRestock = Convert.ToInt64(this.Maturity) + this.LastRestockTime - TimeUtils.Now;
             if (timeUntilRestock < 0)
             {
                 return 0L;
