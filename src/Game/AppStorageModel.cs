@@ -66,9 +66,9 @@ public class AppStorageModel : StorageModel, ICellBoardItemUpgradeDataSource, IC
 
             // For example, 45 of 50 gives 0.9, which is then compared against the configured
             // threshold.
-            float storageCapacityFloat = (float) CurrentStorageCount / storageCapacity;
+            float fillRatio = (float) CurrentStorageCount / storageCapacity;
 
-            return storageCapacityFloat >= GameContextModel<AppConstantsMessage, AppConstants>.Instance.MaxStorageCapacityBeforeDiscard;
+            return fillRatio >= GameContextModel<AppConstantsMessage, AppConstants>.Instance.MaxStorageCapacityBeforeDiscard;
         }
     }
 
@@ -186,11 +186,11 @@ public class AppStorageModel : StorageModel, ICellBoardItemUpgradeDataSource, IC
             }
 
             if (item.IsAppliance) {
-                ApplianceType ApplianceType = ApplianceItemMessageExtensions.GetApplianceType(item.ApplianceItem);
+                ApplianceType applianceType = ApplianceItemMessageExtensions.GetApplianceType(item.ApplianceItem);
 
                 // The first appliance seen for each type wins; later ones are ignored.
-                if (!_applianceMap.ContainsKey(ApplianceType)) {
-                    _applianceMap.Add(ApplianceType, item);
+                if (!_applianceMap.ContainsKey(applianceType)) {
+                    _applianceMap.Add(applianceType, item);
                 }
             }
         }

@@ -413,10 +413,10 @@ namespace Belsavel.Game {
     public Dictionary<int, int> ApplyLoot(IChangeEvent ce, out string hashString)
     {
       
-      AppTimedOrderset dropList = GameContextModel<AppTimedOrdersetMessage, AppTimedOrderset>.Instance;
+      AppTimedOrderset orderset = GameContextModel<AppTimedOrdersetMessage, AppTimedOrderset>.Instance;
       ce.ChangeEventMessage.time = TimeUtils.Now;
       hashString = ce.ChangeEventMessage.time.ToString();
-      string lootEntry = dropList.OrdersetEntity.LootEntryKey;
+      string lootEntry = orderset.OrdersetEntity.LootEntryKey;
       List<ILootDrop> loot = new List<ILootDrop>();
 
       LootManager.Instance.SelectLootForLootEntry(lootEntry, hashString, loot);

@@ -21,9 +21,9 @@ namespace Belsavel.Game
 
     private void Awake()
     {
-      AppCell cellBoardItem = gameObject.GetRequiredComponent<AppCell>();
+      AppCell cell = gameObject.GetRequiredComponent<AppCell>();
       
-      Model = new AppTimedOrderSetRepairModel( cellBoardItem.CellId, cellBoardItem.item.ItemId );
+      Model = new AppTimedOrderSetRepairModel( cell.CellId, cell.item.ItemId );
 
       OnSharedRepairModelInitialized();
     }

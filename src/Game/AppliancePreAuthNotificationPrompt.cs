@@ -52,17 +52,17 @@ namespace Belsavel.Game
                 return false;
             }
             
-            int isCrafting = 0;
+            int craftingCount = 0;
 
             AppCellMessage[] appliances = AppBoard.Instance.GetApplianceCells();
             for (int i = 0; i < appliances.Length; i++) {
                 if (appliances[i].BaseCell.craftId != 0) {
-                    isCrafting += 1;
+                    craftingCount += 1;
                 }
             }
 
             // With no appliance cells, 0 == 0 holds, so an empty board counts as all busy.
-            return isCrafting == appliances.Length;
+            return craftingCount == appliances.Length;
         }
 
         public bool HasShownPreAuthPromptWithApplianceTrigger () {

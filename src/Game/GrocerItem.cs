@@ -200,10 +200,10 @@ namespace Belsavel.Game
 
         private int ProratedFertilizeCost(int maturity, int baseFertilizeCost, long lastRestockTime, long now, long timeInterval)
         {
-            // timeLeft holds the time since the last restock. If it is negative, the cost is 0.
-            double timeLeft = now - lastRestockTime;
+            // The time since the last restock. If it is negative, the cost is 0.
+            double timeElapsed = now - lastRestockTime;
 
-            if (timeLeft < 0)
+            if (timeElapsed < 0)
             {
                 return 0;
             }
@@ -213,9 +213,9 @@ namespace Belsavel.Game
                 return 1;
             }
             
-            // timeDone holds the time still remaining. It can go negative once maturity has
-            // passed, and the final clamp then gives 0.
-            double timeDone = maturity - timeLeft;
+            // The time still remaining. It can go negative once maturity has passed, and the
+            // final clamp then gives 0.
+            double timeRemaining = maturity - timeElapsed;
             
             // With timeInterval 1, intervals equals maturity, so the result is base * remaining /
             // maturity.
@@ -226,7 +226,7 @@ namespace Belsavel.Game
             }
             
             float spentFerts = (float) baseFertilizeCost / (float) intervals;
-            float prorated = spentFerts * ((float) timeDone / timeInterval);
+            float prorated = spentFerts * ((float) timeRemaining / timeInterval);
             
             // The cost is rounded up. For example, base 10, maturity 600 and 150 elapsed give 10 /
             // 600 * 450 = 7.5, which rounds to 8. With maxStock 3 the restock costs 24.
