@@ -595,8 +595,7 @@ namespace Belsavel.Game {
         ICellBoardItemMessage packaging = GameContextModel<Belsavel.Items.ItemDictionaryMessage, Belsavel.Items.CellBoardItemList>.Instance.LoadById(cp.PartId);
         totalCraftFavorCost += packaging.CellBoardItem.favorCost * cp.QuantityNeeded;
       }
-      int itemFavorCost = firstCraft.BaseCraft.fertilizeCost + totalCraftFavorCost;
-      return itemFavorCost;
+      return firstCraft.BaseCraft.fertilizeCost + totalCraftFavorCost;
     }
     
     public int GetFavorSpeedupCostRefreshOrderset()

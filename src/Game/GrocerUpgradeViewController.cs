@@ -79,8 +79,7 @@ namespace Belsavel.Game
         {
             // Cells are parented under _partsContainer, so InitializeItemViewControllers must run
             // before the pool makes any cell.
-            PartsNeededItemViewController controller = new PartsNeededItemViewController(_partsContainer.gameObject, _upgradeModel.PartsForUpgrade[index], "AppPartsNeededItemCell");
-            return controller;
+            return new PartsNeededItemViewController(_partsContainer.gameObject, _upgradeModel.PartsForUpgrade[index], "AppPartsNeededItemCell");
         }
 
         public void ConfigurePoolableViewController(PartsNeededItemViewController viewController, int index)
