@@ -413,10 +413,10 @@ namespace Belsavel.Game {
     public Dictionary<int, int> ApplyLoot(IChangeEvent ce, out string hashString)
     {
       
-      AppTimedOrderset dropList = GameContextModel<AppTimedOrdersetMessage, AppTimedOrderset>.Instance;
+      AppTimedOrderset orderset = GameContextModel<AppTimedOrdersetMessage, AppTimedOrderset>.Instance;
       ce.ChangeEventMessage.time = TimeUtils.Now;
       hashString = ce.ChangeEventMessage.time.ToString();
-      string lootEntry = dropList.OrdersetEntity.LootEntryKey;
+      string lootEntry = orderset.OrdersetEntity.LootEntryKey;
       List<ILootDrop> loot = new List<ILootDrop>();
 
       LootManager.Instance.SelectLootForLootEntry(lootEntry, hashString, loot);
@@ -595,8 +595,7 @@ namespace Belsavel.Game {
         ICellBoardItemMessage packaging = GameContextModel<Belsavel.Items.ItemDictionaryMessage, Belsavel.Items.CellBoardItemList>.Instance.LoadById(cp.PartId);
         totalCraftFavorCost += packaging.CellBoardItem.favorCost * cp.QuantityNeeded;
       }
-      int itemFavorCost = firstCraft.BaseCraft.fertilizeCost + totalCraftFavorCost;
-      return itemFavorCost;
+      return firstCraft.BaseCraft.fertilizeCost + totalCraftFavorCost;
     }
     
     public int GetFavorSpeedupCostRefreshOrderset()
