@@ -57,7 +57,7 @@ namespace Belsavel.Game
         }
 
         var notification = new AppScheduleLocalNotification(kStickerBookId, 
-                                                            4, 
+                                                            LocalNotificationCategory.kSpecialCharacter, 
                                                             (int)remainingSeconds, 
                                                             itemId, 
                                                             "LN:SPECIAL_CUSTOMERS:REMINDER", 
