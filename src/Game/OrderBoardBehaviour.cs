@@ -77,7 +77,7 @@ namespace Belsavel.Game
         void OnCellItemLoaded (Belsavel.CellBoard.Cell cell) {
 			// Food flies to the item's reference transform when it has one, otherwise to the cell
 			// pivot.
-			Transform transformReference = TransformHolder.GetTransformReference (((Component)this._cell.item).gameObject);
+			Transform transformReference = TransformHolder.GetTransformReference (this._cell.item.gameObject);
 			if(transformReference != null){
 				this._flyingFood._foodAnchor = transformReference;
 			}

@@ -913,7 +913,7 @@ namespace Belsavel.Game
                 // Passes the full cooldown and the time left, both narrowed to int. After a
                 // speed-up, the time left is zero or less.
                 return CurrencyConverterFactory.GetFactory()
-                        .ProratedFertilizeCost((int)(slot.ReadyTime - slot.StartTime), slot.BaseFavorSpeedupCost, (int)GetCooldownForSlot((int)slot.Id), (int)1);
+                        .ProratedFertilizeCost((int)(slot.ReadyTime - slot.StartTime), slot.BaseFavorSpeedupCost, (int)GetCooldownForSlot(slot.Id), 1);
             }
 
             /// <summary>
