@@ -87,10 +87,10 @@ namespace Belsavel.Game
             
 			// Parenting with worldPositionStays false keeps the prefab's local offset under the
 			// anchor. Stopping it at once means it plays only when a fly completes.
-			GameObject o = UnityEngine.Object.Instantiate<GameObject>((GameObject)Resources.Load(kParticleSystemPrefabPath));
-			if(o != null){
-				o.transform.SetParent(_flyingFood._foodAnchor, false);
-				particles = o.GetComponent<ParticleSystem>();
+			GameObject particleObject = UnityEngine.Object.Instantiate<GameObject>((GameObject)Resources.Load(kParticleSystemPrefabPath));
+			if(particleObject != null){
+				particleObject.transform.SetParent(_flyingFood._foodAnchor, false);
+				particles = particleObject.GetComponent<ParticleSystem>();
 				particles.Stop();
 			}
 		}

@@ -37,10 +37,10 @@ namespace Belsavel.Game.OrderBoard
 	        // higher.
 	        for(int i = keys.Count - 1; i >= 0; i--)
 	        {
-	            var time = keys[i];
-	            if (time > currentLevel)
+	            var level = keys[i];
+	            if (level > currentLevel)
 	            {
-	                levelToSave = time;
+	                levelToSave = level;
 	            }
 	            else
 	            {
