@@ -341,8 +341,7 @@ public class QuestViewController : IViewControllerPoolDelegate<RewardViewControl
 	public RewardViewController MakePoolableViewController(int index)
 	{
 		IReward reward = SelectedQuest.Rewards[index];
-		RewardViewController ret = new RewardViewController(_rewardsParent, "QuestRewardView", reward);
-		return ret;
+		return new RewardViewController(_rewardsParent, "QuestRewardView", reward);
 	}
 	
 	public void ConfigurePoolableViewController(RewardViewController viewController, int index) 
