@@ -60,8 +60,7 @@ namespace Belsavel.Game
         {
             // Views are created inside _rewardContainer, which RefreshRewards assigns before
             // refreshing the pool.
-            var quantityCostViewController = new RewardViewController(_rewardContainer.gameObject, "OrderBoardRewardView", OrderSlot.Rewards[index]);
-            return quantityCostViewController;
+            return new RewardViewController(_rewardContainer.gameObject, "OrderBoardRewardView", OrderSlot.Rewards[index]);
         }
 
         void IViewControllerPoolDelegate<RewardViewController>.ConfigurePoolableViewController(RewardViewController controller, int index)

@@ -198,8 +198,7 @@ namespace Belsavel.Game {
 
 		public PartsNeededItemViewController MakePoolableViewController(int index) {
 			// Pool indices map one-to-one to PartsForUpgrade entries, and PoolCount is its Count.
-			var viewController = new PartsNeededItemViewController(_partsContainer.gameObject, _behaviour.PartsForUpgrade[index], "PartsNeededItemCell");
-			return viewController;
+			return new PartsNeededItemViewController(_partsContainer.gameObject, _behaviour.PartsForUpgrade[index], "PartsNeededItemCell");
 		}
 
 		public void ConfigurePoolableViewController(PartsNeededItemViewController viewController, int index) {

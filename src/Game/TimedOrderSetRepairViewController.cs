@@ -147,8 +147,7 @@ namespace Belsavel.Game
         /// </summary>
         public PartsNeededItemViewController MakePoolableViewController(int index)
         {
-            var partsNeededItemViewController = new PartsNeededItemViewController(_partsContainer.gameObject, _behaviour.PartsForRepair[index], "AppPartsNeededItemCell");            
-            return partsNeededItemViewController;
+            return new PartsNeededItemViewController(_partsContainer.gameObject, _behaviour.PartsForRepair[index], "AppPartsNeededItemCell");
         }
         
         public void ConfigurePoolableViewController(PartsNeededItemViewController viewController, int index)

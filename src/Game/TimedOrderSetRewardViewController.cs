@@ -92,8 +92,7 @@ namespace Belsavel.Game
         public RewardViewController MakePoolableViewController(int index)
         {
             // Each cell is parented under the container passed to PresentRewardCells.
-            var rewardViewController = new RewardViewController(_rewardContainer, "TimedOrderSetRewardCell", _rewards[index]);
-            return rewardViewController;
+            return new RewardViewController(_rewardContainer, "TimedOrderSetRewardCell", _rewards[index]);
         }
         
         public void ConfigurePoolableViewController(RewardViewController controller, int index)

@@ -470,8 +470,7 @@ namespace Belsavel.Game
         {
             var lootRewards = _dataSource.GetLootRewards();
 
-            var controller = new TimedOrderSetRewardIconViewController(_rewardContainer, "TimedOrderSetRewardIconCell", _dataSource.GetLootRewardIcons()[index]);
-            return controller;
+            return new TimedOrderSetRewardIconViewController(_rewardContainer, "TimedOrderSetRewardIconCell", _dataSource.GetLootRewardIcons()[index]);
         }
 
         public void ConfigurePoolableViewController(TimedOrderSetRewardIconViewController controller, int index)
