@@ -71,12 +71,12 @@ namespace Belsavel.Game
 
 		private IEnumerator CheckForSuccessfulLift(System.Action callback)
 		{
-			Stopwatch _arrowWatch = new Stopwatch();
-			_arrowWatch.Start();
+			Stopwatch arrowWatch = new Stopwatch();
+			arrowWatch.Start();
 
 			// The Stopwatch measures real elapsed time, so the delay does not depend on frame
 			// length or Time.timeScale.
-			while(_arrowWatch.ElapsedMilliseconds < kTapAndHoldLiftDelayMs)
+			while(arrowWatch.ElapsedMilliseconds < kTapAndHoldLiftDelayMs)
 			{
 				yield return new WaitForSeconds(kLiftProgressInterval);
 			}

@@ -74,7 +74,7 @@ namespace Belsavel.Game
     /// </summary>
     public int PossibleLootCustomerItemId(List<int> existingCustomers)
     {
-      var possibleLootCustomerId = 0;
+      var totalProbability = 0;
       var itemProbabilitiesMap = new OrderedDictionary<int, int>();
     
       foreach(LootCustomerMessage lootCustomer in GameContextModel<LootCustomerDictionaryMessage, LootCustomerList>.Instance.LootCustomers)
@@ -94,25 +94,25 @@ namespace Belsavel.Game
         {
           continue;
         }
-        possibleLootCustomerId += spawnProbability;
+        totalProbability += spawnProbability;
 
         itemProbabilitiesMap.Add(lootCustomer.itemId, spawnProbability);
       }
 
       //add the default customer with probability of the constant from app constants
-      possibleLootCustomerId += GameContextModel<AppConstantsMessage, AppConstants>.Instance.DefaultCustomerArrivalProbablity;
+      totalProbability += GameContextModel<AppConstantsMessage, AppConstants>.Instance.DefaultCustomerArrivalProbablity;
       // The ordinary customer goes in last, under key 0, with the default arrival weight.
       itemProbabilitiesMap.Add(0, GameContextModel<AppConstantsMessage, AppConstants>.Instance.DefaultCustomerArrivalProbablity);
 
-      var result = UnityEngine.Random.Range(0, possibleLootCustomerId);
+      var result = UnityEngine.Random.Range(0, totalProbability);
 
-      var iterator = 0;
+      var runningTotal = 0;
       // Walks the weights in insertion order and returns the first key whose running total exceeds
       // the roll.
       foreach(KeyValuePair<int, int> pair in itemProbabilitiesMap)
       {
-        iterator += pair.Value;
-        if(result < iterator)
+        runningTotal += pair.Value;
+        if(result < runningTotal)
         {
           return pair.Key;
         }

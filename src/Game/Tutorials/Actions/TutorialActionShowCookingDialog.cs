@@ -93,9 +93,9 @@ namespace Belsavel.Game.Tutorials.Actions
         /// Locked crafts are left out. Each kept craft is cloned so that switching off selection
         /// never changes the shared template craft.
         /// </summary>
-        private List<AppCraftMessage> MakeTutorialCraftList(CookingCellBehaviour _cookingBehaviour)
+        private List<AppCraftMessage> MakeTutorialCraftList(CookingCellBehaviour cookingBehaviour)
         {
-            List<AppCraftMessage> allCrafts = Singleton<ApplianceCraftList>.Instance.GetCraftListForApplianceType(_cookingBehaviour.GetApplianceType());
+            List<AppCraftMessage> allCrafts = Singleton<ApplianceCraftList>.Instance.GetCraftListForApplianceType(cookingBehaviour.GetApplianceType());
 
             List<AppCraftMessage> craftsToReturn = new List<AppCraftMessage>();
 
