@@ -77,7 +77,7 @@ namespace Belsavel.Game
         void OnCellItemLoaded (Belsavel.CellBoard.Cell cell) {
 			// Food flies to the item's reference transform when it has one, otherwise to the cell
 			// pivot.
-			Transform transformReference = TransformHolder.GetTransformReference (((Component)this._cell.item).gameObject);
+			Transform transformReference = TransformHolder.GetTransformReference (this._cell.item.gameObject);
 			if(transformReference != null){
 				this._flyingFood._foodAnchor = transformReference;
 			}
@@ -87,10 +87,10 @@ namespace Belsavel.Game
             
 			// Parenting with worldPositionStays false keeps the prefab's local offset under the
 			// anchor. Stopping it at once means it plays only when a fly completes.
-			GameObject o = UnityEngine.Object.Instantiate<GameObject>((GameObject)Resources.Load(kParticleSystemPrefabPath));
-			if(o != null){
-				o.transform.SetParent(_flyingFood._foodAnchor, false);
-				particles = o.GetComponent<ParticleSystem>();
+			GameObject particleObject = UnityEngine.Object.Instantiate<GameObject>((GameObject)Resources.Load(kParticleSystemPrefabPath));
+			if(particleObject != null){
+				particleObject.transform.SetParent(_flyingFood._foodAnchor, false);
+				particles = particleObject.GetComponent<ParticleSystem>();
 				particles.Stop();
 			}
 		}
@@ -154,7 +154,7 @@ namespace Belsavel.Game
 					// One reminder for each slot still cooling down. Cooldown is cast to int, and
 					// the slot Id becomes the notification id. Category 6 falls outside the
 					// summary switch, so no summary is set.
-					list.Add(new AppScheduleLocalNotification(7, 6, (int)orderSlotForIndex.Cooldown, orderSlotForIndex.Id, "LN:ORDERBOARD:NEW_ORDER_REMINDER", new object[0]));
+					list.Add(new AppScheduleLocalNotification(LocalNotificationPriority.kOrderBoardNewOrderReminder, LocalNotificationCategory.kOrderBoard, (int)orderSlotForIndex.Cooldown, orderSlotForIndex.Id, "LN:ORDERBOARD:NEW_ORDER_REMINDER", new object[0]));
 				}
 			}
 			return list;
