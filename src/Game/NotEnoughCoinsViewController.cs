@@ -101,9 +101,7 @@ namespace Belsavel.Game
 
         public CurrencyShopItemViewController MakePoolableViewController(int index)
         {
-            var viewController = new CurrencyShopItemViewController(_shopItemViewsContainer.gameObject, this, this, _coinPurchaseables[index], "NotEnoughCoinsCell", false, index, null);
-
-            return viewController;
+            return new CurrencyShopItemViewController(_shopItemViewsContainer.gameObject, this, this, _coinPurchaseables[index], "NotEnoughCoinsCell", false, index, null);
         }
 
         public void ConfigurePoolableViewController(CurrencyShopItemViewController viewController, int index)

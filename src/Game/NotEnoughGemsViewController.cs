@@ -147,9 +147,7 @@ namespace Belsavel.Game
 
         public CurrencyShopItemViewController MakePoolableViewController(int index)
         {
-            var viewController = new CurrencyShopItemViewController(_shopItemViewsContainer.gameObject, this, this, _favorPurchasables[index], "CurrencyShopGemCell", true, index, null);
-
-            return viewController;
+            return new CurrencyShopItemViewController(_shopItemViewsContainer.gameObject, this, this, _favorPurchasables[index], "CurrencyShopGemCell", true, index, null);
         }
 
         /// <summary>

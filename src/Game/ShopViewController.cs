@@ -53,8 +53,7 @@ namespace Belsavel.Game
 				// A negative index yields an empty list rather than a lookup.
 				if (_selectedCategoryIndex >= 0)
 				{
-					var itemList = GameContextModel<CategorySlotDictionaryMessage, AppCategorySlotList>.Instance.GetShopItemsForCategorySlot(_selectedCategoryIndex); 
-					return itemList;
+					return GameContextModel<CategorySlotDictionaryMessage, AppCategorySlotList>.Instance.GetShopItemsForCategorySlot(_selectedCategoryIndex);
 				}
 				return new List<AppItemMessage>();
 			}

@@ -158,8 +158,7 @@ namespace Belsavel.Game
         /// </summary>
         public ValuePackItemViewController MakePoolableViewController(int index)
         {
-            var viewController = new ValuePackItemViewController(_itemViewsContainer.gameObject, _valuePackItems[index], index < PoolCount - 1);
-            return viewController;
+            return new ValuePackItemViewController(_itemViewsContainer.gameObject, _valuePackItems[index], index < PoolCount - 1);
         }
 
         public void ConfigurePoolableViewController(ValuePackItemViewController viewController, int index)
