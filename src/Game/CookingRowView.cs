@@ -152,7 +152,7 @@ namespace Belsavel.Game
                     var quest = Singleton<QuestManager>.Instance.LoadQuestById(_lockedQuestId);
                     // Only the button state is set here. The tap handler looks the quest up again
                     // and does nothing if it is still missing.
-                    _taskLockedInfoButton.SetActive(!(quest == null));
+                    _taskLockedInfoButton.SetActive(quest != null);
                     _taskLockedLabel.text = AppSharedStrings.CraftLockedByQuestString;
                 }
             }
