@@ -29,8 +29,8 @@ namespace Belsavel.UI
                     this._comingSoonView = dialog.GetComponent<SocialComingSoonView>();
                     this._comingSoonView.Configure(this);
 
-                    var backBehavior = dialog.GetOrAddComponent<AndroidBackDefaultHideBehavior>();
-                    var snapshotRemovalBehavior = dialog.GetOrAddComponent<SnapshotRemovalBehavior>();
+                    dialog.GetOrAddComponent<AndroidBackDefaultHideBehavior>();
+                    dialog.GetOrAddComponent<SnapshotRemovalBehavior>();
 
                     dialog.SubscribeToViewEvents(this);
                     dialog.Show();
