@@ -161,7 +161,7 @@ namespace Belsavel.UI
 
             // Projects a point one camera-right unit from the target, without the world-space
             // offset. The screen distance to screenPoint measures the current zoom.
-            Vector2 screenPoint1 = RectTransformUtility.WorldToScreenPoint(Camera.main, TargetTransform.position + Camera.main.transform.right);
+            Vector2 rightUnitScreenPoint = RectTransformUtility.WorldToScreenPoint(Camera.main, TargetTransform.position + Camera.main.transform.right);
             Vector3 tmpPoint;
             if(RectTransformUtility.ScreenPointToWorldPointInRectangle(_canvasRect, screenPoint, _uiCanvas.worldCamera, out tmpPoint))
             {
@@ -173,7 +173,7 @@ namespace Belsavel.UI
 
                 if(changeScaleWhenZoom)
                 {
-                    Vector2 deltaScreenPos = screenPoint1 - screenPoint;
+                    Vector2 deltaScreenPos = rightUnitScreenPoint - screenPoint;
                     // Divided by the live Screen size, not the cached one. Example: a unit
                     // spanning 108 px on a 1080 px-wide screen gives 0.1, times zoomBaseScale.
                     Vector2 normalizedDeltaScreenPos = new Vector2(deltaScreenPos.x / Screen.width, deltaScreenPos.y / Screen.height);
