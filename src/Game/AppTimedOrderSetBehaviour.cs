@@ -149,8 +149,7 @@ namespace Belsavel.Game
             _animator = gameObject.GetOrAddComponent<Animator>();
             // A copy of the loaded controller is assigned, not the resource asset itself.
             _animator.runtimeAnimatorController =
-                UnityEngine.Object.Instantiate(Resources.Load<RuntimeAnimatorController>(AnimatorControllerName)) as
-                RuntimeAnimatorController;
+                UnityEngine.Object.Instantiate(Resources.Load<RuntimeAnimatorController>(AnimatorControllerName));
             AppTimedOrderSetStateMachineBehaviour[] behaviours =
                 _animator.GetBehaviours<AppTimedOrderSetStateMachineBehaviour>();
             foreach (var b in behaviours)

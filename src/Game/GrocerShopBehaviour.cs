@@ -260,7 +260,7 @@ namespace Belsavel.Game
 		{
 			// Each shop assigns its own instantiated copy of the controller loaded from Resources.
 			_animator = gameObject.GetOrAddComponent<Animator> ();
-			_animator.runtimeAnimatorController = (RuntimeAnimatorController) GameObject.Instantiate (Resources.Load<RuntimeAnimatorController> (AnimatorControllerName));
+			_animator.runtimeAnimatorController = GameObject.Instantiate (Resources.Load<RuntimeAnimatorController> (AnimatorControllerName));
 			var grocerStateMachineBehaviours = _animator.GetBehaviours<GrocerStateMachineBehaviour>();
 			foreach (var grocerStateMachineBehaviour in grocerStateMachineBehaviours) {
 				grocerStateMachineBehaviour.Grocer = this;
