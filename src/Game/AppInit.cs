@@ -43,10 +43,9 @@ namespace Belsavel.Game
 
 			if (PerformanceTracker.PerfTracker != null) 
 			{
-				var perfTracker = PerformanceTracker.PerfTracker;
 				// Starts the BAKERY_STARTUP timing that ApplicationController ends after the HUD
 				// loads. It is skipped when no tracker exists.
-				perfTracker.StartTrackingKey("BAKERY_STARTUP");
+				PerformanceTracker.PerfTracker.StartTrackingKey("BAKERY_STARTUP");
 			}
 
 			QuestUIManager.Instance.PreInitialzeSetup();

@@ -103,8 +103,7 @@ namespace Belsavel.Game
 		{
 			if (PerformanceTracker.PerfTracker != null) 
 			{
-				var perfTracker = PerformanceTracker.PerfTracker;
-				perfTracker.EndTrackingKey("BAKERY_STARTUP");
+				PerformanceTracker.PerfTracker.EndTrackingKey("BAKERY_STARTUP");
 			}
 		}
 	}

@@ -394,10 +394,9 @@ namespace Belsavel.Game
                 // Quarter width to the right and half height down from the button's local
                 // position. With position (100, 50, 0) and a rect of 80 by 40, the result is (120,
                 // 30, 0).
-                Vector3 gemPosition = new Vector3(_gemButtonTransform.transform.localPosition.x + _gemButtonTransform.rect.width/4, 
-                                                  _gemButtonTransform.transform.localPosition.y - _gemButtonTransform.rect.height/2, 
-                                                  _gemButtonTransform.transform.localPosition.z);
-                return gemPosition;
+                return new Vector3(_gemButtonTransform.transform.localPosition.x + _gemButtonTransform.rect.width/4, 
+                                   _gemButtonTransform.transform.localPosition.y - _gemButtonTransform.rect.height/2, 
+                                   _gemButtonTransform.transform.localPosition.z);
             }
         }
     }
