@@ -229,14 +229,14 @@ public class AppStorageModel : StorageModel, ICellBoardItemUpgradeDataSource, IC
         _storageItems.Sort((s_a,s_b) => {
             AppItemMessage i_a = GameContextModel<ItemDictionaryMessage, AppItemList>.Instance.LoadById(s_a.itemId);
             AppItemMessage i_b = GameContextModel<ItemDictionaryMessage, AppItemList>.Instance.LoadById(s_b.itemId);
-            int cacheType_a = BoardStorageManager.Instance.GetStorageTypeForItem(s_a.itemId);
-            int cacheType_b = BoardStorageManager.Instance.GetStorageTypeForItem(s_b.itemId);
+            int storageType_a = BoardStorageManager.Instance.GetStorageTypeForItem(s_a.itemId);
+            int storageType_b = BoardStorageManager.Instance.GetStorageTypeForItem(s_b.itemId);
 
             if (AppItemMessageExtensions.IsUnlocked(i_a) != AppItemMessageExtensions.IsUnlocked(i_b))
                 return (AppItemMessageExtensions.IsUnlocked(i_a).CompareTo(AppItemMessageExtensions.IsUnlocked(i_b)));
 
-            if (cacheType_a != cacheType_b)
-                return  cacheType_a.CompareTo(cacheType_b);
+            if (storageType_a != storageType_b)
+                return  storageType_a.CompareTo(storageType_b);
 
             if (i_a.IsLimitedTimeItem != i_b.IsLimitedTimeItem) {
                 return i_b.IsLimitedTimeItem.CompareTo(i_a.IsLimitedTimeItem);

@@ -385,10 +385,10 @@ namespace Belsavel.Game
                 return false;
             }
 
-            var quanitityToPurchase = MaxStock;
+            var quantityToPurchase = MaxStock;
             // While an item is restocking, InventoryUsed reads int.MaxValue, so this check blocks
             // purchase.
-            if (quanitityToPurchase <= grocerItem.InventoryUsed)
+            if (quantityToPurchase <= grocerItem.InventoryUsed)
             {
                 return false;
             }
