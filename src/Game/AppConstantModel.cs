@@ -797,9 +797,9 @@ namespace Belsavel.Game
         /// </summary>
         private const int kFeaturedCategory = 0; // the category used for the featured category
 
-        public static System.Collections.Generic.List<AppItemMessage> GetShopItemsForCategorySlot(this AppCategorySlotList _slotList, int category)
+        public static System.Collections.Generic.List<AppItemMessage> GetShopItemsForCategorySlot(this AppCategorySlotList slotList, int category)
         {
-            System.Collections.Generic.List<AppItemMessage> items = _slotList.GetItemsForCategorySlot(category);
+            System.Collections.Generic.List<AppItemMessage> items = slotList.GetItemsForCategorySlot(category);
             if (category == kFeaturedCategory)
             {
                 // The appended items come after the slot's own items and are already filtered.
@@ -808,23 +808,23 @@ namespace Belsavel.Game
             return items;
         }
 
-        public static System.Collections.Generic.List<AppItemMessage> GetSortedShopItemsForCategorySlot(this AppCategorySlotList _slotList, int category)
+        public static System.Collections.Generic.List<AppItemMessage> GetSortedShopItemsForCategorySlot(this AppCategorySlotList slotList, int category)
         {
-            return ShopItemSorter.GetSortedShopItemsForCategorySlot(_slotList, category);
+            return ShopItemSorter.GetSortedShopItemsForCategorySlot(slotList, category);
         }
 
-        public static bool IsFeaturedItem(this AppCategorySlotList _slotList, AppItemMessage itemMessage)
+        public static bool IsFeaturedItem(this AppCategorySlotList slotList, AppItemMessage itemMessage)
         {
-            return _slotList.GetFeaturedItems().Contains(itemMessage);
+            return slotList.GetFeaturedItems().Contains(itemMessage);
         }
 
         /// <summary>
         /// The index is a position in the sorted shop list, so it follows ShopItemSorter's order.
         /// It is -1 when the item is not shown in that category.
         /// </summary>
-        public static int GetItemIndex(this AppCategorySlotList _slotList, int category, int itemId)
+        public static int GetItemIndex(this AppCategorySlotList slotList, int category, int itemId)
         {
-            System.Collections.Generic.List<AppItemMessage> items = _slotList.GetSortedShopItemsForCategorySlot(category);
+            System.Collections.Generic.List<AppItemMessage> items = slotList.GetSortedShopItemsForCategorySlot(category);
             for (int i = 0; i < items.Count; ++i)
             {
                 if (items[i].ItemId == itemId)
@@ -835,22 +835,22 @@ namespace Belsavel.Game
             return -1;
         }
 
-        public static System.Collections.Generic.List<AppItemMessage> GetFeaturedItems(this AppCategorySlotList _slotList)
+        public static System.Collections.Generic.List<AppItemMessage> GetFeaturedItems(this AppCategorySlotList slotList)
         {
-            return _slotList.GetShopItemsForCategorySlot(kFeaturedCategory);
+            return slotList.GetShopItemsForCategorySlot(kFeaturedCategory);
         }
 
-        private static System.Collections.Generic.List<AppItemMessage> GetItemsForCategorySlot(this AppCategorySlotList _slotList, int category)
+        private static System.Collections.Generic.List<AppItemMessage> GetItemsForCategorySlot(this AppCategorySlotList slotList, int category)
         {
             System.Collections.Generic.List<AppItemMessage> items = new System.Collections.Generic.List<AppItemMessage>();
     
             // An unknown category yields an empty list rather than an exception.
-            if (!_slotList.ContainsKey(category))
+            if (!slotList.ContainsKey(category))
             {
                 return items;
             }
             
-            AppCategorySlotMessage categorySlot = _slotList[category];
+            AppCategorySlotMessage categorySlot = slotList[category];
                 
             // An explicit itemIds list replaces the category lookup entirely. The category
             // properties are used only when the list is missing or empty.
