@@ -325,7 +325,7 @@ namespace Belsavel.Game
             return AppTimedOrdersetManager.Instance.IsOnCooldown();
         }
 
-        public bool RequestNewTimeOrderSetIfNecessary()
+        public bool RequestNewTimedOrderSetIfNecessary()
         {
             return AppTimedOrdersetManager.Instance.RequestNewTimedOrderSetIfNecessary();
         }

@@ -78,7 +78,7 @@ namespace Belsavel.Game
         int GetPrizeShopCategoryIndex();
 
         bool RefreshOrderSet();
-        bool RequestNewTimeOrderSetIfNecessary();
+        bool RequestNewTimedOrderSetIfNecessary();
         int GetScheduleIndex();
 
         /// <summary>

@@ -78,7 +78,7 @@ namespace Belsavel.Game
             {
                 // Request a new set before Configure so the view reads current data. The refresh
                 // event attached here is detached in OnViewDismiss.
-                _dataSource.RequestNewTimeOrderSetIfNecessary();
+                _dataSource.RequestNewTimedOrderSetIfNecessary();
                 _dataSource.AttachOrderSetRefreshedEvent(OnOrderSetRefreshed);
                 _reusableView = popup;
                 
