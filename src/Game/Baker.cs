@@ -150,11 +150,11 @@ namespace Belsavel.Game
 			// CHOOSE AN APPROPRIATE APPLIANCE INTERACTION ANIMATION BASED ON THE APPLIANCE STATE
 			if (CurrentWaypoint != null && CurrentWaypoint.waypointType == NPCWaypointType.Appliance) 
 			{
-				var appliance = CurrentWaypoint as ApplianceNPCWaypoint;
+				var applianceWaypoint = CurrentWaypoint as ApplianceNPCWaypoint;
 				// Drops subscriptions to the previous appliance or counter and nulls both before
 				// the new appliance is stored.
 				StopListeningForApplianceOrCounterEvents();
-				_appliance = appliance.Appliance; 
+				_appliance = applianceWaypoint.Appliance; 
 				
 				// Checked first, so an espresso machine gets its own animation whatever its
 				// crafting state.

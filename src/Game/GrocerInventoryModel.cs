@@ -130,10 +130,10 @@ namespace Belsavel.Game
             // up, so the selection reflects the current board.
             var shownCellId = CurrentGrocerCellId;
             GrocerOrderRegistry.Initialize();
-            var defaultGrocerEntry = GrocerOrderRegistry.GrocerOrderList.FirstOrDefault(grocerOrder => grocerOrder.cellId == shownCellId) ?? GrocerOrderRegistry.DefaultGrocer;
-            if (defaultGrocerEntry != null)
+            var grocerEntry = GrocerOrderRegistry.GrocerOrderList.FirstOrDefault(grocerOrder => grocerOrder.cellId == shownCellId) ?? GrocerOrderRegistry.DefaultGrocer;
+            if (grocerEntry != null)
             {
-                Initialize(defaultGrocerEntry.cellId, defaultGrocerEntry.itemId);
+                Initialize(grocerEntry.cellId, grocerEntry.itemId);
             }
         }
 

@@ -184,15 +184,15 @@ namespace Belsavel.Game
 
         public int GetRestockingCost(int maxStock)
         {
-            var base_fertilize_cost = FavorCost;
+            var baseFertilizeCost = FavorCost;
             int maturity = Maturity;
 
             // A zero FavorCost or Maturity makes the restock free.
-            if (base_fertilize_cost > 0 && maturity > 0)
+            if (baseFertilizeCost > 0 && maturity > 0)
             {
                 // The per-unit prorated cost is multiplied by maxStock, so restocking pays for the
                 // whole stock.
-                return ProratedFertilizeCost(maturity, base_fertilize_cost, LastRestockTime, TimeUtils.Now, 1L) * maxStock;
+                return ProratedFertilizeCost(maturity, baseFertilizeCost, LastRestockTime, TimeUtils.Now, 1L) * maxStock;
             }
 
             return 0;
