@@ -19,8 +19,6 @@ namespace Belsavel.Game
     /// </summary>
     public List<AppScheduleLocalNotification> GetScheduledNotification()
     {
-      const int kStickerBookId = 8;
-
       var notifications = new List<AppScheduleLocalNotification>();
 
       foreach (var itemId in GameContextModel<AppConstantsMessage, AppConstants>.Instance.NotificationSpecialCustomersIds)
@@ -56,11 +54,11 @@ namespace Belsavel.Game
           continue;
         }
 
-        var notification = new AppScheduleLocalNotification(kStickerBookId, 
+        var notification = new AppScheduleLocalNotification(LocalNotificationPriority.kSpecialCustomersReminder, 
                                                             LocalNotificationCategory.kSpecialCharacter, 
                                                             (int)remainingSeconds, 
                                                             itemId, 
-                                                            "LN:SPECIAL_CUSTOMERS:REMINDER", 
+                                                            AppNotificationStringKeys.kSpecialCustomersReminder, 
                                                             baseItem.BaseItem.name);
         notifications.Add(notification);
       }

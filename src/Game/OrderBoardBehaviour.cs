@@ -154,7 +154,7 @@ namespace Belsavel.Game
 					// One reminder for each slot still cooling down. Cooldown is cast to int, and
 					// the slot Id becomes the notification id. Category 6 falls outside the
 					// summary switch, so no summary is set.
-					list.Add(new AppScheduleLocalNotification(LocalNotificationPriority.kOrderBoardNewOrderReminder, LocalNotificationCategory.kOrderBoard, (int)orderSlotForIndex.Cooldown, orderSlotForIndex.Id, "LN:ORDERBOARD:NEW_ORDER_REMINDER", new object[0]));
+					list.Add(new AppScheduleLocalNotification(LocalNotificationPriority.kOrderBoardNewOrderReminder, LocalNotificationCategory.kOrderBoard, (int)orderSlotForIndex.Cooldown, orderSlotForIndex.Id, AppNotificationStringKeys.kOrderboardNewOrderReminder, new object[0]));
 				}
 			}
 			return list;
