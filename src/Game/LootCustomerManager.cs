@@ -153,7 +153,7 @@ namespace Belsavel.Game
       }
       // Capped at intervalMax. A customer that never left counts from time 0, so it gets
       // arrivalProbabilityMax.
-      var intervalTime = (long)Math.Min(TimeUtils.Now - lastLeaveTime, npcSpawnInterval.intervalMax);
+      var intervalTime = Math.Min(TimeUtils.Now - lastLeaveTime, npcSpawnInterval.intervalMax);
 
       if(intervalTime < npcSpawnInterval.intervalMin)
       {

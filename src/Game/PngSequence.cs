@@ -110,7 +110,7 @@ namespace Belsavel.Game
                     yield return StartCoroutine(assetRequest);
                 }
                 var loadedTexture = assetRequest.Asset<Texture2D>();
-                _cachedSprites[i] = Sprite.Create(loadedTexture, new Rect(0f, 0f, (float)loadedTexture.width, (float)loadedTexture.height), _defaultCenter);
+                _cachedSprites[i] = Sprite.Create(loadedTexture, new Rect(0f, 0f, loadedTexture.width, loadedTexture.height), _defaultCenter);
             }
         }
     }
