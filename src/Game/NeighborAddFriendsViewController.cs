@@ -81,8 +81,8 @@ namespace Belsavel.Game
 
                     this.InitFriendList();
 
-                    var backBehavior = dialog.GetOrAddComponent<Belsavel.UI.AndroidBackDefaultHideBehavior>();
-                    var snapshotRemovalBehavior = dialog.GetOrAddComponent<SnapshotRemovalBehavior>();
+                    dialog.GetOrAddComponent<Belsavel.UI.AndroidBackDefaultHideBehavior>();
+                    dialog.GetOrAddComponent<SnapshotRemovalBehavior>();
 
                     dialog.SubscribeToViewEvents(this);
                     dialog.Show();
