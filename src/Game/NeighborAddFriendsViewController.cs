@@ -364,18 +364,18 @@ namespace Belsavel.Game
         {
             this._friendListPage = 0;
 
-            var expiration = PlayerPrefs.GetInt(kFriendListPageExperiationKey, 0);
+            var pageWindowStart = PlayerPrefs.GetInt(kFriendListPageExperiationKey, 0);
             // The saved page is kept while the window started at the stored time is still open.
             // Otherwise the page resets to 0 and a new window starts now.
-            if (expiration + GameContextModel<AppConstantsMessage, AppConstants>.Instance.FacebookFriendListPageExpirationTime > TimeUtils.Now)
+            if (pageWindowStart + GameContextModel<AppConstantsMessage, AppConstants>.Instance.FacebookFriendListPageExpirationTime > TimeUtils.Now)
             {
                 this._friendListPage = PlayerPrefs.GetInt(kFriendListPagePlayerPrefKey, 0);
             }
             else
             {
-                var newExpiration = Convert.ToInt32(TimeUtils.Now);
+                var newPageWindowStart = Convert.ToInt32(TimeUtils.Now);
                 PlayerPrefs.SetInt(kFriendListPagePlayerPrefKey, 0);
-                PlayerPrefs.SetInt(kFriendListPageExperiationKey, newExpiration);
+                PlayerPrefs.SetInt(kFriendListPageExperiationKey, newPageWindowStart);
             }
         }
 
