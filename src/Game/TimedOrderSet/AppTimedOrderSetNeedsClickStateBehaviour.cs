@@ -15,8 +15,8 @@ namespace Belsavel.Game.TimedOrderSet
     		// the repair model. They are parented under the cell pivot and keep their local
     		// transform.
     		if(TimedOrderSetBehaviour.IsOwnerOfRepairModel){
-    			GameObject particleSystemPrefab = (GameObject)Instantiate(Resources.Load(kParticleSystemPrefabPath));
-                particleSystemPrefab.transform.SetParent(TimedOrderSetBehaviour.CellPivot, false);
+    			GameObject particleObject = (GameObject)Instantiate(Resources.Load(kParticleSystemPrefabPath));
+                particleObject.transform.SetParent(TimedOrderSetBehaviour.CellPivot, false);
     		}
 		}
 
