@@ -99,7 +99,7 @@ namespace Belsavel.Game
         {
             // Tracking is sent on every buy-all click, before the outcome of the purchase is
             // known. It is skipped when no track data exists for the category.
-            var trackData = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<TimedOrderTrackData>("com.belsavel.prod.timed_order");
+            var trackData = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<TimedOrderTrackData>(TimedOrderTracker.CAT_TIMED_ORDER);
             if (trackData != null)
             {
                 trackData.ChannelName = "Unlock";

@@ -125,7 +125,7 @@ namespace Belsavel.Game
 
         void TrackNewOrderSet()
         {
-            var track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<TimedOrderTrackData>("com.belsavel.prod.timed_order");
+            var track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<TimedOrderTrackData>(TimedOrderTracker.CAT_TIMED_ORDER);
             if (track != null)
             {
                 track.ChannelName = "StartOrderSet";
@@ -314,7 +314,7 @@ namespace Belsavel.Game
         {
             // The click is logged before the expiry check, so it is tracked even when the expired
             // message is shown instead.
-            var track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<TimedOrderTrackData>("com.belsavel.prod.timed_order");
+            var track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<TimedOrderTrackData>(TimedOrderTracker.CAT_TIMED_ORDER);
             if (track != null)
             {
                 track.ChannelName = "GemSpend";
@@ -354,7 +354,7 @@ namespace Belsavel.Game
             {
                 _listenerOnSendOrder();
 
-                var track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<TimedOrderTrackData>("com.belsavel.prod.timed_order");
+                var track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<TimedOrderTrackData>(TimedOrderTracker.CAT_TIMED_ORDER);
                 if (track != null)
                 {
                     track.ChannelName = "CompleteOrderSet";
@@ -427,7 +427,7 @@ namespace Belsavel.Game
         {
             // Unlike BuyAll, this makes no expiry check, tracks no difficulty, and calls the
             // manager singleton directly.
-            var track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<TimedOrderTrackData>("com.belsavel.prod.timed_order");
+            var track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<TimedOrderTrackData>(TimedOrderTracker.CAT_TIMED_ORDER);
             if (track != null)
             {
                 track.ChannelName = "GemSpend";

@@ -9,7 +9,7 @@ namespace Belsavel.Game.TimedOrderSet
     {
       // Tracking is sent only when a tracker exists for this category. The dialog opens either
       // way.
-      TimedOrderTrackData trackData = S8Logger.Instance.GetTrackDataWithCategory<TimedOrderTrackData>("com.belsavel.prod.timed_order");
+      TimedOrderTrackData trackData = S8Logger.Instance.GetTrackDataWithCategory<TimedOrderTrackData>(TimedOrderTracker.CAT_TIMED_ORDER);
       if (trackData != null)
       {
         trackData.ChannelName = "Unlock";
