@@ -208,7 +208,7 @@ namespace Belsavel.Game
         return false;
       }
 
-      long intervalTime = npcSpawnInterval.intervalMin;
+      long minInterval = npcSpawnInterval.intervalMin;
         
       var lastLeaveTime = 0L;
       if(userLootCustomer != null)
@@ -218,7 +218,7 @@ namespace Belsavel.Game
 
       // A tap counts only after at least intervalMin since the last leave. With no record the last
       // leave is 0.
-      if(lastLeaveTime + intervalTime > now)
+      if(lastLeaveTime + minInterval > now)
       {
         return false;
       }

@@ -236,14 +236,14 @@ namespace Belsavel.Game
                     rewards.AddRequiredRange(RewardFactoryManager.GetFactory().MakeRewardsWithDescriptor(rewardDescriptor));
                     
                     int lootDropId = lootDrop.LootDropId;
-                    int newFillQuantity = 1;
+                    int pickCount = 1;
                     
                     if (lootDropCounts.ContainsKey(lootDropId))
                     {
-                        newFillQuantity += lootDropCounts[lootDropId];
+                        pickCount += lootDropCounts[lootDropId];
                     }
                     
-                    lootDropCounts[lootDropId] = newFillQuantity;
+                    lootDropCounts[lootDropId] = pickCount;
                 }   
                 
                 // Rewards are applied only after every drop has been turned into rewards.

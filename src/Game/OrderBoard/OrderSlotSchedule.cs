@@ -24,7 +24,7 @@ namespace Belsavel.Game.OrderBoard
 
 	    public int GetNextUnlockLevel(int currentLevel)
 	    {
-	        int levelToSave = 0;
+	        int nextUnlockLevel = 0;
 
 	        List<int> keys = new List<int>();
 	        foreach (var key in Data.data.Keys)
@@ -40,7 +40,7 @@ namespace Belsavel.Game.OrderBoard
 	            var level = keys[i];
 	            if (level > currentLevel)
 	            {
-	                levelToSave = level;
+	                nextUnlockLevel = level;
 	            }
 	            else
 	            {
@@ -48,7 +48,7 @@ namespace Belsavel.Game.OrderBoard
 	            }
 	        }
 
-	        return levelToSave;
+	        return nextUnlockLevel;
 	    }
 	}
 }
