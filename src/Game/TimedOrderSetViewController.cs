@@ -468,8 +468,6 @@ namespace Belsavel.Game
         /// </summary>
         public TimedOrderSetRewardIconViewController MakePoolableViewController(int index)
         {
-            var lootRewards = _dataSource.GetLootRewards();
-
             return new TimedOrderSetRewardIconViewController(_rewardContainer, "TimedOrderSetRewardIconCell", _dataSource.GetLootRewardIcons()[index]);
         }
 
