@@ -19,8 +19,6 @@ namespace Belsavel.Game
     /// </summary>
     public List<AppScheduleLocalNotification> GetScheduledNotification()
     {
-      const int kStickerBookId = 8;
-
       var notifications = new List<AppScheduleLocalNotification>();
 
       foreach (var itemId in GameContextModel<AppConstantsMessage, AppConstants>.Instance.NotificationSpecialCustomersIds)
@@ -56,11 +54,11 @@ namespace Belsavel.Game
           continue;
         }
 
-        var notification = new AppScheduleLocalNotification(kStickerBookId, 
+        var notification = new AppScheduleLocalNotification(LocalNotificationPriority.kSpecialCustomersReminder, 
                                                             LocalNotificationCategory.kSpecialCharacter, 
                                                             (int)remainingSeconds, 
                                                             itemId, 
-                                                            "LN:SPECIAL_CUSTOMERS:REMINDER", 
+                                                            AppNotificationStringKeys.kSpecialCustomersReminder, 
                                                             baseItem.BaseItem.name);
         notifications.Add(notification);
       }
@@ -155,7 +153,7 @@ namespace Belsavel.Game
       }
       // Capped at intervalMax. A customer that never left counts from time 0, so it gets
       // arrivalProbabilityMax.
-      var intervalTime = (long)Math.Min(TimeUtils.Now - lastLeaveTime, npcSpawnInterval.intervalMax);
+      var intervalTime = Math.Min(TimeUtils.Now - lastLeaveTime, npcSpawnInterval.intervalMax);
 
       if(intervalTime < npcSpawnInterval.intervalMin)
       {
@@ -210,7 +208,7 @@ namespace Belsavel.Game
         return false;
       }
 
-      long intervalTime = npcSpawnInterval.intervalMin;
+      long minInterval = npcSpawnInterval.intervalMin;
         
       var lastLeaveTime = 0L;
       if(userLootCustomer != null)
@@ -220,7 +218,7 @@ namespace Belsavel.Game
 
       // A tap counts only after at least intervalMin since the last leave. With no record the last
       // leave is 0.
-      if(lastLeaveTime + intervalTime > now)
+      if(lastLeaveTime + minInterval > now)
       {
         return false;
       }
