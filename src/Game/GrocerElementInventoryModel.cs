@@ -385,10 +385,10 @@ namespace Belsavel.Game
                 return false;
             }
 
-            var quantityToPurchase = MaxStock;
+            var quanitityToPurchase = MaxStock;
             // While an item is restocking, InventoryUsed reads int.MaxValue, so this check blocks
             // purchase.
-            if (quantityToPurchase <= grocerItem.InventoryUsed)
+            if (quanitityToPurchase <= grocerItem.InventoryUsed)
             {
                 return false;
             }
